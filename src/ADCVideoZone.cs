@@ -1,0 +1,14 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds a zone id together with its zone type.
+/// </summary>
+public class ADCVideoZone {
+	public ADCVideoZoneType zoneType;
+	public string zoneId = string.Empty;
+
+	public ADCVideoZone (string newZoneId, ADCVideoZoneType newVideoZoneType) {
+		zoneId = newZoneId;
+		zoneType = newVideoZoneType;
+	}
+}

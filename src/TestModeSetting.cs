@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class TestModeSetting : SingleTon<TestModeSetting> {
+
+	/// <summary>
+	/// Toggles logging in test mode.
+	/// </summary>
+	public bool showLog = false;
+	
+}

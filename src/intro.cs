@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class intro : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+		// Settings and localization are ready before the main scene loads.
+		GD.Setting.LoadData ();
+		LocalizeString.Init ();
+		GD.LoadMainScene (GD.E_MainType.None);
+	}
+}
