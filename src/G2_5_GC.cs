@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using System.Collections;
 using System.Collections.Generic;
-using g_Define;
 
 /// <summary>
 /// Dart mini-game controller: press pulls the dart back, release plays the throw animation and
@@ -152,7 +151,7 @@ public class G2_5_GC : InGame<G2_5_GC>, IPointerDownHandler, IPointerUpHandler {
 	
 	public void OnPointerUp(PointerEventData eventData){
 		if(check){
-			shootDelayTime = g_Define.Define.G2_5Define.defaultShootDelayTime;
+			shootDelayTime = Define.G2_5Define.defaultShootDelayTime;
 
 			iTween2.MoveTo (questionsPanel.arrow, iTween2.Hash ("y", questionsPanel.arrowMid.transform.position.y, "time", 0.1f, "easetype", "linear"));
 
@@ -166,7 +165,7 @@ public class G2_5_GC : InGame<G2_5_GC>, IPointerDownHandler, IPointerUpHandler {
 
 		for (int i = 0; i < questionsPanel.animSprite.Length; i++) {
 			questionsPanel.arrowAni.GetComponent<Image> ().sprite = questionsPanel.animSprite [i];
-			yield return new WaitForSeconds (g_Define.Define.G2_5Define.animTime);
+			yield return new WaitForSeconds (Define.G2_5Define.animTime);
 		}
 
 		check = false;
@@ -356,7 +355,7 @@ public class G2_5_GC : InGame<G2_5_GC>, IPointerDownHandler, IPointerUpHandler {
 		rect.sizeDelta = new Vector2 (rect.sizeDelta.x - questionsPanel.level.movingTargetSize * _i, rect.sizeDelta.y - questionsPanel.level.movingTargetSize * _i);
 
 		player.transform.position = _start;
-		FFaniMation fa = FFani.Tween (player.transform, "position.x", _end.x, null, g_Define.Define.G2_5Define.movingTargetSpeed, g_Define.Define.G2_5Define.movingTargetDelay * _i);
+		FFaniMation fa = FFani.Tween (player.transform, "position.x", _end.x, null, Define.G2_5Define.movingTargetSpeed, Define.G2_5Define.movingTargetDelay * _i);
 		fa.Remind (delegate() {
 			// The completion callback removes the front entries, so it assumes targets finish in
 			// creation order. The per-index delay guarantees that order.

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
 
-using g_Define;
 using System.Collections;
 
 /// <summary>
@@ -120,9 +119,9 @@ public class G3_1_GC : InGame<G3_1_GC> {
 			// Levels 0 and 1 pick one category from the first N entries. Level 2 always mixes all
 			// symbols.
 			if (levelScale == 0)
-				temp = Random.Range(0, g_Define.Define.G3_1Define.levelPattens[levelScale]);
+				temp = Random.Range(0, Define.G3_1Define.levelPattens[levelScale]);
 			else if (levelScale == 1)
-				temp = Random.Range(0, g_Define.Define.G3_1Define.levelPattens[levelScale]);
+				temp = Random.Range(0, Define.G3_1Define.levelPattens[levelScale]);
 			else
 				temp = 3;
 			
@@ -172,10 +171,10 @@ public class G3_1_GC : InGame<G3_1_GC> {
 	}
 
 	private int LevelScale(int _sCount){
-		if (_sCount < g_Define.Define.G3_1Define.LevelScaleEachRank[Define.GameData.levelGrade].levelScale0) {
+		if (_sCount < Define.G3_1Define.LevelScaleEachRank[Define.GameData.levelGrade].levelScale0) {
 			return levelScale = 0;
-		} else if (_sCount >= g_Define.Define.G3_1Define.LevelScaleEachRank[Define.GameData.levelGrade].levelScale0 
-		           	&& _sCount < g_Define.Define.G3_1Define.LevelScaleEachRank[Define.GameData.levelGrade].levelScale1) {
+		} else if (_sCount >= Define.G3_1Define.LevelScaleEachRank[Define.GameData.levelGrade].levelScale0 
+		           	&& _sCount < Define.G3_1Define.LevelScaleEachRank[Define.GameData.levelGrade].levelScale1) {
 			return levelScale = 1;
 		}
 		return levelScale = 2;
@@ -271,7 +270,7 @@ public class G3_1_GC : InGame<G3_1_GC> {
 		buttonPanel.failCount++;
 		// After failLimitCount wrong pairs the board is replaced. failCount resets in
 		// MakeQuestion.
-		if (buttonPanel.failCount >= g_Define.Define.G3_1Define.failLimitCount) {
+		if (buttonPanel.failCount >= Define.G3_1Define.failLimitCount) {
 			MakeQuestion ();
 		}
 	}

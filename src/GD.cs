@@ -64,6 +64,22 @@ public static class GD
         Intro
     }
 
+    public enum Games
+    {
+        POPCORN,
+        MUSHROOM,
+        JELLY,
+        HOTDOG,
+        CARROT
+    }
+
+    public enum GameResult
+    {
+        CORRECT = 1,
+        WRONG = 0,
+        TIMEOUT = 2
+    }
+
     #region Setting STATIC FIELD
 
     public static class Setting

@@ -339,7 +339,7 @@ public class G_DAO : SingleTon<G_DAO>
 						myDataOfEachGame[currentPlayCount - 1].iq += _score;
 					}
 
-					if(GD.DeliveryToGameSceneData.mode == WaitSceneManager.EPlayMode.Single)
+					if(GD.DeliveryToGameSceneData.mode == GD.DeliveryToGameSceneData.MODE.PRACTICE)
 					{
 						// In single mode the stat bar for this play is resized to the new per-play
 						// IQ, with 130 passed as the first argument.

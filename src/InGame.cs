@@ -32,7 +32,7 @@ public abstract class InGame<T> : MonoBehaviour where T : MonoBehaviour {
         SingleTon<G_SubCommand>.instance.timeDatas.StartPointTime();
     }
 
-    public void InitScoreData(int _qPoint , int _eTimeCount , G_DAO.ScoreDatas.Scores[] _scores) {
+    public void InitScoreData(int _qPoint , int _eTimeCount , params G_DAO.ScoreDatas.Scores[] _scores) {
         SingleTon<G_DAO>.instance.scoreDatas.Init(_qPoint, _eTimeCount, _scores);
     }
 

@@ -206,7 +206,7 @@ public class LoginManager : SingleTon<LoginManager>
         {
             GD.E_Log(e.ToString());
             SingleTon<LoadingUIManager>.instance.FentagonOk();
-            if (GD.currentScene == Define.SceneType.GAME && SingleTon<StateManager>.instance.GetMajorState() == StateManager.MAJOR_STATE.MAIN && SingleTon<StateManager>.instance.GetMinorState() == StateManager.MINOR_STATE.TRAINNING)
+            if (GD.currentScene == GD.E_Scene.Game && SingleTon<StateManager>.instance.GetMajorState() == StateManager.MAJOR_STATE.MAIN && SingleTon<StateManager>.instance.GetMinorState() == StateManager.MINOR_STATE.TRAINNING)
             {
                 TrainningUIManager.PingPong();
             }

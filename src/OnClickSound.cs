@@ -13,7 +13,7 @@ public class OnClickSound : MonoBehaviour, IPointerClickHandler {
         {
             if (GetComponent<Button>().interactable)
             {
-                if (GD.currentScene == GD.chars.Home)
+                if (GD.currentScene == GD.E_Scene.Main)
                     SoundManager.PlaySound(SoundManager.SOUND_TYPE.MenuButton);
                 else
                     SoundManager.PlaySound(SoundManager.SOUND_TYPE.GameButton);
@@ -23,7 +23,7 @@ public class OnClickSound : MonoBehaviour, IPointerClickHandler {
         {
             if (GetComponent<Toggle>().interactable)
             {
-                if (GD.currentScene == GD.chars.Home)
+                if (GD.currentScene == GD.E_Scene.Main)
                     SoundManager.PlaySound(SoundManager.SOUND_TYPE.MenuButton);
             }
         }

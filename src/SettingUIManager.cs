@@ -198,7 +198,7 @@ public class SettingUIManager : SingleTon<SettingUIManager> {
         isSliding = false;
         GetComponent<Canvas>().enabled = false;
         gameObject.SetActive(false);
-		if (SingleTon<StateManager>.instance.GetMinorState () == StateManager.MINOR_STATE.MAIN) {
+		if (SingleTon<StateManager>.instance.GetMinorState () == StateManager.MINOR_STATE.LOBBY) {
 			ADManager.ShowAD (ADManager.AdType.Bottom);
 		}
     }

@@ -1,0 +1,133 @@
+// Stand-in for the game's Unity scene files (Intro, Main): the objects each scene held and how the inspector wired them.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using static Player.Build;
+
+namespace Player
+{
+	public static class Scenes
+	{
+		public static readonly Dictionary<string, Func<List<GameObject>>> table = new Dictionary<string, Func<List<GameObject>>>
+		{
+			{ "Intro", Intro },
+			{ "Main", MainScene },
+		};
+
+		public static void Register() { Engine.sceneLoader = Load; }
+
+		/// <summary>Unity's scene load: the old scene's objects go (but DontDestroyOnLoad ones), the new ones wake up.</summary>
+		public static void Load(string name)
+		{
+			Engine.UnloadScene();
+			List<GameObject> roots = Engine.BuildAsset(() =>
+			{
+				List<GameObject> r = table[name]();
+				foreach (GameObject go in r) Engine.Wire(go);
+				return r;
+			});
+			foreach (GameObject go in roots) Engine.MakeLive(go);
+		}
+
+		static List<GameObject> Intro()
+		{
+			GameObject go = new GameObject("intro");
+			go.AddComponent<intro>();
+			return new List<GameObject> { go };
+		}
+
+		static readonly string[] tabNames = { "Panel_Lobby", "Panel_Trainning", "Panel_Match", "Panel_Record", "Panel_Rank", "Panel_Friend", "Panel_Practice" };
+
+		static List<GameObject> MainScene()
+		{
+			List<GameObject> roots = new List<GameObject>();
+			GameObject state = Go("StateManager");
+			StateManager sm = state.AddComponent<StateManager>();
+			roots.Add(state);
+
+			// LOGIN
+			GameObject login = Blank(Go("Canvas_Login"));
+			login.AddComponent<Canvas>();
+			LoginManager lm = login.AddComponent<LoginManager>();
+			Btn(login, "Panel_Login/Button_Facebook", lm, "OnClickFacebookButton");
+			Btn(login, "Panel_Login/Button_GooglePlus", lm, "OnClickGoogleplusButton");
+			Btn(login, "Panel_Login/Button_Naver", lm, "OnClickNaverButton");
+			Btn(login, "Panel_Login/Button_Guest", lm, "OnClickGuestButton");
+			foreach (Transform b in At(login, "Panel_Login").transform) b.gameObject.SetActive(false);
+			roots.Add(login);
+
+			// LOADING
+			GameObject loading = Blank(Go("Canvas_Loading"));
+			loading.AddComponent<Canvas>();
+			loading.AddComponent<LoadingUIManager>();
+			Add<Slider>(loading, "Panel_Login/Slider_Loading");
+			roots.Add(loading);
+
+			// SET_NICK
+			GameObject nick = Blank(Go("Canvas_SetNick"));
+			nick.AddComponent<Canvas>();
+			SetNickUIManager snm = nick.AddComponent<SetNickUIManager>();
+			InputField input = Add<InputField>(nick, "Panel/InputField");
+			input.textComponent = Add<Text>(nick, "Panel/InputField/Text");
+			Btn(nick, "Panel/Button_Confirm", snm, "OnClickConfirm");
+			roots.Add(nick);
+
+			// MAIN
+			GameObject main = Blank(Go("Canvas_Main"));
+			main.AddComponent<Canvas>();
+			MainUIManager mm = main.AddComponent<MainUIManager>();
+			Add<RectTransform>(main, "Panel_Main/Panel_Empty");
+			ToggleGroup group = Add<ToggleGroup>(main, "Panel_Bottom/Panel_Menu");
+			foreach (string t in new[] { "Toggle_Training", "Toggle_Match", "Toggle_Record", "Toggle_Rank", "Toggle_Friend", "Toggle_Practice" })
+				Tgl(main, "Panel_Bottom/Panel_Menu/" + t, mm, "OnToggle", group);
+			Btn(main, "Panel_Bottom/Button_Home", mm, "OnClickHome");
+			Btn(main, "Panel_Top/Button_Setting", mm, "OnClickSetting");
+			Add<Image>(main, "CameraShutter").gameObject.SetActive(false);
+
+			Type[] tabs = { typeof(LobbyUIManager), typeof(TrainningUIManager), typeof(MatchUIManager), typeof(RecordUIManager), typeof(RankUIManager), typeof(FriendUIManager), typeof(PracticeUIManager) };
+			sm.majorCanvas = new[] { login.GetComponent<Canvas>(), loading.GetComponent<Canvas>(), nick.GetComponent<Canvas>(), main.GetComponent<Canvas>() };
+			sm.minorPanel = new GameObject[tabs.Length];
+			for (int i = 0; i < tabs.Length; i++)
+			{
+				GameObject tab = Blank(At(main, "Panel_Main/" + tabNames[i]));
+				tab.AddComponent(tabs[i]);
+				tab.AddComponent<SlidingPanel>();
+				sm.minorPanel[i] = tab;
+			}
+			Lobby(sm.minorPanel[0]);
+			Blank(At(main, "Panel_Main/Panel_Help")).AddComponent<HelpUIManager>();
+
+			GameObject setting = Blank(At(main, "Panel_Setting"));
+			SettingUIManager su = setting.AddComponent<SettingUIManager>();
+			roots.Add(main);
+
+			// Scene-only managers.
+			GameObject managers = Go("Managers");
+			managers.AddComponent<AnalyticsManager>().googleAnalytics = managers.AddComponent<GoogleAnalyticsV4>();
+			managers.AddComponent<AudioSource>();
+			managers.AddComponent<BGMManager>();
+			managers.AddComponent<InAppManager>();
+			managers.AddComponent<MyTnkHandler>();
+			managers.AddComponent<NotificationMgr>();
+			managers.AddComponent<ParsePushManager>();
+			managers.AddComponent<TestModeSetting>();
+			roots.Add(managers);
+			return roots;
+		}
+
+		static void Lobby(GameObject tab)
+		{
+			LobbyUIManager l = tab.GetComponent<LobbyUIManager>();
+			Btn(tab, "Button_Training", l, "OnClickTraining");
+			Btn(tab, "Button_Match", l, "OnClickMatch");
+			Btn(tab, "Button_Record", l, "OnClickRecord");
+			Btn(tab, "Button_Rank", l, "OnClickRank");
+			Btn(tab, "Button_Friend", l, "OnClickFriend");
+			Btn(tab, "Button_Help", l, "OnClickHelp");
+			Btn(tab, "Panel_Like/Button_FaceBook", l, "OnClickFaceBook");
+			Btn(tab, "Panel_Like/Button_Google", l, "OnClickGooglePlus");
+			Btn(tab, "Panel_Like/Button_Addition", l, "OnClickAdditon");
+		}
+	}
+}

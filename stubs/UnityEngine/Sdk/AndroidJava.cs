@@ -1,0 +1,59 @@
+// Stand-in for Unity's Android Java bridge (AndroidJavaObject, AndroidJavaClass) and Handheld: calls are recorded, nothing runs.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class AndroidJavaObject : IDisposable
+	{
+		public class CallRecord
+		{
+			public string ClassName;
+			public string Method;
+			public object[] Args;
+			public bool IsStatic;
+		}
+
+		/// <summary>Every Call and CallStatic made, in order, so that what was sent (a share, a push) can be read back.</summary>
+		public static readonly List<CallRecord> Calls = new List<CallRecord>();
+
+		public readonly string className;
+
+		public AndroidJavaObject(string className, params object[] args) { this.className = className; }
+
+		public void Call(string methodName, params object[] args) { Record(methodName, args, false); }
+		public T Call<T>(string methodName, params object[] args) { Record(methodName, args, false); return Make<T>(className + "." + methodName); }
+		public void CallStatic(string methodName, params object[] args) { Record(methodName, args, true); }
+		public T CallStatic<T>(string methodName, params object[] args) { Record(methodName, args, true); return Make<T>(className + "." + methodName); }
+
+		/// <summary>A new AndroidJavaObject for an object type, else the type's default.</summary>
+		public T GetStatic<T>(string fieldName) { return Make<T>(className + "." + fieldName); }
+
+		public void Dispose() { }
+
+		void Record(string methodName, object[] args, bool isStatic)
+		{
+			Calls.Add(new CallRecord { ClassName = className, Method = methodName, Args = args, IsStatic = isStatic });
+		}
+
+		static T Make<T>(string name)
+		{
+			if (typeof(T) == typeof(AndroidJavaObject)) return (T)(object)new AndroidJavaObject(name);
+			if (typeof(T) == typeof(AndroidJavaClass)) return (T)(object)new AndroidJavaClass(name);
+			return default(T);
+		}
+	}
+
+	public class AndroidJavaClass : AndroidJavaObject
+	{
+		public AndroidJavaClass(string className) : base(className) { }
+	}
+
+	public static class Handheld
+	{
+		/// <summary>How many times Vibrate was called.</summary>
+		public static int VibrateCount;
+
+		public static void Vibrate() { VibrateCount++; }
+	}
+}
