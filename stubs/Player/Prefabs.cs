@@ -6,11 +6,18 @@ using static Player.Build;
 
 namespace Player
 {
-	public static class Prefabs
+	public static partial class Prefabs
 	{
 		public static void Register()
 		{
 			Resources.prefabs.Clear();
+			Resources.folders.Clear();
+			Game();
+			GamesG1G2();
+			GamesG3();
+			GamesG4G5();
+			MainItems();
+			Popups();
 			Resources.prefabs["Prefabs/Common/DontDestroyOnLoad"] = () =>
 			{
 				GameObject go = Go("DontDestroyOnLoad");
@@ -23,14 +30,6 @@ namespace Player
 				GameObject go = Go("SNSManager");
 				go.AddComponent<SNSManager>();
 				go.AddComponent<SNSPlugin>();
-				return go;
-			};
-			Resources.prefabs["Prefabs/Common/MessageBox"] = () => Blank(Go("MessageBox"));
-			Resources.prefabs["Prefabs/Common/LoadingBox"] = () => Blank(Go("LoadingBox"));
-			Resources.prefabs["Prefabs/Main/PractceItem"] = () =>
-			{
-				GameObject go = Blank(Go("PractceItem"));
-				go.AddComponent<PracticeItem>();
 				return go;
 			};
 		}

@@ -7,7 +7,7 @@ using static Player.Build;
 
 namespace Player
 {
-	public static class Scenes
+	public static partial class Scenes
 	{
 		public static readonly Dictionary<string, Func<List<GameObject>>> table = new Dictionary<string, Func<List<GameObject>>>
 		{
@@ -95,12 +95,29 @@ namespace Player
 				tab.AddComponent<SlidingPanel>();
 				sm.minorPanel[i] = tab;
 			}
-			Lobby(sm.minorPanel[0]);
-			Blank(At(main, "Panel_Main/Panel_Help")).AddComponent<HelpUIManager>();
-
+			GameObject help = Blank(At(main, "Panel_Main/Panel_Help"));
+			help.AddComponent<HelpUIManager>();
 			GameObject setting = Blank(At(main, "Panel_Setting"));
-			SettingUIManager su = setting.AddComponent<SettingUIManager>();
+			setting.AddComponent<SettingUIManager>();
+			GameObject inventory = Blank(Go("Canvas_ItemInventory"));
+			inventory.AddComponent<Canvas>();
+			inventory.AddComponent<ItemInventory>();
+			GameObject grades = Blank(Go("Canvas_GradeList"));
+			grades.AddComponent<Canvas>().enabled = false;
+			grades.AddComponent<GradeListUIManager>();
 			roots.Add(main);
+			roots.Add(inventory);
+			roots.Add(grades);
+
+			Lobby(sm.minorPanel[0]);
+			Trainning(sm.minorPanel[1]);
+			Match(sm.minorPanel[2]);
+			Record(sm.minorPanel[3]);
+			Rank(sm.minorPanel[4]);
+			Friend(sm.minorPanel[5]);
+			Practice(sm.minorPanel[6]);
+			Setting(setting, help, grades);
+			Inventory(inventory);
 
 			// Scene-only managers.
 			GameObject managers = Go("Managers");
@@ -116,18 +133,5 @@ namespace Player
 			return roots;
 		}
 
-		static void Lobby(GameObject tab)
-		{
-			LobbyUIManager l = tab.GetComponent<LobbyUIManager>();
-			Btn(tab, "Button_Training", l, "OnClickTraining");
-			Btn(tab, "Button_Match", l, "OnClickMatch");
-			Btn(tab, "Button_Record", l, "OnClickRecord");
-			Btn(tab, "Button_Rank", l, "OnClickRank");
-			Btn(tab, "Button_Friend", l, "OnClickFriend");
-			Btn(tab, "Button_Help", l, "OnClickHelp");
-			Btn(tab, "Panel_Like/Button_FaceBook", l, "OnClickFaceBook");
-			Btn(tab, "Panel_Like/Button_Google", l, "OnClickGooglePlus");
-			Btn(tab, "Panel_Like/Button_Addition", l, "OnClickAdditon");
-		}
 	}
 }

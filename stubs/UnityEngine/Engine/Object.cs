@@ -129,7 +129,9 @@ namespace UnityEngine
 		public Component GetComponent(Type type)
 		{
 			foreach (Component c in components) if (!c.destroyed && type.IsInstanceOfType(c)) return c;
-			if (isBlank && !type.IsAbstract && !type.IsInterface && typeof(Component).IsAssignableFrom(type)) return Engine.BlankComponent(this, type);
+			// A placeholder makes the engine's and the game's components on demand, but not a running SDK script (a tween).
+			if (isBlank && !type.IsAbstract && !type.IsInterface && typeof(Component).IsAssignableFrom(type)
+				&& !(typeof(MonoBehaviour).IsAssignableFrom(type) && type.Assembly == typeof(GameObject).Assembly)) return Engine.BlankComponent(this, type);
 			return null;
 		}
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }

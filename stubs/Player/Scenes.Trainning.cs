@@ -1,0 +1,14 @@
+// Stand-in for the game's Main scene file: the training tab and how the inspector wired it.
+using UnityEngine;
+using UnityEngine.UI;
+using static Player.Build;
+
+namespace Player
+{
+	public static partial class Scenes
+	{
+		static void Trainning(GameObject tab)
+		{
+		}
+	}
+}
