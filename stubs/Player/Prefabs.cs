@@ -8,6 +8,12 @@ namespace Player
 {
 	public static partial class Prefabs
 	{
+		// Each area's prefabs, in its own file (a missing one is simply not called).
+		static partial void Login();
+		static partial void Match();
+		static partial void RankFriend();
+		static partial void Store();
+
 		public static void Register()
 		{
 			Resources.prefabs.Clear();
@@ -18,6 +24,10 @@ namespace Player
 			GamesG4G5();
 			MainItems();
 			Popups();
+			Login();
+			Match();
+			RankFriend();
+			Store();
 			Resources.prefabs["Prefabs/Common/DontDestroyOnLoad"] = () =>
 			{
 				GameObject go = Go("DontDestroyOnLoad");
