@@ -19,8 +19,6 @@ public static class ADManager
 		GameResult	// 게임 결과 전면광고
 	}
 
-	static bool bannerShown = false;
-
 	/// <summary>
 	/// Video: true when a video is ready and will be shown; false tells the caller there is none
 	/// now. ExitAD: true, the exit ad is requested (MyTnkHandler answers). Others: banners and
@@ -48,11 +46,6 @@ public static class ADManager
 				TnkAd.Plugin.Instance.showInterstitialAd("exit_popup");
 				return true;
 
-			case AdType.Bottom:
-				bannerShown = true;
-				GD.Log("ShowAD Bottom : no banner");
-				return false;
-
 			default:
 				GD.Log("ShowAD " + type.ToString() + " : no ad");
 				return false;
@@ -75,10 +68,7 @@ public static class ADManager
 
 	public static void HideAD(AdType type)
 	{
-		if (type == AdType.Bottom)
-		{
-			bannerShown = false;
-		}
+		// 배너를 띄우지 않았으므로 숨길 것도 없다. (no banner was shown, so none to hide)
 	}
 
 	public static void CheckTapjoyMoney()

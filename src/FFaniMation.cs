@@ -163,7 +163,7 @@ public class FFaniMation
 
 	Vector3 ReadVector ()
 	{
-		Transform t = (Transform)target;
+		Transform t = target.transform;
 		switch (property) {
 		case "position":
 			return t.position;
@@ -179,7 +179,7 @@ public class FFaniMation
 
 	void WriteVector (Vector3 value)
 	{
-		Transform t = (Transform)target;
+		Transform t = target.transform;
 		switch (property) {
 		case "position":
 			t.position = value;
