@@ -1,5 +1,9 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Net;
 using System.Net.Http;
 using Player;
@@ -10,10 +14,14 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>A fresh engine per test, with its own PlayerPrefs file and a new device (a new player on the server stand-in).</summary>
+	/// <summary>
+	/// A fresh engine per test, with its own PlayerPrefs file and a new device (a new player on the server stand-in),
+	/// and the game's static fields as a new start of the program has them.
+	/// </summary>
 	public abstract class EngineTest : IDisposable
 	{
 		static GameServerStub.GameServer server;
+		static Dictionary<FieldInfo, object> statics;
 
 		protected EngineTest()
 		{
@@ -23,10 +31,40 @@ namespace Tests
 				server.Start();
 				HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + server.Port);
 			}
+			RestoreStatics();
 			PlayerPrefs.filePath = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N"));
 			SystemInfo.deviceUniqueIdentifier = "test-" + Guid.NewGuid().ToString("N");
 			Debug.quiet = true;
 			Engine.Reset();
+		}
+
+		static object Copy(object v)
+		{
+			if (v is Array) return ((Array)v).Clone();
+			if (v is IList && v.GetType().IsGenericType) return Activator.CreateInstance(v.GetType(), v);
+			return v;
+		}
+
+		static void RestoreStatics()
+		{
+			const BindingFlags all = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+			if (statics == null)
+			{
+				statics = new Dictionary<FieldInfo, object>();
+				foreach (Type t in typeof(GD).Assembly.GetTypes())
+				{
+					if (t.ContainsGenericParameters) continue;
+					RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+					foreach (FieldInfo f in t.GetFields(all))
+						if (!f.IsLiteral) statics[f] = Copy(f.GetValue(null));
+				}
+				return;
+			}
+			foreach (KeyValuePair<FieldInfo, object> kv in statics)
+			{
+				if (!kv.Key.IsInitOnly) kv.Key.SetValue(null, Copy(kv.Value));
+				else if (kv.Value is Array) Array.Copy((Array)kv.Value, (Array)kv.Key.GetValue(null), ((Array)kv.Value).Length);
+			}
 		}
 
 		public virtual void Dispose()
