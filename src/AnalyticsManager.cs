@@ -44,7 +44,5 @@ public class AnalyticsManager : SingleTon<AnalyticsManager>
         }
 
         googleAnalytics.LogScreen(screenName);
-        // The same screen is logged a second time through a hit builder.
-        googleAnalytics.LogScreen(new AppViewHitBuilder().SetScreenName(screenName));
     }
 }

@@ -191,7 +191,7 @@ public class FriendUIManager : SingleTon<FriendUIManager>, ISlideHandler {
 	}
 	public void OnClickFacebook(){
 			MessageBox.ShowExitMessage(LocalizeString.Get("로그아웃후 페이스북으로 다시 로그인 하시겠습니까?", true),new string[]{LocalizeString.Get("확인", true), LocalizeString.Get("취소", true)},MessageBox.ShowAnimationType.SCAILING, (_idx) => {
-				// Index 1 is the second button label passed above.
+				// Index 1 is the first button (확인); 0 is Escape or the exit button.
 				if( _idx == 1 ){
 					GD.LoadMainScene(GD.E_MainType.Login);
 				}

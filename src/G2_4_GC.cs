@@ -72,9 +72,8 @@ public class G2_4_GC : InGame<G2_4_GC>, IPointerDownHandler, IPointerUpHandler, 
             isTrashCan = Random.Range(0, 10) > Define.G2_4Define.difficult[Define.GameData.levelGrade] ? true : false;
             ShuffleArray();
             SetImage();
-			// The first colour goes into currentColor but MakeQuestion immediately replaces it
-			// with nextColor, which starts at 0.
-			currentColor = Random.Range(0,4);
+			// The first colour goes into nextColor, which MakeQuestion moves to the centre.
+			nextColor = Random.Range(0,4);
 
         }
 

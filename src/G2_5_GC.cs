@@ -37,9 +37,8 @@ public class G2_5_GC : InGame<G2_5_GC>, IPointerDownHandler, IPointerUpHandler {
 				// Each step shrinks the moving targets by 5 more, capped at 5 steps. For _dif 1
 				// and _correct 12: 1 + 2 = 3, giving 35 + 15 = 50.
 				movingTargetSize = 35 + 5 * (_dif + _correct / 6 > 5 ? 5 : _dif + _correct / 6);
-				// Precedence makes this (6 + x) > 4 ? 4 : x * 2 with x = _dif + _correct / 4. For
-				// any x of zero or more the test is true, so feverLimit comes out as 4 every time.
-				feverLimit = 6 + (_dif + _correct / 4) > 4 ? 4 : (_dif + _correct / 4) * 2;
+				// Each step raises the fever gauge's limit by 2, capped at 4 steps: 6 to 14.
+				feverLimit = 6 + ((_dif + _correct / 4) > 4 ? 4 : (_dif + _correct / 4)) * 2;
 			}
 		}
 		public GameObject targetPanel;

@@ -131,10 +131,8 @@ public class G5_3_GC : InGame<G5_3_GC>, IPointerDownHandler, IPointerUpHandler
 
 	public void OnPointerDown(PointerEventData eventData)
 	{
-		if (canDrag)
-		{
-			startMousePos = Input.mousePosition;
-		}
+		// Taken also while the cards move, so a swipe begun then is judged from where it began.
+		startMousePos = Input.mousePosition;
 	}
 
 	public void OnPointerUp(PointerEventData eventData)

@@ -33,7 +33,7 @@ public static class GD
 	#endregion
 
        
-    private static  bool isShowLog;
+    internal static  bool isShowLog;
 
     public enum LOGIN_TYPE
     {

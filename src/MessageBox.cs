@@ -212,8 +212,7 @@ public class MessageBox : SingleTon<MessageBox> {
 
     void Update()
     {
-        // Escape closes whatever box is open with index 0. Noodle and Event boxes never set type,
-        // so Close uses the animation left by the previous box.
+        // Escape closes whatever box is open with index 0.
         if (Input.GetKeyDown(KeyCode.Escape))
         {
             returnIndex = 0;
@@ -463,9 +462,8 @@ public class MessageBox : SingleTon<MessageBox> {
         messageBox.StartCoroutine(GD.LoadPicture(imgurl, delegate (Sprite sprite) {
             messageBox.transform.FindChild("Panel_BG").FindChild("Panel_EventBanner").GetComponent<Image>().sprite = sprite;
         }));
-        // Show2 plays no open animation, so Close needs the type set by an earlier box to run its
-        // tween.
-        messageBox.Show2();
+        messageBox.type = ShowAnimationType.SCAILING;
+        messageBox.Show();
     }
 
     internal static void ShowCoupon(int couponIndex)
@@ -494,7 +492,8 @@ public class MessageBox : SingleTon<MessageBox> {
 
         // couponIndex must be a valid index into noodles, set up in the Inspector.
         messageBox.noodleImage.sprite = messageBox.noodles[couponIndex];
-        messageBox.Show2();
+        messageBox.type = ShowAnimationType.SCAILING;
+        messageBox.Show();
     }
 
 
@@ -520,7 +519,8 @@ public class MessageBox : SingleTon<MessageBox> {
         }
         messageBox.Init(BoxType.Noodle);
         messageBox.noodleImage.sprite = messageBox.noodles[couponIndex];
-        messageBox.Show2();
+        messageBox.type = ShowAnimationType.SCAILING;
+        messageBox.Show();
     }
 
     #region ClickButton

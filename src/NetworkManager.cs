@@ -112,7 +112,7 @@ public class NetworkManager : SingleTon<NetworkManager> {
         AddField(form, "uLang", GD.GetLanguage());
         
 
-        AddField(form, "GCM_ID", string.Empty);
+        AddField(form, "GCM_ID", GD.gcmId);
     }
 
     internal void PostSetNick(string nick, NetworkCallBack callback)

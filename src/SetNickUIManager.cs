@@ -67,6 +67,7 @@ public class SetNickUIManager : SingleTon<SetNickUIManager>
         if (returnData["flag"].ToString().Equals("0"))
         {
             SingleTon<LoadingUIManager>.instance.LoginOk();
+            SingleTon<StateManager>.instance.SetState(StateManager.MAJOR_STATE.LOADING);
         }
         else // 문제 있을 시
         {

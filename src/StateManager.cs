@@ -130,11 +130,10 @@ public class StateManager : SingleTon<StateManager>
         {
             canvas.enabled = false;
         }
-        // Coming from login resets the login data and picks the starting tab from SView. A value
+        // Coming from login picks the starting tab from SView, then resets the login data. A value
         // of 2 opens training, and every other value opens the lobby.
         if (GD.mainType == GD.E_MainType.Login)
         {
-            GD.ResetLoginData();
             switch (GD.LoginData.SView)
             {
                 case 2:
@@ -147,6 +146,7 @@ public class StateManager : SingleTon<StateManager>
                     nowMinorState = StateManager.MINOR_STATE.LOBBY;
                     break;
             }
+            GD.ResetLoginData();
             SetState(StateManager.MAJOR_STATE.LOGIN, false);
         }
         // The close and open steps always run here, even when SetState made no change, so the

@@ -6,5 +6,9 @@ public class TestModeSetting : SingleTon<TestModeSetting> {
 	/// Toggles logging in test mode.
 	/// </summary>
 	public bool showLog = false;
+
+	void Awake() {
+		GD.isShowLog = showLog;
+	}
 	
 }

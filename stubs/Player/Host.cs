@@ -35,11 +35,32 @@ namespace Player
 		}
 
 		/// <summary>The active object at a path: from a root, or the end of any active object's path.</summary>
+		/// <summary>A trailing [n] picks the n-th (from 0) of the objects the path names, for same-named siblings.</summary>
 		public static GameObject Resolve(string path)
 		{
 			path = path.Trim('/');
+			int n = 0;
+			if (path.EndsWith("]") && path.LastIndexOf('[') > 0)
+			{
+				int i = path.LastIndexOf('[');
+				n = int.Parse(path.Substring(i + 1, path.Length - i - 2));
+				path = path.Substring(0, i);
+			}
 			List<GameObject> all = Engine.Roots().SelectMany(r => r.GetComponentsInChildren<Transform>(false)).Select(t => t.gameObject).ToList();
-			return all.FirstOrDefault(g => PathOf(g) == path) ?? all.FirstOrDefault(g => PathOf(g).EndsWith("/" + path));
+			List<GameObject> found = all.Where(g => PathOf(g) == path).ToList();
+			if (found.Count == 0) found = all.Where(g => PathOf(g).EndsWith("/" + path)).ToList();
+			return n < found.Count ? found[n] : null;
+		}
+
+		/// <summary>Typing into an input field.</summary>
+		public static bool Type(string path, string text)
+		{
+			GameObject go = Resolve(path);
+			InputField field = go == null ? null : go.GetComponentInParent<InputField>();
+			if (field == null) { Console.WriteLine("no input field " + path); return false; }
+			field.text = text;
+			field.onEndEdit.Invoke(text);
+			return true;
 		}
 
 		public static string PathOf(GameObject go)
@@ -137,6 +158,11 @@ namespace Player
 			sb.Append(new string(' ', depth * 2)).Append(go.name);
 			foreach (Component c in go.GetComponents<Component>())
 			{
+				if (c is Graphic && ((Graphic)c).color != Color.white)
+				{
+					Color k = ((Graphic)c).color;
+					sb.AppendFormat(" #{0:X2}{1:X2}{2:X2}{3:X2}", (int)(k.r * 255), (int)(k.g * 255), (int)(k.b * 255), (int)(k.a * 255));
+				}
 				if (c is Text) sb.Append(" \"").Append(((Text)c).text.Replace("\n", "\\n")).Append('"');
 				else if (c is Toggle) sb.Append(((Toggle)c).isOn ? " [on]" : " [off]");
 				else if (c is Slider) sb.Append(" [").Append(((Slider)c).value.ToString("0.##")).Append(']');
@@ -144,6 +170,7 @@ namespace Player
 				else if (c is Image && ((Image)c).sprite != null) sb.Append(" <").Append(((Image)c).sprite.name).Append('>');
 				if (c is Button && !((Button)c).interactable) sb.Append(" (disabled)");
 			}
+			if (go.transform.localScale != Vector3.one) sb.Append(" x").Append(go.transform.localScale.x.ToString("0.##"));
 			sb.Append('\n');
 			foreach (Transform t in go.transform)
 				if (t.gameObject.activeSelf) Show(t.gameObject, depth + 1, sb);

@@ -11,7 +11,7 @@ namespace Player
 		{
 			Host.Boot();
 			Host.Wait(1f);
-			Console.WriteLine("ready: tap PATH | drag PATH DX DY | key escape | wait SECONDS | show | quit");
+			Console.WriteLine("ready: tap PATH | type PATH TEXT | drag PATH DX DY | key escape | wait SECONDS | show | quit");
 			string line;
 			while (!Engine.quitRequested && (line = Console.ReadLine()) != null)
 			{
@@ -22,6 +22,7 @@ namespace Player
 					switch (p[0])
 					{
 						case "tap": Host.Tap(line.Trim().Substring(4).Trim()); break;
+						case "type": Host.Type(p[1], line.Trim().Substring(5 + p[1].Length).Trim()); break;
 						case "drag": Host.Drag(p[1], Num(p[2]), Num(p[3])); break;
 						case "key": Host.Key(p[1]); break;
 						case "wait": Host.Wait(Num(p[1])); break;

@@ -76,11 +76,14 @@ namespace Player
 			// MAIN
 			GameObject main = Blank(Go("Canvas_Main"));
 			main.AddComponent<Canvas>();
+			// A screen-sized canvas: a tab slides by its width.
+			main.GetComponent<RectTransform>().sizeDelta = new Vector2(Screen.width, Screen.height);
 			MainUIManager mm = main.AddComponent<MainUIManager>();
 			Add<RectTransform>(main, "Panel_Main/Panel_Empty");
 			ToggleGroup group = Add<ToggleGroup>(main, "Panel_Bottom/Panel_Menu");
+			// Not blank: a tap on a blank object would find a made-up Button before the Toggle.
 			foreach (string t in new[] { "Toggle_Training", "Toggle_Match", "Toggle_Record", "Toggle_Rank", "Toggle_Friend", "Toggle_Practice" })
-				Tgl(main, "Panel_Bottom/Panel_Menu/" + t, mm, "OnToggle", group);
+				Tgl(Go(t, group.transform), null, mm, "OnToggle", group);
 			Btn(main, "Panel_Bottom/Button_Home", mm, "OnClickHome");
 			Btn(main, "Panel_Top/Button_Setting", mm, "OnClickSetting");
 			Add<Image>(main, "CameraShutter").gameObject.SetActive(false);
@@ -93,10 +96,13 @@ namespace Player
 				GameObject tab = Blank(At(main, "Panel_Main/" + tabNames[i]));
 				tab.AddComponent(tabs[i]);
 				tab.AddComponent<SlidingPanel>();
+				// Hidden until StateManager shows it: only the current tab is active.
+				tab.SetActive(false);
 				sm.minorPanel[i] = tab;
 			}
 			GameObject help = Blank(At(main, "Panel_Main/Panel_Help"));
 			help.AddComponent<HelpUIManager>();
+			help.SetActive(false);   // a tab without a slot in minorPanel: nothing shows it
 			GameObject setting = Blank(At(main, "Panel_Setting"));
 			setting.AddComponent<SettingUIManager>();
 			GameObject inventory = Blank(Go("Canvas_ItemInventory"));

@@ -462,9 +462,20 @@ namespace UnityEngine
 			{
 				if (c is Transform || c.destroyed) continue;
 				Component n = (Component)memberwiseClone.Invoke(c, null);
+				MonoBehaviour mb = n as MonoBehaviour;
+				if (mb != null && c.GetType().Assembly != typeof(Engine).Assembly)
+				{
+					// A script's copy gets what Unity serializes; its other fields start as a new instance has them.
+					n = (Component)Activator.CreateInstance(c.GetType(), true);
+					foreach (FieldInfo f in Fields(c.GetType()))
+						if (f.DeclaringType.Assembly != typeof(Engine).Assembly && Copied(f)) f.SetValue(n, f.GetValue(c));
+					mb = (MonoBehaviour)n;
+					mb.enabledFlag = c is Behaviour && ((Behaviour)c).enabledFlag;
+					mb.isBlankScript = ((MonoBehaviour)c).isBlankScript;
+					mb.blankMade = c.blankMade;
+				}
 				n.gameObject = go;
 				n.destroyed = false;
-				MonoBehaviour mb = n as MonoBehaviour;
 				if (mb != null)
 				{
 					mb.awoken = false; mb.started = false;
@@ -578,6 +589,21 @@ namespace UnityEngine
 			Object o = (Object)Activator.CreateInstance(type, true);
 			o.name = name;
 			return o;
+		}
+
+		/// <summary>What Instantiate copies of a script: the fields Unity serializes.</summary>
+		static bool Copied(FieldInfo f)
+		{
+			if (f.IsStatic || f.IsInitOnly || f.IsLiteral || f.IsNotSerialized) return false;
+			return (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && SerializableType(f.FieldType);
+		}
+
+		static bool SerializableType(Type t)
+		{
+			if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) return true;
+			if (t.IsArray) return SerializableType(t.GetElementType());
+			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return SerializableType(t.GetGenericArguments()[0]);
+			return t.IsValueType || IsPlainSerializable(t);
 		}
 
 		static bool Serialized(FieldInfo f)

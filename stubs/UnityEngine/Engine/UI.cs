@@ -45,7 +45,7 @@ namespace UnityEngine.Events
 		object ICloneForInstance.CloneFor(Func<Object, Object> map)
 		{
 			UnityEventBase copy = (UnityEventBase)MemberwiseClone();
-			copy.persistent = persistent.Select(c => new PersistentCall { target = map(c.target), method = c.method, argument = c.argument, hasArgument = c.hasArgument }).ToList();
+			copy.persistent = persistent.Select(c => new PersistentCall { target = map(c.target), method = c.method, argument = c.argument is Object ? map((Object)c.argument) : c.argument, hasArgument = c.hasArgument }).ToList();
 			copy.ClearRuntime();
 			return copy;
 		}

@@ -1,0 +1,235 @@
+using System;
+using System.Collections.Generic;
+using System.Net.Http;
+using System.Reflection;
+using System.Reflection.Emit;
+using LitJson;
+using Player;
+using Soomla.Profile;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests
+{
+	public class LoginTests : EngineTest
+	{
+		public LoginTests() { FreshStatics(); }
+
+		public override void Dispose()
+		{
+			base.Dispose();
+			SoomlaProfile.ResetForTest();
+			GooglePlayGames.PlayGamesPlatform.Instance.SignOut();
+			FreshStatics();
+		}
+
+		/// <summary>A new launch of the app: the game's static fields start over, as in a new process.</summary>
+		static void FreshStatics()
+		{
+			foreach (Type t in typeof(GD).Assembly.GetTypes())
+			{
+				if (t.ContainsGenericParameters) continue;
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+				if (t.TypeInitializer == null) continue;
+				// Reflection no longer reruns a static constructor that has run; a call in IL does.
+				DynamicMethod cctor = new DynamicMethod("cctor", null, Type.EmptyTypes, t.Module, true);
+				ILGenerator il = cctor.GetILGenerator();
+				il.Emit(OpCodes.Call, t.TypeInitializer);
+				il.Emit(OpCodes.Ret);
+				cctor.Invoke(null, null);
+			}
+		}
+
+		static StateManager.MAJOR_STATE Major { get { return StateManager.instance.GetMajorState(); } }
+		static StateManager.MINOR_STATE Minor { get { return StateManager.instance.GetMinorState(); } }
+		static string TextAt(string path) { return Host.Resolve(path).GetComponent<Text>().text; }
+		static bool Active(string path) { return Host.Resolve(path) != null; }
+
+		static void Boot()
+		{
+			Host.Boot();
+			Host.Wait(1f);
+		}
+
+		static void SetNick(string nick)
+		{
+			Host.Resolve("Canvas_SetNick/Panel/InputField").GetComponent<InputField>().text = nick;
+			Host.Tap("Canvas_SetNick/Panel/Button_Confirm");
+			Host.Wait(3f);
+		}
+
+		static string NewNick() { return "N" + Guid.NewGuid().ToString("N").Substring(0, 7); }
+
+		/// <summary>A new player logs in with the button and sets a nick: the main screen, on the lobby.</summary>
+		static void NewPlayerOnMain(string loginButton = "Button_Guest")
+		{
+			Boot();
+			Host.Tap("Panel_Login/" + loginButton);
+			Host.Wait(1f);
+			SetNick(NewNick());
+			Assert.Equal(StateManager.MAJOR_STATE.MAIN, Major);
+		}
+
+		/// <summary>A request straight to the server stand-in, as the client would send it.</summary>
+		static JsonData Post(params string[] kv)
+		{
+			var form = new List<KeyValuePair<string, string>>();
+			for (int i = 0; i < kv.Length; i += 2) form.Add(new KeyValuePair<string, string>(kv[i], kv[i + 1]));
+			using (HttpClient client = new HttpClient())
+				return JsonMapper.ToObject(client.PostAsync(GD.cPost, new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result);
+		}
+
+		[Fact]
+		public void GuestLoginGetsItsKeysAndReachesTheMainScreenWithTheServersInfo()
+		{
+			Boot();
+			Host.Tap("Panel_Login/Button_Guest");
+			Host.Wait(1f);
+			JsonData login = Post("ptx", "t001", "Android_ID", SystemInfo.deviceUniqueIdentifier);
+			Assert.Equal(login["IK"].ToString(), GD.LoginData.IK);
+			Assert.Equal(int.Parse(login["Seq"].ToString()), GD.LoginData.Seq);
+			Assert.Equal(StateManager.MAJOR_STATE.SET_NICK, Major);
+			string nick = NewNick();
+			SetNick(nick);
+			Assert.Equal(StateManager.MAJOR_STATE.MAIN, Major);
+
+			// The next launch: a returning guest goes through the loading bar straight to the main screen.
+			FreshStatics();
+			Boot();
+			Host.Tap("Panel_Login/Button_Guest");
+			Host.Wait(0.2f);
+			Assert.True(GameObject.Find("Canvas_Loading").GetComponent<Canvas>().enabled);
+			Assert.True(Host.Resolve("Slider_Loading").GetComponent<Slider>().value > 0);
+			Host.Wait(3f);
+			JsonData info = Post("ptx", "t003", "Seq", GD.LoginData.Seq.ToString());
+			Assert.Equal(StateManager.MAJOR_STATE.MAIN, Major);
+			Assert.Equal(int.Parse(info["IQ"].ToString()), GD.PlayerInfoData.IQ);
+			Assert.Equal(int.Parse(info["Star"].ToString()), GD.PlayerInfoData.Star);
+			Assert.Equal(nick, GD.PlayerInfoData.UserNick);
+			Assert.Equal(info["IQ"].ToString(), TextAt("Panel_IQ/Panel_Content/Text_IQ"));
+			Assert.Equal(info["Star"].ToString(), TextAt("Panel_Star/Text_StarCount"));
+			Assert.Equal(nick, TextAt("Panel_Photo/Text_Nick"));
+			Assert.True(Active("Panel_Main/Panel_Lobby"));
+			Assert.False(Active("Panel_Main/Panel_Trainning"));
+		}
+
+		[Fact]
+		public void ANewPlayersNickIsCheckedThenTakesThePlayerToTheMainScreen()
+		{
+			string other = "other-" + Guid.NewGuid().ToString("N"), taken = NewNick();
+			Boot();
+			Post("ptx", "t001", "Android_ID", other);
+			Post("ptx", "t002", "Android_ID", other, "usernick", taken);
+			Host.Tap("Panel_Login/Button_Guest");
+			Host.Wait(1f);
+			foreach (string refused in new[] { "", "a b", "123456789", taken })
+			{
+				SetNick(refused);
+				Assert.Equal(StateManager.MAJOR_STATE.SET_NICK, Major);
+			}
+			string nick = NewNick();
+			SetNick(nick);
+			Assert.Equal(StateManager.MAJOR_STATE.MAIN, Major);
+			Assert.Equal(nick, TextAt("Panel_Photo/Text_Nick"));
+		}
+
+		[Fact]
+		public void TheMainScreenAsksForThePlayersInfoEveryTenSeconds()
+		{
+			NewPlayerOnMain();
+			int stars = GD.PlayerInfoData.Star;
+			Post("ptx", "t055", "Seq", GD.LoginData.Seq.ToString(), "giftcode", "TEN");
+			Host.Wait(5f);
+			Assert.Equal(stars, GD.PlayerInfoData.Star);
+			Host.Wait(6f);
+			Assert.Equal(stars + 10, GD.PlayerInfoData.Star);
+		}
+
+		[Fact]
+		public void TabsSlideInAndARequestDuringTheSlideIsKept()
+		{
+			NewPlayerOnMain();
+			Host.Tap("Panel_Lobby/Button_Training");
+			Host.Wait(1f);
+			Assert.Equal(StateManager.MINOR_STATE.TRAINNING, Minor);
+			Assert.False(Active("Panel_Main/Panel_Lobby"));
+
+			Host.Tap("Panel_Menu/Toggle_Match");
+			Host.Wait(0.2f);
+			Host.Tap("Panel_Menu/Toggle_Rank");
+			Assert.Equal(StateManager.MINOR_STATE.MATCH, Minor);
+			Host.Wait(1.5f);
+			Assert.Equal(StateManager.MINOR_STATE.RANK, Minor);
+			Assert.True(Host.Resolve("Panel_Menu/Toggle_Rank").GetComponent<Toggle>().isOn);
+			Assert.False(Active("Panel_Main/Panel_Match"));
+			Assert.Equal(Host.Resolve("Panel_Main/Panel_Empty").transform.position, Host.Resolve("Panel_Main/Panel_Rank").transform.position);
+
+			Host.Drag("Panel_Main/Panel_Rank", 200, 0);
+			Host.Wait(1f);
+			Assert.Equal(StateManager.MINOR_STATE.RECORD, Minor);
+			Host.Tap("Panel_Bottom/Button_Home");
+			Host.Wait(1f);
+			Assert.Equal(StateManager.MINOR_STATE.LOBBY, Minor);
+			Assert.True(Active("Panel_Main/Panel_Lobby"));
+			Assert.False(Active("Panel_Main/Panel_Record"));
+		}
+
+		[Fact]
+		public void FacebookLoginNeedsASignedInProfile()
+		{
+			Boot();
+			Host.Tap("Panel_Login/Button_Facebook");
+			Host.Wait(1f);
+			Assert.Equal(StateManager.MAJOR_STATE.LOGIN, Major);
+			Assert.False(GD.LoginData.isLogined);
+
+			SoomlaProfile.LocalProfileId = "fb-" + Guid.NewGuid().ToString("N");
+			Host.Tap("Panel_Login/Button_Facebook");
+			Host.Wait(1f);
+			Assert.Equal(StateManager.MAJOR_STATE.SET_NICK, Major);
+			Assert.Equal(GD.LOGIN_TYPE.FACEBOOK, GD.SnsData.LoginType);
+			JsonData login = Post("ptx", "t001", "Android_ID", SoomlaProfile.LocalProfileId);
+			Assert.Equal(int.Parse(login["Seq"].ToString()), GD.LoginData.Seq);
+		}
+
+		[Fact]
+		public void TheLobbysLikeButtonsLikeThePages()
+		{
+			NewPlayerOnMain();
+			Host.Tap("Panel_Like/Button_FaceBook");
+			Assert.Empty(SoomlaProfile.Likes);
+			Host.Tap("Panel_Like/Button_FaceBook");
+			Host.Tap("Panel_Like/Button_Google");
+			Host.Tap("Button_Google/Button_GooglePlus");
+			Assert.Equal(new[] { Provider.FACEBOOK, Provider.GOOGLE }, SoomlaProfile.Likes.ConvertAll(l => l.Provider));
+			Assert.Equal(GD.communityFacebook.Trim(), SoomlaProfile.Likes[0].PageId);
+		}
+
+		[Fact]
+		public void LogoutReturnsToTheLoginScreenWithTheLoginDataReset()
+		{
+			SoomlaProfile.LocalProfileId = "fb-" + Guid.NewGuid().ToString("N");
+			NewPlayerOnMain("Button_Facebook");
+			int fbSeq = GD.LoginData.Seq;
+			Host.Tap("Panel_Top/Button_Setting");
+			Host.Wait(1f);
+			Host.Tap("Penel_Info/Button_LogOut");
+			Host.Wait(1f);
+			Assert.Equal(StateManager.MAJOR_STATE.LOGIN, Major);
+			Assert.True(GameObject.Find("Canvas_Login").GetComponent<Canvas>().enabled);
+			Assert.False(GameObject.Find("Canvas_Main").GetComponent<Canvas>().enabled);
+			Assert.False(GD.LoginData.isLogined);
+			Assert.Equal(0, GD.LoginData.Seq);
+			Assert.Equal(GD.LOGIN_TYPE.GUEST, GD.SnsData.LoginType);
+			Assert.Equal(0, GD.PlayerInfoData.Star);
+			Assert.False(SoomlaProfile.IsLoggedIn(Provider.FACEBOOK));
+
+			Host.Tap("Panel_Login/Button_Guest");
+			Host.Wait(1f);
+			Assert.Equal(StateManager.MAJOR_STATE.SET_NICK, Major);
+			Assert.NotEqual(fbSeq, GD.LoginData.Seq);
+		}
+	}
+}

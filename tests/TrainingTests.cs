@@ -1,0 +1,246 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net.Http;
+using LitJson;
+using Player;
+using Soomla.Profile;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>
+	/// Training mode from the training tab: five games in a row (one per group), the results screen and its
+	/// buttons, and the way back to the menu, against the server stand-in.
+	/// </summary>
+	public class TrainingTests : EngineTest
+	{
+		const string Res = "Game/Main/Result/Training/";
+		const string Offer = "StoreBox(Clone)/Panel_BG/Panel_OutBox/", Confirm = "StoreBox(Clone)/Panel_2/Panel_OutBox/Layout_Button/";
+		const string Boast = "MessageBox(Clone)/Panel_BG/Panel_BoastFacebook/Panel_BoastFacebook/";
+		const string Message = "MessageBox(Clone)/Panel_BG/Panel_OutBox/";
+
+		public TrainingTests() { Fresh(); }
+
+		public override void Dispose()
+		{
+			base.Dispose();
+			Fresh();
+		}
+
+		/// <summary>A new launch: the game's static fields start over, and no one is signed in to a network.</summary>
+		static void Fresh()
+		{
+			foreach (Type t in typeof(GD).Assembly.GetTypes())
+				if (!t.ContainsGenericParameters && t.TypeInitializer != null) t.TypeInitializer.Invoke(null, null);
+			MessageBox.ReSet();
+			SoomlaProfile.ResetForTest();
+			GooglePlayGames.PlayGamesPlatform.Instance.SignOut();
+			Social.ReportedProgress.Clear();
+			Social.ReportedScores.Clear();
+			AndroidJavaObject.Calls.Clear();
+		}
+
+		static G_DAO.GamePlayData Data { get { return SingleTon<G_DAO>.instance.gamePlayData; } }
+		static G_Command.CommandState State { get { return SingleTon<G_Command>.instance.state; } }
+		static string Text(string path) { return Host.Resolve(path).GetComponent<Text>().text; }
+		static bool Shown(string path) { return Host.Resolve(path) != null; }
+
+		static void WaitFor(Func<bool> done, float seconds = 10f)
+		{
+			for (float t = 0f; !done(); t += Host.FrameTime)
+			{
+				Assert.True(t < seconds, "timed out");
+				Host.Wait(Host.FrameTime);
+			}
+		}
+
+		static JsonData Post(params string[] kv)
+		{
+			var form = new List<KeyValuePair<string, string>>();
+			for (int i = 0; i < kv.Length; i += 2) form.Add(new KeyValuePair<string, string>(kv[i], kv[i + 1]));
+			using (HttpClient client = new HttpClient())
+				return JsonMapper.ToObject(client.PostAsync(GD.cPost, new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result);
+		}
+
+		/// <summary>Signs in (a guest, or through the sign-in stand-in's profile), names the new player and reaches the lobby.</summary>
+		static void Login(string button = "Button_Guest")
+		{
+			Host.Boot();
+			Host.Wait(1f);
+			Host.Tap("Panel_Login/" + button);
+			Host.Wait(3f);
+			Host.Resolve("Canvas_SetNick/Panel/InputField").GetComponent<InputField>().text = "T" + Guid.NewGuid().ToString("N").Substring(0, 7);
+			Host.Tap("Canvas_SetNick/Panel/Button_Confirm");
+			Host.Wait(3f);
+		}
+
+		/// <summary>
+		/// Starts a run from the training tab. The engine's generator is seeded so that SetGameList's first pick
+		/// among the five group-1 games is the fourth: the run opens with G1_4, whose answer the test can read.
+		/// </summary>
+		static G1_4_GC StartTraining()
+		{
+			Host.Tap("Panel_Lobby/Button_Training");
+			Host.Wait(1f);
+			UnityEngine.Random.InitState(Enumerable.Range(0, 100).First(s => new System.Random(s).Next(0, 5) == 3));
+			Host.Tap("Panel_Trainning/Button_Start");
+			WaitFor(() => SingleTon<G_Command>.haveInstance() && State == G_Command.CommandState.isPlayGameSchedule);
+			Assert.Equal("Prefabs/Game/G1_4_Prefabs", Data.gamePrefabName);
+			return UnityEngine.Object.FindObjectOfType<G1_4_GC>();
+		}
+
+		static void Answer(G1_4_GC game, bool right)
+		{
+			Host.Tap(game.qPanel.isSame == right ? "G1_4_Prefabs/Play/Button_Same" : "G1_4_Prefabs/Play/Button_Different");
+		}
+
+		/// <summary>The answers the server holds for the run (t021 reads a play back), without its closing summary.</summary>
+		static List<JsonData> Posted(string groupNo)
+		{
+			JsonData rows = Post("ptx", "t021", "IK", GD.LoginData.IK, "Seq", GD.LoginData.Seq.ToString(), "Group_no", groupNo);
+			return Enumerable.Range(0, rows.Count - 1).Select(i => rows[i]).ToList();
+		}
+
+		static string GroupNo() { return GD.LoginData.Seq + Data.startTime.ToString("yyyy-MM-dd HH:mm:ss.ff"); }
+
+		[Fact]
+		public void ARunOfFiveGamesPostsEveryAnswerShowsTheServersIQAndGoesBackToTheMenu()
+		{
+			Login();
+			G1_4_GC game = StartTraining();
+			Answer(game, true);
+			int points = (int)Data.myIQ;
+			Assert.True(points > 0);
+			string groupNo = GroupNo();
+
+			WaitFor(() => State == G_Command.CommandState.isResultSchedule, 130f);
+			G_DAO.GamePlayData data = Data;
+			Assert.Equal(5, data.currentPlayCount);
+			List<JsonData> posted = Posted(groupNo);
+			Assert.Equal(data.connectCount, posted.Count);
+			Assert.Equal(new[] { "G1", "G2", "G3", "G4", "G5" }, posted.Select(r => r["GameType"].ToString().Substring(0, 2)).Distinct());
+			JsonData right = Assert.Single(posted, r => r["Result"].ToString() == "1");
+			Assert.Equal("G1_4", right["GameType"].ToString());
+			Assert.Equal(points.ToString(), right["IQ"].ToString());
+
+			// The training view: the IQ that t014 returned, the run's own IQ counted up beside it, the group bars.
+			Assert.True(Shown(Res + "IQPanel") && !Shown("Result/Matching") && !Shown("Result/Single"));
+			Host.Wait(3.5f);
+			int iq = (int)data.myIQ;
+			Assert.Equal(iq.ToString(), Text(Res + "IQPanel/IQBar/Score"));
+			Assert.Equal("+" + points, Text(Res + "IQPanel/IQBar/Sliding Area/Handle/Text"));
+			Assert.Equal("1", Text(Res + "AnswerPanel/Correct"));
+			Assert.Equal(points.ToString(), Text(Res + "GraphPanel/Game1/Bar/Score"));
+			Assert.True(Shown(Res + "GraphPanel/Game1/MarkImg"));
+			Assert.Contains(Host.Resolve(Res + "GraphPanel/Game1/MarkImg").GetComponent<Image>().sprite.name, new[] { "best_world1", "best_my1" });
+			Assert.False(Shown(Res + "GraphPanel/Game2/MarkImg"));
+			Assert.Equal(LocalizeString.Get("친구의 순위를 확인해 보세요!", true), Text(Res + "FacebookRank/MessageBox/Message"));
+
+			// Exit: the game goes, the menu comes back on the training tab with the player refreshed.
+			Host.Tap(Res + "Button_Exit");
+			Host.Wait(1.5f);
+			Assert.Null(GameObject.Find("Game"));
+			Assert.False(SingleTon<G_Command>.haveInstance());
+			Assert.True(GameObject.Find("Canvas_Main").GetComponent<Canvas>().enabled);
+			Assert.Equal(StateManager.MINOR_STATE.TRAINNING, StateManager.instance.GetMinorState());
+			Assert.Equal(iq.ToString(), Text("Panel_IQ/Panel_Content/Text_IQ"));
+			Assert.Equal(iq.ToString(), Text("Panel_Trainning/Layout_Fentagon/Panel_Fentagon/Panel_Iq/Text_Iq"));
+			Assert.Equal(points.ToString(), Text("Panel_Trainning/Layout_Best/Panel_Best1/Text_IQ"));
+		}
+
+		[Fact]
+		public void AFacebookPlayersResultsRankFriendsShareBoastInviteAndOpenTheRankTab()
+		{
+			SoomlaProfile.LocalProfileId = "fb-trainer";
+			SoomlaProfile.LocalFriends = new List<string> { "fb-friend" };
+			Login("Button_Facebook");
+			StartTraining();
+			WaitFor(() => State == G_Command.CommandState.isResultSchedule, 130f);
+			// Signed in to Google Play at the menu: the run's IQ goes to the leader board.
+			Assert.Contains(Social.ReportedScores, s => s.Key == GD.GoogleAchieveDatas.GetLeaderBoardID(GD.GoogleAchieveDatas.LeaderBoardType.TrainingAndMatch));
+			// The friends' ranks (t041): the player's own row at least.
+			Assert.False(Shown(Res + "FacebookRank/MessageBox"));
+			Assert.Equal(GD.PlayerInfoData.UserNick, Text(Res + "FacebookRank/FriendRank/Item/MyNickName"));
+
+			foreach (string b in new[] { "Button_Share", "Button_Twitter", "Button_Kakao", "Button_Line" })
+				Host.Tap(Res + "SharePanel/Android/" + b);
+			Assert.Equal(new[] { "SendMsg_AndroidShare", "Tweet_Twitter", "SendMsg_KakaoLink", "SendMsg_LineLink" },
+				AndroidJavaObject.Calls.Where(c => c.ClassName == "com.brain.plugin.SNSPlugin").Select(c => c.Method));
+
+			// Boast: the shutter, the screenshot in the boast box, the upload and a star for it (t006).
+			int stars = GD.PlayerInfoData.Star;
+			Host.Tap(Res + "Button_Boast");
+			Assert.True(Shown("CommonView/Result/CameraShutter"));
+			Host.Wait(0.5f);
+			Assert.False(Shown("CommonView/Result/CameraShutter"));
+			Assert.True(Shown(Boast + "ImagePanel/Image"));
+			Host.Tap(Boast + "Layout_Button/Button_1");
+			Host.Wait(0.5f);
+			Assert.Equal(Provider.FACEBOOK, Assert.Single(SoomlaProfile.Uploads).Provider);
+			Assert.Equal(LocalizeString.Get("스크린샷을 업로드 하는데 성공하였습니다.", true), Text(Message + "LayoutBox/Panel_InBox/Text_Message"));
+			Host.Tap(Message + "Layout_Button/Button_1");
+			Host.Wait(0.5f);
+			Assert.Equal(stars + 10, GD.PlayerInfoData.Star);
+
+			// The friend invite opens the list of Facebook friends.
+			Host.Tap(Res + "FacebookRank/Button_Magnify");
+			Host.Tap(Res + "FacebookRank/MessageBox/Button_Invite");
+			Host.Wait(0.5f);
+			Assert.True(GameObject.Find("Canvas_InviteFriand(Clone)").GetComponent<Canvas>().enabled);
+			Host.Tap("Canvas_InviteFriand(Clone)/Panel_bg/Panel/Button_Close");
+			Host.Wait(0.5f);
+
+			Host.Tap(Res + "Button_Rank");
+			Host.Wait(1.5f);
+			Assert.Null(GameObject.Find("Game"));
+			Assert.Equal(StateManager.MINOR_STATE.RANK, StateManager.instance.GetMinorState());
+		}
+
+		[Fact]
+		public void ASignedInPlayerSharesTheTrainingTabsScreenshotForAStar()
+		{
+			SoomlaProfile.LocalProfileId = "fb-sharer";
+			Login("Button_Facebook");
+			Host.Tap("Panel_Lobby/Button_Training");
+			Host.Wait(1f);
+			int stars = GD.PlayerInfoData.Star;
+			Host.Tap("Panel_Fentagon/Button_ScreenShot");
+			Assert.True(Shown("Canvas_Main/CameraShutter"));
+			Host.Wait(0.5f);
+			Host.Tap(Boast + "Layout_Button/Button_1");
+			Host.Wait(0.5f);
+			Assert.Equal(Provider.FACEBOOK, Assert.Single(SoomlaProfile.Uploads).Provider);
+			Assert.Equal(LocalizeString.Get("스크린샷을 업로드 하는데 성공하였습니다.", true), Text(Message + "LayoutBox/Panel_InBox/Text_Message"));
+			Assert.Equal(stars + 10, GD.PlayerInfoData.Star);
+		}
+
+		[Fact]
+		public void AShieldTakesTheFirstWrongAnswersPenalty()
+		{
+			Login();
+			// The store's offer on entering the menu: a shield for 100 stars.
+			Host.Tap(Offer + "Layout_Button/Button2");
+			Host.Wait(0.5f);
+			Host.Tap(Confirm + "Button_OK");
+			Host.Wait(1f);
+			Host.Tap(Message + "Layout_Button/Button_1");
+
+			G1_4_GC game = StartTraining();
+			Assert.Equal(1, Data.gameItemAbility.shield);
+			Answer(game, true);
+			int points = (int)Data.myIQ;
+			Answer(game, false);
+			Assert.Equal(points, Data.myIQ);
+			Assert.Equal(0, Data.gameItemAbility.shield);
+			Assert.Equal("0", Text("CommonView/Game/Shield/NumBg/Text"));
+			Answer(game, false);
+			Assert.Equal(Math.Max(0, points + Define.GameData.wrongPoint), Data.myIQ);
+			Assert.Equal(2, Data.wrongQuestions);
+			Host.Wait(0.2f);
+			Assert.Equal(new[] { points.ToString(), "0", Define.GameData.wrongPoint.ToString() }, Posted(GroupNo()).Select(r => r["IQ"].ToString()));
+		}
+	}
+}
