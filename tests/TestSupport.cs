@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Net;
@@ -51,9 +52,10 @@ namespace Tests
 			if (statics == null)
 			{
 				statics = new Dictionary<FieldInfo, object>();
-				foreach (Type t in typeof(GD).Assembly.GetTypes())
+				Type[] engine = { typeof(Engine), typeof(Resources), typeof(PlayerPrefs), typeof(Time), typeof(Input), typeof(SystemInfo), typeof(Debug), typeof(UnityEngine.Random) };
+				foreach (Type t in typeof(GD).Assembly.GetTypes().Concat(typeof(GameObject).Assembly.GetTypes()))
 				{
-					if (t.ContainsGenericParameters) continue;
+					if (t.ContainsGenericParameters || engine.Contains(t.DeclaringType ?? t)) continue;
 					RuntimeHelpers.RunClassConstructor(t.TypeHandle);
 					foreach (FieldInfo f in t.GetFields(all))
 						if (!f.IsLiteral) statics[f] = Copy(f.GetValue(null));
@@ -64,6 +66,12 @@ namespace Tests
 			{
 				if (!kv.Key.IsInitOnly) kv.Key.SetValue(null, Copy(kv.Value));
 				else if (kv.Value is Array) Array.Copy((Array)kv.Value, (Array)kv.Key.GetValue(null), ((Array)kv.Value).Length);
+				else if (kv.Value is IList && kv.Value.GetType().IsGenericType)
+				{
+					IList now = (IList)kv.Key.GetValue(null);
+					now.Clear();
+					foreach (object o in (IList)kv.Value) now.Add(o);
+				}
 			}
 		}
 
