@@ -22,6 +22,12 @@ public static class FFani
 		return ani;
 	}
 
+	/// <summary>From the value the property has when the tween begins, to `to` over duration seconds.</summary>
+	public static FFaniMation Tween (Component target, string propertyPath, object to, float duration)
+	{
+		return Tween (target, propertyPath, to, null, duration);
+	}
+
 	/// <summary>A Tween that FFaniManager.StopByName(tag) stops.</summary>
 	public static FFaniMation TweenWithTag (string tag, Component target, string propertyPath, object to, object from = null, float duration = 1f, float delay = 0f, Callback cb = null)
 	{

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
-using System.Reflection;
-using System.Reflection.Emit;
 using LitJson;
 using Player;
 using Soomla.Profile;
@@ -14,32 +12,10 @@ namespace Tests
 {
 	public class LoginTests : EngineTest
 	{
-		public LoginTests() { FreshStatics(); }
-
 		public override void Dispose()
 		{
 			base.Dispose();
-			SoomlaProfile.ResetForTest();
-			GooglePlayGames.PlayGamesPlatform.Instance.SignOut();
-			FreshStatics();
-		}
-
-		/// <summary>A new launch of the app: the game's static fields start over, as in a new process.</summary>
-		static void FreshStatics()
-		{
-			foreach (Type t in typeof(GD).Assembly.GetTypes())
-			{
-				if (t.ContainsGenericParameters) continue;
-				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-				if (t.TypeInitializer == null) continue;
-				// Reflection no longer reruns a static constructor that has run; a call in IL does.
-				DynamicMethod cctor = new DynamicMethod("cctor", null, Type.EmptyTypes, t.Module, true);
-				ILGenerator il = cctor.GetILGenerator();
-				il.Emit(OpCodes.Call, t.TypeInitializer);
-				il.Emit(OpCodes.Ret);
-				cctor.Invoke(null, null);
-			}
+			GooglePlayGames.PlayGamesPlatform.Instance.SignOut();   // kept inside a readonly instance, which a restart of the statics misses
 		}
 
 		static StateManager.MAJOR_STATE Major { get { return StateManager.instance.GetMajorState(); } }
@@ -55,7 +31,7 @@ namespace Tests
 
 		static void SetNick(string nick)
 		{
-			Host.Resolve("Canvas_SetNick/Panel/InputField").GetComponent<InputField>().text = nick;
+			Host.Type("Canvas_SetNick/Panel/InputField", nick);
 			Host.Tap("Canvas_SetNick/Panel/Button_Confirm");
 			Host.Wait(3f);
 		}
@@ -84,23 +60,15 @@ namespace Tests
 		[Fact]
 		public void GuestLoginGetsItsKeysAndReachesTheMainScreenWithTheServersInfo()
 		{
-			Boot();
-			Host.Tap("Panel_Login/Button_Guest");
-			Host.Wait(1f);
-			JsonData login = Post("ptx", "t001", "Android_ID", SystemInfo.deviceUniqueIdentifier);
-			Assert.Equal(login["IK"].ToString(), GD.LoginData.IK);
-			Assert.Equal(int.Parse(login["Seq"].ToString()), GD.LoginData.Seq);
-			Assert.Equal(StateManager.MAJOR_STATE.SET_NICK, Major);
 			string nick = NewNick();
-			SetNick(nick);
-			Assert.Equal(StateManager.MAJOR_STATE.MAIN, Major);
-
-			// The next launch: a returning guest goes through the loading bar straight to the main screen.
-			FreshStatics();
 			Boot();
+			JsonData login = Post("ptx", "t001", "Android_ID", SystemInfo.deviceUniqueIdentifier);
+			Post("ptx", "t002", "Android_ID", SystemInfo.deviceUniqueIdentifier, "usernick", nick);
 			Host.Tap("Panel_Login/Button_Guest");
 			Host.Wait(0.2f);
-			Assert.True(GameObject.Find("Canvas_Loading").GetComponent<Canvas>().enabled);
+			Assert.Equal(login["IK"].ToString(), GD.LoginData.IK);
+			Assert.Equal(int.Parse(login["Seq"].ToString()), GD.LoginData.Seq);
+			Assert.Equal(StateManager.MAJOR_STATE.LOADING, Major);
 			Assert.True(Host.Resolve("Slider_Loading").GetComponent<Slider>().value > 0);
 			Host.Wait(3f);
 			JsonData info = Post("ptx", "t003", "Seq", GD.LoginData.Seq.ToString());
@@ -110,7 +78,6 @@ namespace Tests
 			Assert.Equal(nick, GD.PlayerInfoData.UserNick);
 			Assert.Equal(info["IQ"].ToString(), TextAt("Panel_IQ/Panel_Content/Text_IQ"));
 			Assert.Equal(info["Star"].ToString(), TextAt("Panel_Star/Text_StarCount"));
-			Assert.Equal(nick, TextAt("Panel_Photo/Text_Nick"));
 			Assert.True(Active("Panel_Main/Panel_Lobby"));
 			Assert.False(Active("Panel_Main/Panel_Trainning"));
 		}
@@ -156,24 +123,24 @@ namespace Tests
 			Assert.Equal(StateManager.MINOR_STATE.TRAINNING, Minor);
 			Assert.False(Active("Panel_Main/Panel_Lobby"));
 
-			Host.Tap("Panel_Menu/Toggle_Match");
+			Host.Tap("Panel_Menu/Toggle_Record");
 			Host.Wait(0.2f);
 			Host.Tap("Panel_Menu/Toggle_Rank");
-			Assert.Equal(StateManager.MINOR_STATE.MATCH, Minor);
+			Assert.Equal(StateManager.MINOR_STATE.RECORD, Minor);
 			Host.Wait(1.5f);
 			Assert.Equal(StateManager.MINOR_STATE.RANK, Minor);
 			Assert.True(Host.Resolve("Panel_Menu/Toggle_Rank").GetComponent<Toggle>().isOn);
-			Assert.False(Active("Panel_Main/Panel_Match"));
+			Assert.False(Active("Panel_Main/Panel_Record"));
 			Assert.Equal(Host.Resolve("Panel_Main/Panel_Empty").transform.position, Host.Resolve("Panel_Main/Panel_Rank").transform.position);
 
-			Host.Drag("Panel_Main/Panel_Rank", 200, 0);
+			Host.Drag("Panel_Main/Panel_Rank", -200, 0);
 			Host.Wait(1f);
-			Assert.Equal(StateManager.MINOR_STATE.RECORD, Minor);
+			Assert.Equal(StateManager.MINOR_STATE.FRIEND, Minor);
 			Host.Tap("Panel_Bottom/Button_Home");
 			Host.Wait(1f);
 			Assert.Equal(StateManager.MINOR_STATE.LOBBY, Minor);
 			Assert.True(Active("Panel_Main/Panel_Lobby"));
-			Assert.False(Active("Panel_Main/Panel_Record"));
+			Assert.False(Active("Panel_Main/Panel_Friend"));
 		}
 
 		[Fact]

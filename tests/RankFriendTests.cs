@@ -51,12 +51,10 @@ namespace Tests
 			return all.Count == 0 ? 0 : int.Parse(all[0]["IQ"].ToString());
 		}
 
-		/// <summary>A new launch: the login data an earlier test left in the game's static fields is cleared, as a new process has it.</summary>
 		static void Boot()
 		{
 			Host.Boot();
 			Host.Wait(1f);
-			GD.ResetLoginData();
 		}
 
 		/// <summary>A first login with the button, through the nickname screen to the main screen.</summary>
@@ -64,7 +62,7 @@ namespace Tests
 		{
 			Host.Tap("Panel_Login/" + button);
 			Host.Wait(1f);
-			Host.Resolve("Canvas_SetNick/Panel/InputField").GetComponent<InputField>().text = nick;
+			Host.Type("Canvas_SetNick/Panel/InputField", nick);
 			Host.Tap("Canvas_SetNick/Panel/Button_Confirm");
 			Host.Wait(3f);
 		}
@@ -119,9 +117,10 @@ namespace Tests
 			OpenTab("Button_Rank");
 
 			string content = "Panel_Rank/Panel_List/Panel_ScrollRect/Content";
-			Transform nz = Rows(content).Single(r => r.Find("Panel_Country/Image_Country").GetComponent<Image>().sprite.name == "NZ");
+			List<Transform> countries = Rows(content);
+			Transform nz = countries.Single(r => r.Find("Panel_Country/Image_Country").GetComponent<Image>().sprite.name == "NZ");
 			Assert.Equal("30", TextOf(nz, "Panel_Point/Text"));
-			nz.GetComponent<Button>().Press();
+			Host.Tap(content + "/RankCountryItem(Clone)[" + countries.IndexOf(nz) + "]");
 			Host.Wait(1f);
 
 			List<Transform> rows = Rows(content);
@@ -190,8 +189,8 @@ namespace Tests
 			Assert.All(rows, r => Assert.True(r.GetComponent<Toggle>().isOn));
 			Host.Tap(Invite + "Layout_Button/CheckAll");
 			Assert.All(rows, r => Assert.False(r.GetComponent<Toggle>().isOn));
-			rows[0].GetComponent<Toggle>().Press();
-			rows[2].GetComponent<Toggle>().Press();
+			Host.Tap(Invite + "Panel_List/Content/FriendInviteItem(Clone)[0]");
+			Host.Tap(Invite + "Panel_List/Content/FriendInviteItem(Clone)[2]");
 
 			StringWriter log = new StringWriter();
 			TextWriter console = Console.Out;

@@ -1,19 +1,12 @@
 using System.Collections.Generic;
 using Player;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 namespace Tests
 {
 	public class SettingsTests : EngineTest
 	{
-		public SettingsTests()
-		{
-			MessageBox.ReSet();
-			MyTnkHandler.ReSet();
-		}
-
 		public override void Dispose()
 		{
 			Application.systemLanguage = SystemLanguage.English;
@@ -27,7 +20,7 @@ namespace Tests
 			Host.Wait(1f);
 			Host.Tap("Button_Guest");
 			Host.Wait(3f);
-			Host.Resolve("Panel/InputField").GetComponent<InputField>().text = "s" + System.Guid.NewGuid().ToString("N").Substring(0, 7);
+			Host.Type("Panel/InputField", "s" + System.Guid.NewGuid().ToString("N").Substring(0, 7));
 			Host.Tap("Panel/Button_Confirm");
 			Host.Wait(5f);
 			Host.Tap("StoreBox(Clone)/Panel_BG/Panel_OutBox/Button_Close");

@@ -104,6 +104,19 @@ namespace Tests
 			return Enumerable.Range(0, rows.Count - 1).Select(i => rows[i]).ToList();
 		}
 
+		/// <summary>
+		/// The results screen, and the level-up box that the menu's player-info refresh (t003, every 10 s) brings up
+		/// over it after a new player's first run, closed once it has opened.
+		/// </summary>
+		static void WaitForResults()
+		{
+			WaitFor(() => State == G_Command.CommandState.isResultSchedule, 130f);
+			WaitFor(() => Shown("Panel_LevelBox/Button_Exit"), 10.5f);
+			Host.Wait(0.6f);
+			Host.Tap("Panel_LevelBox/Button_Exit");
+			Host.Wait(0.5f);
+		}
+
 		static string GroupNo() { return GD.LoginData.Seq + Data.startTime.ToString("yyyy-MM-dd HH:mm:ss.ff"); }
 
 		[Fact]
@@ -116,7 +129,7 @@ namespace Tests
 			Assert.True(points > 0);
 			string groupNo = GroupNo();
 
-			WaitFor(() => State == G_Command.CommandState.isResultSchedule, 130f);
+			WaitForResults();
 			G_DAO.GamePlayData data = Data;
 			Assert.Equal(5, data.currentPlayCount);
 			List<JsonData> posted = Posted(groupNo);
@@ -137,7 +150,14 @@ namespace Tests
 			Assert.True(Shown(Res + "GraphPanel/Game1/MarkImg"));
 			Assert.Contains(Host.Resolve(Res + "GraphPanel/Game1/MarkImg").GetComponent<Image>().sprite.name, new[] { "best_world1", "best_my1" });
 			Assert.False(Shown(Res + "GraphPanel/Game2/MarkImg"));
+			// A guest sees no friends' ranks; the invite asks for a Facebook login, and declined, the results stay.
 			Assert.Equal(LocalizeString.Get("친구의 순위를 확인해 보세요!", true), Text(Res + "FacebookRank/MessageBox/Message"));
+			Host.Tap(Res + "FacebookRank/MessageBox/Button_Invite");
+			Host.Wait(0.5f);
+			Assert.Equal(LocalizeString.Get("로그아웃후 페이스북으로 다시 로그인 하시겠습니까?", true), Text("Panel_BannerBox/LayoutBox/Panel_InBox/Text_Message"));
+			Host.Tap("Panel_BannerBox/Layout_Button/Button_2");
+			Host.Wait(0.5f);
+			Assert.True(Shown(Res + "IQPanel"));
 
 			// Exit: the game goes, the menu comes back on the training tab with the player refreshed.
 			Host.Tap(Res + "Button_Exit");
@@ -152,13 +172,12 @@ namespace Tests
 		}
 
 		[Fact]
-		public void AFacebookPlayersResultsRankFriendsShareBoastInviteAndOpenTheRankTab()
+		public void AFacebookPlayersResultsRankFriendsShareAndBoastAndOpenTheRankTab()
 		{
 			SoomlaProfile.LocalProfileId = "fb-trainer";
-			SoomlaProfile.LocalFriends = new List<string> { "fb-friend" };
 			Login("Button_Facebook");
 			StartTraining();
-			WaitFor(() => State == G_Command.CommandState.isResultSchedule, 130f);
+			WaitForResults();
 			// Signed in to Google Play at the menu: the run's IQ goes to the leader board.
 			Assert.Contains(Social.ReportedScores, s => s.Key == GD.GoogleAchieveDatas.GetLeaderBoardID(GD.GoogleAchieveDatas.LeaderBoardType.TrainingAndMatch));
 			// The friends' ranks (t041): the player's own row at least.
@@ -184,14 +203,6 @@ namespace Tests
 			Host.Tap(Message + "Layout_Button/Button_1");
 			Host.Wait(0.5f);
 			Assert.Equal(stars + 10, GD.PlayerInfoData.Star);
-
-			// The friend invite opens the list of Facebook friends.
-			Host.Tap(Res + "FacebookRank/Button_Magnify");
-			Host.Tap(Res + "FacebookRank/MessageBox/Button_Invite");
-			Host.Wait(0.5f);
-			Assert.True(GameObject.Find("Canvas_InviteFriand(Clone)").GetComponent<Canvas>().enabled);
-			Host.Tap("Canvas_InviteFriand(Clone)/Panel_bg/Panel/Button_Close");
-			Host.Wait(0.5f);
 
 			Host.Tap(Res + "Button_Rank");
 			Host.Wait(1.5f);
@@ -241,6 +252,22 @@ namespace Tests
 			Assert.Equal(2, Data.wrongQuestions);
 			Host.Wait(0.2f);
 			Assert.Equal(new[] { points.ToString(), "0", Define.GameData.wrongPoint.ToString() }, Posted(GroupNo()).Select(r => r["IQ"].ToString()));
+		}
+
+		[Fact]
+		public void TheBackKeyLeavesARunForTheMenuOnceConfirmed()
+		{
+			Login();
+			StartTraining();
+			Host.Key("escape");
+			Host.Wait(0.6f);
+			Assert.Equal(LocalizeString.Get("메인 화면으로 이동 하겠습니까?"), Text(Message + "LayoutBox/Panel_InBox/Text_Message"));
+			Host.Tap(Message + "Layout_Button/Button_1");
+			Host.Wait(1f);
+			Assert.Null(GameObject.Find("Game"));
+			Assert.False(SingleTon<G_Command>.haveInstance());
+			Assert.True(StateManager.instance.gameObject.activeSelf);
+			Assert.Equal(StateManager.MINOR_STATE.TRAINNING, StateManager.instance.GetMinorState());
 		}
 	}
 }

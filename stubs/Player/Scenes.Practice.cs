@@ -9,6 +9,9 @@ namespace Player
 	{
 		static void Practice(GameObject tab)
 		{
+			// The list: a scroll view whose Content holds the rows.
+			Add<ScrollRect>(tab, "Panel");
+			At(tab, "Panel/Content");
 		}
 	}
 }

@@ -16,10 +16,11 @@ namespace Player
 			GameObject tabs = At(tab, "Panel_List/Panel_Tab");
 			ToggleGroup group = Add<ToggleGroup>(tabs, null);
 			// Plain objects, not placeholders: nothing is looked up under the toggles. The country tab is on when the screen opens.
-			foreach (string t in new[] { "Toggle_LocalRank", "Toggle_AllRank", "Toggle_MyRank", "Toggle_FriendRank" }) Go(t, tabs.transform);
-			Add<Toggle>(tabs, "Toggle_LocalRank").isOn = true;
 			foreach (string t in new[] { "Toggle_LocalRank", "Toggle_AllRank", "Toggle_MyRank", "Toggle_FriendRank" })
+			{
+				Go(t, tabs.transform).AddComponent<Toggle>().isOn = t == "Toggle_LocalRank";
 				Tgl(tabs, t, r, "OnClickTab", group);
+			}
 		}
 
 		static void Friend(GameObject tab)
