@@ -588,9 +588,11 @@ public class MessageBox : SingleTon<MessageBox> {
 
     public void Destroy()
     {
-        // The lock is cleared before the callback runs, so the callback can open the next box
-        // right away.
+        // The lock is cleared and the box hidden before the callback runs, so the callback can open
+        // the next box right away.
         isEnable = false;
+        boxPanel.gameObject.SetActive(false);
+        GetComponent<Canvas>().enabled = false;
         if (callback != null)
             callback(returnIndex);
         else if (callbackMsg != null)
@@ -598,8 +600,6 @@ public class MessageBox : SingleTon<MessageBox> {
             // Only Boast boxes set callbackMsg, and they also set inputField.
             callbackMsg(returnIndex, inputField.text);
         }
-        boxPanel.gameObject.SetActive(false);
-        GetComponent<Canvas>().enabled = false;
     }
 
     internal static void CloseBox()

@@ -77,12 +77,17 @@ namespace Player
 			if (go == null) { Console.WriteLine("no active object " + path); return false; }
 			if (Covered(go)) { Console.WriteLine(path + " is covered"); return false; }
 			Vector2 pos = go.transform.position;
-			Button b = go.GetComponent<Button>();
-			if (b != null) { b.Press(); return true; }
-			Toggle t = go.GetComponent<Toggle>();
-			if (t != null) { t.Press(); return true; }
 			PointerEventData e = new PointerEventData { position = pos, pressPosition = pos };
 			Input.mousePosition = pos;
+			// A button or toggle takes the click, with every other click handler on its object.
+			Button b = go.GetComponents<Button>().FirstOrDefault();
+			Toggle t = go.GetComponents<Toggle>().FirstOrDefault();
+			if (b != null || t != null)
+			{
+				if (b != null) b.Press(); else t.Press();
+				foreach (IPointerClickHandler h in go.GetComponents<IPointerClickHandler>()) h.OnPointerClick(e);
+				return true;
+			}
 			bool any = Send<IPointerDownHandler>(go, h => h.OnPointerDown(e));
 			any |= Send<IPointerUpHandler>(go, h => h.OnPointerUp(e));
 			any |= Send<IPointerClickHandler>(go, h => h.OnPointerClick(e));
@@ -129,6 +134,9 @@ namespace Player
 		/// </summary>
 		static bool Covered(GameObject go)
 		{
+			// Nothing under a disabled canvas is drawn, so nothing there takes a tap.
+			for (Transform t = go.transform; t != null; t = t.parent)
+				if (t.GetComponents<Canvas>().Any(c => !c.enabled)) return true;
 			for (Transform t = go.transform; t.parent != null; t = t.parent)
 			{
 				if (t.GetComponent<Canvas>() != null) break;

@@ -28,25 +28,26 @@ namespace Player
 			root.AddComponent<Canvas>();
 			G_SubCommand sc = root.AddComponent<G_SubCommand>();
 
-			// The title bar: the players' profiles, time bars and the stage clock.
+			// The title bar: the player's profile, time bar and the stage clock.
 			GameObject title = At(root, "TitleTheme1");
 			sc.titlePanel.titlePanel1 = title;
 			sc.titlePanel.titlePanel2 = At(root, "TitleTheme2");
 			sc.titlePanel.titleTopPanel = At(root, "TitleTop");
 			sc.titlePanel.profilePanel = At(title, "ProfilePanel");
 			Profile(sc.myProfileDatas, At(title, "ProfilePanel/MyProfile"));
-			Profile(sc.otherProfileDatas, At(title, "ProfilePanel/OtherProfile"));
 			Add<Text>(title, "ProfilePanel/MyProfile/StarPanel/StarText");
 			sc.timeDatas.timeBar = Add<Slider>(title, "TimeBar");
 			sc.timeDatas.timeBar.maxValue = 100;
-			sc.timeDatas.otherTimeBar = Add<Slider>(title, "OtherTimeBar");
-			sc.timeDatas.otherTimeBar.maxValue = 100;
 			sc.timeDatas.stageTime = Add<Text>(title, "StageTime").gameObject;
 
-			// Child 0 shows outside a match (the player's five group bars), child 1 in a match.
+			// Child 0 shows outside a match (the player's five group bars), child 1 in a match (the opponent).
 			sc.rightPanel = At(root, "RightPanel");
 			GameObject single = At(sc.rightPanel, "SinglePanel");
-			At(sc.rightPanel, "MatchPanel");
+			GameObject match = At(sc.rightPanel, "MatchPanel");
+			Profile(sc.otherProfileDatas, At(match, "OtherProfile"));
+			sc.timeDatas.otherTimeBar = Add<Slider>(match, "OtherTimeBar");
+			sc.timeDatas.otherTimeBar.maxValue = 100;
+			match.SetActive(false);
 			for (int i = 0; i < sc.myProfileDatas.statBar.Length; i++)
 			{
 				GameObject bar = At(single, "StatBar" + (i + 1));
