@@ -78,6 +78,14 @@ namespace Tests
 			Assert.False(Host.Tap("Button_Start[0]"));
 			Host.Wait(1f);
 			Assert.False(SingleTon<G_Command>.haveInstance());
+			// Without a video the unlock ends at the code's own message, and the row stays locked.
+			Host.Tap("Button_UnLock[0]");
+			Host.Wait(0.5f);
+			Host.Tap("MessageBox(Clone)/Panel_BG/Panel_OutBox/Layout_Button/Button_1");
+			Host.Wait(1f);
+			Assert.True(MessageBox.IsEnable);
+			Assert.Equal(LocalizeString.Get("현재 동영상 광고가 없습니다. 잠시후에 다시 시도해 주십시오"), Host.Resolve("Panel_OutBox/LayoutBox/Panel_InBox/Text_Message").GetComponent<Text>().text);
+			Assert.True(Locked(0));
 		}
 
 		[Fact]
