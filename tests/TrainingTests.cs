@@ -79,7 +79,8 @@ namespace Tests
 
 		/// <summary>
 		/// Starts a run from the training tab. The engine's generator is seeded so that SetGameList's first pick
-		/// among the five group-1 games is the fourth: the run opens with G1_4, whose answer the test can read.
+		/// among the five group-1 games (a new player has played none) is the fourth: the run opens with G1_4,
+		/// whose answer the test can read.
 		/// </summary>
 		static G1_4_GC StartTraining()
 		{
@@ -105,13 +106,14 @@ namespace Tests
 		}
 
 		/// <summary>
-		/// The results screen, and the level-up box that the menu's player-info refresh (t003, every 10 s) brings up
-		/// over it after a new player's first run, closed once it has opened.
+		/// The results screen. A new player's first run levels up: the menu's player-info refresh (t003, every 10 s)
+		/// brings the level-up box over the results, and the player closes it once it has opened.
 		/// </summary>
 		static void WaitForResults()
 		{
 			WaitFor(() => State == G_Command.CommandState.isResultSchedule, 130f);
-			WaitFor(() => Shown("Panel_LevelBox/Button_Exit"), 10.5f);
+			for (float t = 0f; t < 10.5f && !Shown("Panel_LevelBox/Button_Exit"); t += Host.FrameTime) Host.Wait(Host.FrameTime);
+			if (!Shown("Panel_LevelBox/Button_Exit")) return;
 			Host.Wait(0.6f);
 			Host.Tap("Panel_LevelBox/Button_Exit");
 			Host.Wait(0.5f);

@@ -47,7 +47,7 @@ namespace Player
 			roots.Add(state);
 
 			// LOGIN
-			GameObject login = Blank(Go("Canvas_Login"));
+			GameObject login = Blank(Go("Canvas_Login", state.transform));
 			login.AddComponent<Canvas>();
 			LoginManager lm = login.AddComponent<LoginManager>();
 			Btn(login, "Panel_Login/Button_Facebook", lm, "OnClickFacebookButton");
@@ -55,26 +55,23 @@ namespace Player
 			Btn(login, "Panel_Login/Button_Naver", lm, "OnClickNaverButton");
 			Btn(login, "Panel_Login/Button_Guest", lm, "OnClickGuestButton");
 			foreach (Transform b in At(login, "Panel_Login").transform) b.gameObject.SetActive(false);
-			roots.Add(login);
 
 			// LOADING
-			GameObject loading = Blank(Go("Canvas_Loading"));
+			GameObject loading = Blank(Go("Canvas_Loading", state.transform));
 			loading.AddComponent<Canvas>();
 			loading.AddComponent<LoadingUIManager>();
 			Add<Slider>(loading, "Panel_Login/Slider_Loading");
-			roots.Add(loading);
 
 			// SET_NICK
-			GameObject nick = Blank(Go("Canvas_SetNick"));
+			GameObject nick = Blank(Go("Canvas_SetNick", state.transform));
 			nick.AddComponent<Canvas>();
 			SetNickUIManager snm = nick.AddComponent<SetNickUIManager>();
 			InputField input = Add<InputField>(nick, "Panel/InputField");
 			input.textComponent = Add<Text>(nick, "Panel/InputField/Text");
 			Btn(nick, "Panel/Button_Confirm", snm, "OnClickConfirm");
-			roots.Add(nick);
 
 			// MAIN
-			GameObject main = Blank(Go("Canvas_Main"));
+			GameObject main = Blank(Go("Canvas_Main", state.transform));
 			main.AddComponent<Canvas>();
 			// A screen-sized canvas: a tab slides by its width.
 			main.GetComponent<RectTransform>().sizeDelta = new Vector2(Screen.width, Screen.height);
@@ -111,7 +108,6 @@ namespace Player
 			GameObject grades = Blank(Go("Canvas_GradeList"));
 			grades.AddComponent<Canvas>().enabled = false;
 			grades.AddComponent<GradeListUIManager>();
-			roots.Add(main);
 			roots.Add(inventory);
 			roots.Add(grades);
 
