@@ -57,6 +57,21 @@ namespace Tests
 		}
 
 		[Fact]
+		public void AMenuTapPlaysTheMenuClickUnlessSoundEffectsAreOff()
+		{
+			EnterLobby();
+			Host.Tap("Toggle_Training");
+			Assert.Contains("MenuButton", GameObject.Find("SoundPlayer(Clone)").GetComponent<AudioSource>().played);
+			Host.Tap("Panel_Top/Button_Setting");
+			Host.Wait(1f);
+			Host.Tap("Panel_Set/Toggle_SE");
+			Host.Tap("Panel_Buttom/Button_Confirm");
+			Host.Wait(3f);
+			Host.Tap("Toggle_Match");
+			Assert.Null(GameObject.Find("SoundPlayer(Clone)"));
+		}
+
+		[Fact]
 		public void MessageBoxCallsBackWithThePressedButtonAndEscapeGivesZero()
 		{
 			Host.Boot();

@@ -60,6 +60,12 @@ namespace Player
 			return t;
 		}
 
+		/// <summary>The click sound the scene put on a button or toggle, its callback target left empty.</summary>
+		public static void ClickSound(Component c)
+		{
+			Engine.LeaveEmpty(c.gameObject.AddComponent<OnClickSound>());
+		}
+
 		/// <summary>Placeholder part: children and components looked up but not listed are made on demand.</summary>
 		public static GameObject Blank(GameObject go)
 		{

@@ -78,11 +78,10 @@ namespace Player
 			MainUIManager mm = main.AddComponent<MainUIManager>();
 			Add<RectTransform>(main, "Panel_Main/Panel_Empty");
 			ToggleGroup group = Add<ToggleGroup>(main, "Panel_Bottom/Panel_Menu");
-			// Not blank: a tap on a blank object would find a made-up Button before the Toggle.
 			foreach (string t in new[] { "Toggle_Training", "Toggle_Match", "Toggle_Record", "Toggle_Rank", "Toggle_Friend", "Toggle_Practice" })
-				Tgl(Go(t, group.transform), null, mm, "OnToggle", group);
-			Btn(main, "Panel_Bottom/Button_Home", mm, "OnClickHome");
-			Btn(main, "Panel_Top/Button_Setting", mm, "OnClickSetting");
+				ClickSound(Tgl(Go(t, group.transform), null, mm, "OnToggle", group));
+			ClickSound(Btn(main, "Panel_Bottom/Button_Home", mm, "OnClickHome"));
+			ClickSound(Btn(main, "Panel_Top/Button_Setting", mm, "OnClickSetting"));
 			Add<Image>(main, "CameraShutter").gameObject.SetActive(false);
 
 			Type[] tabs = { typeof(LobbyUIManager), typeof(TrainningUIManager), typeof(MatchUIManager), typeof(RecordUIManager), typeof(RankUIManager), typeof(FriendUIManager), typeof(PracticeUIManager) };

@@ -62,6 +62,7 @@ namespace UnityEngine
 			foreach (GameObject go in objects) foreach (Component c in go.components) c.destroyed = true;
 			objects.Clear();
 			destroyQueue.Clear();
+			leftEmpty.Clear();
 			pendingScene = null;
 			Time.time = 0; Time.deltaTime = 0; frameCount = 0;
 			quitRequested = false;
@@ -621,8 +622,12 @@ namespace UnityEngine
 		{
 			foreach (GameObject go in Walk(root, true).ToList())
 				foreach (Component c in go.components.ToArray())
-					if (c is MonoBehaviour && c.GetType().Assembly != typeof(Engine).Assembly) WireFields(c, go.isAsset, 0);
+					if (c is MonoBehaviour && c.GetType().Assembly != typeof(Engine).Assembly && !leftEmpty.Contains(c)) WireFields(c, go.isAsset, 0);
 		}
+
+		static readonly HashSet<Component> leftEmpty = new HashSet<Component>();
+		/// <summary>A script whose empty fields the scene left empty: Wire gives it no placeholders.</summary>
+		public static void LeaveEmpty(Component c) { leftEmpty.Add(c); }
 
 		static void WireFields(object target, bool asset, int depth)
 		{
