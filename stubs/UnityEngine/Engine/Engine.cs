@@ -428,6 +428,15 @@ namespace UnityEngine
 
 		internal static Object Instantiate(Object original, Transform parent)
 		{
+			if ((object)original != null && !(original is Component) && !(original is GameObject))
+			{
+				// An asset (a texture, a sprite): a copy of it, with arrays of its own.
+				Object asset = (Object)memberwiseClone.Invoke(original, null);
+				foreach (FieldInfo f in Fields(asset.GetType()))
+					if (f.GetValue(asset) is Array) f.SetValue(asset, ((Array)f.GetValue(asset)).Clone());
+				asset.name = original.name + "(Clone)";
+				return asset;
+			}
 			GameObject source = original is Component ? ((Component)original).gameObject : original as GameObject;
 			if (source == null) throw new ArgumentException("The Object you want to instantiate is null.");
 			var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
