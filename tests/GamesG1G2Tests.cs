@@ -14,35 +14,6 @@ namespace Tests
 	/// </summary>
 	public class GamesG1G2Tests : EngineTest
 	{
-		public override void Dispose()
-		{
-			Engine.ThrowErrors = false;
-			base.Dispose();
-		}
-
-		static G_DAO.GamePlayData Data { get { return SingleTon<G_DAO>.instance.gamePlayData; } }
-
-		static void WaitFor(Func<bool> done, float seconds = 10f)
-		{
-			for (float t = 0f; !done(); t += Host.FrameTime)
-			{
-				Assert.True(t < seconds, "timed out");
-				Host.Wait(Host.FrameTime);
-			}
-		}
-
-		static T Play<T>(string id) where T : Component
-		{
-			Host.Boot();
-			Host.Wait(1f);
-			GD.DeliveryToGameSceneData.mode = GD.DeliveryToGameSceneData.MODE.PRACTICE;
-			GD.DeliveryToGameSceneData.practiceIndex = id;
-			GD.LoadGameScene();
-			WaitFor(() => SingleTon<G_Command>.haveInstance() && SingleTon<G_Command>.instance.state == G_Command.CommandState.isPlayGameSchedule);
-			Engine.ThrowErrors = true;
-			return UnityEngine.Object.FindObjectOfType<T>();
-		}
-
 		/// <summary>The right answer scores the game's question points; the wrong one after it takes Define.GameData.wrongPoint (IQ floored at 0).</summary>
 		static void RightThenWrong(Action right, Action wrong)
 		{

@@ -10,65 +10,6 @@ namespace Tests
 	/// <summary>The group 3 mini-games, each played alone in practice mode through its host prefab.</summary>
 	public class GamesG3Tests : EngineTest
 	{
-		public GamesG3Tests() { FreshStatics(); }
-
-		public override void Dispose()
-		{
-			base.Dispose();
-			FreshStatics();
-		}
-
-		/// <summary>A new launch of the app: the game's static fields start over, as in a new process.</summary>
-		static void FreshStatics()
-		{
-			foreach (Type t in typeof(GD).Assembly.GetTypes())
-				if (!t.ContainsGenericParameters && t.TypeInitializer != null) t.TypeInitializer.Invoke(null, null);
-		}
-
-		static G_DAO.GamePlayData Data { get { return SingleTon<G_DAO>.instance.gamePlayData; } }
-		static G_Command.CommandState State { get { return SingleTon<G_Command>.instance.state; } }
-
-		static void WaitFor(Func<bool> done, float seconds = 10f)
-		{
-			for (float t = 0f; !done(); t += Host.FrameTime)
-			{
-				Assert.True(t < seconds, "timed out");
-				Host.Wait(Host.FrameTime);
-			}
-		}
-
-		/// <summary>Starts a practice game as the practice tab's Start does, and waits until it plays.</summary>
-		static T Play<T>(string id) where T : Component
-		{
-			Host.Boot();
-			Host.Wait(1f);
-			GD.DeliveryToGameSceneData.mode = GD.DeliveryToGameSceneData.MODE.PRACTICE;
-			GD.DeliveryToGameSceneData.practiceIndex = id;
-			GD.LoadGameScene();
-			WaitFor(() => SingleTon<G_Command>.haveInstance() && State == G_Command.CommandState.isPlayGameSchedule);
-			return UnityEngine.Object.FindObjectOfType<T>();
-		}
-
-		static void AssertCounts(int right, int wrong, float iq)
-		{
-			Assert.Equal(right, Data.correctQuestions);
-			Assert.Equal(wrong, Data.wrongQuestions);
-			Assert.Equal(right, Data.myDataOfEachGame[0].correctCount);
-			Assert.Equal(iq, Data.myIQ, 3);
-		}
-
-		/// <summary>Time-up ends the game: a right answer in the time-up window no longer counts, then play stops.</summary>
-		static void AssertTimeUpEnds(Action rightAnswer)
-		{
-			WaitFor(() => SingleTon<G_SubCommand>.instance.timeDatas.timeUp, 20f);
-			int right = Data.correctQuestions;
-			float iq = Data.myIQ;
-			rightAnswer();
-			Assert.Equal(right, Data.correctQuestions);
-			Assert.Equal(iq, Data.myIQ, 3);
-			WaitFor(() => State != G_Command.CommandState.isPlayGameSchedule, 2f);
-		}
-
 		// ---- G3_1 find the matching pair ----
 
 		static int[] Pair(G3_1_GC gc, bool same)

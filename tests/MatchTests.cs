@@ -21,19 +21,7 @@ namespace Tests
 		/// <summary>Another phone: a new start of the program on a new device, as each test starts.</summary>
 		sealed class Phone : EngineTest { }
 
-		static G_DAO.GamePlayData Data { get { return SingleTon<G_DAO>.instance.gamePlayData; } }
-		static G_Command.CommandState State { get { return SingleTon<G_Command>.instance.state; } }
-		static string Text(string path) { return Host.Resolve(path).GetComponent<Text>().text; }
 		static string Sprite(string path) { return Host.Resolve(path).GetComponent<Image>().sprite.name; }
-
-		static void WaitFor(Func<bool> done, float seconds = 10f)
-		{
-			for (float t = 0f; !done(); t += Host.FrameTime)
-			{
-				Assert.True(t < seconds, "timed out");
-				Host.Wait(Host.FrameTime);
-			}
-		}
 
 		/// <summary>A new guest names the player and reaches the lobby.</summary>
 		static string Login()

@@ -17,19 +17,6 @@ namespace Tests
 	{
 		const string Single = "Game/Main/Result/Single/";
 
-		static G_DAO.GamePlayData Data { get { return SingleTon<G_DAO>.instance.gamePlayData; } }
-		static G_Command.CommandState State { get { return SingleTon<G_Command>.instance.state; } }
-		static string Text(string path) { return Host.Resolve(path).GetComponent<Text>().text; }
-
-		static void WaitFor(Func<bool> done, float seconds = 10f)
-		{
-			for (float t = 0f; !done(); t += Host.FrameTime)
-			{
-				Assert.True(t < seconds, "timed out");
-				Host.Wait(Host.FrameTime);
-			}
-		}
-
 		/// <summary>Starts the game, signs in as a guest (naming a new player) and opens the practice tab.</summary>
 		static void OpenPractice()
 		{

@@ -37,8 +37,6 @@ namespace Tests
 			return GD.PlayerInfoData.Star;
 		}
 
-		static string Text(string path) { return Host.Resolve(path).GetComponent<Text>().text; }
-
 		static void OpenInventory()
 		{
 			Host.Tap("Panel_Lobby/Panel_Like/Button_Addition");

@@ -75,8 +75,56 @@ namespace Tests
 			}
 		}
 
+		protected static G_DAO.GamePlayData Data { get { return SingleTon<G_DAO>.instance.gamePlayData; } }
+		protected static G_Command.CommandState State { get { return SingleTon<G_Command>.instance.state; } }
+		protected static string Text(string path) { return Host.Resolve(path).GetComponent<UnityEngine.UI.Text>().text; }
+
+		/// <summary>Runs frames until done, failing after the given seconds of game time.</summary>
+		protected static void WaitFor(Func<bool> done, float seconds = 10f)
+		{
+			for (float t = 0f; !done(); t += Host.FrameTime)
+			{
+				Assert.True(t < seconds, "timed out");
+				Host.Wait(Host.FrameTime);
+			}
+		}
+
+		/// <summary>Starts a practice game as the practice tab's Start does, and waits until it plays; a script's exception fails the test.</summary>
+		protected static T Play<T>(string id) where T : Component
+		{
+			Host.Boot();
+			Host.Wait(1f);
+			GD.DeliveryToGameSceneData.mode = GD.DeliveryToGameSceneData.MODE.PRACTICE;
+			GD.DeliveryToGameSceneData.practiceIndex = id;
+			GD.LoadGameScene();
+			WaitFor(() => SingleTon<G_Command>.haveInstance() && State == G_Command.CommandState.isPlayGameSchedule);
+			Engine.ThrowErrors = true;
+			return UnityEngine.Object.FindObjectOfType<T>();
+		}
+
+		protected static void AssertCounts(int right, int wrong, float iq)
+		{
+			Assert.Equal(right, Data.correctQuestions);
+			Assert.Equal(wrong, Data.wrongQuestions);
+			Assert.Equal(right, Data.myDataOfEachGame[0].correctCount);
+			Assert.Equal(iq, Data.myIQ, 3);
+		}
+
+		/// <summary>Time-up ends the game: a right answer in the time-up window no longer counts, then play stops.</summary>
+		protected static void AssertTimeUpEnds(Action rightAnswer)
+		{
+			WaitFor(() => SingleTon<G_SubCommand>.instance.timeDatas.timeUp, 20f);
+			int right = Data.correctQuestions;
+			float iq = Data.myIQ;
+			rightAnswer();
+			Assert.Equal(right, Data.correctQuestions);
+			Assert.Equal(iq, Data.myIQ, 3);
+			WaitFor(() => State != G_Command.CommandState.isPlayGameSchedule, 2f);
+		}
+
 		public virtual void Dispose()
 		{
+			Engine.ThrowErrors = false;
 			Engine.Reset();
 			File.Delete(PlayerPrefs.filePath);
 		}

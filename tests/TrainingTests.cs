@@ -43,19 +43,7 @@ namespace Tests
 			AndroidJavaObject.Calls.Clear();
 		}
 
-		static G_DAO.GamePlayData Data { get { return SingleTon<G_DAO>.instance.gamePlayData; } }
-		static G_Command.CommandState State { get { return SingleTon<G_Command>.instance.state; } }
-		static string Text(string path) { return Host.Resolve(path).GetComponent<Text>().text; }
 		static bool Shown(string path) { return Host.Resolve(path) != null; }
-
-		static void WaitFor(Func<bool> done, float seconds = 10f)
-		{
-			for (float t = 0f; !done(); t += Host.FrameTime)
-			{
-				Assert.True(t < seconds, "timed out");
-				Host.Wait(Host.FrameTime);
-			}
-		}
 
 		static JsonData Post(params string[] kv)
 		{
