@@ -12,7 +12,7 @@ namespace Player
 			// Spaceship lanes: cues scroll down two lanes of 8 slots (lane position 0 at the top); the ship sits at the bottom.
 			Resources.prefabs["Prefabs/Game/G1_1_Prefabs"] = () =>
 			{
-				G1_1_GC gc = G12.Game<G1_1_GC>("G1_1_Prefabs");
+				G1_1_GC gc = GamePrefab<G1_1_GC>("G1_1_Prefabs");
 				GameObject g = gc.gameObject;
 				G1_1_GC.QuestionPanel q = gc.questionsPanel;
 				q.questionPanel = At(g, "QuestionPanel");
@@ -30,42 +30,42 @@ namespace Player
 				q.spaceshipPosition = new[] { At(g, "QuestionPanel/ShipLeft"), At(g, "QuestionPanel/ShipRight") };
 				q.spaceshipPosition[0].transform.localPosition = new Vector3(-150, -400, 0);
 				q.spaceshipPosition[1].transform.localPosition = new Vector3(150, -400, 0);
-				q.questionImage = new[] { G12.Spr("Cue_Same"), G12.Spr("Cue_Opposite") };
+				q.questionImage = new[] { Spr("Cue_Same"), Spr("Cue_Opposite") };
 				Btn(g, "Button_Left", gc, "OnButtonEvent", true);
 				Btn(g, "Button_Right", gc, "OnButtonEvent", false);
-				return G12.Root(gc);
+				return Root(gc);
 			};
 
 			// Odd one out: up to 6 cards, one of them with a different shape.
 			Resources.prefabs["Prefabs/Game/G1_2_Prefabs"] = () =>
 			{
-				G1_2_GC gc = G12.Game<G1_2_GC>("G1_2_Prefabs");
+				G1_2_GC gc = GamePrefab<G1_2_GC>("G1_2_Prefabs");
 				GameObject g = gc.gameObject;
 				G1_2_GC.QuestionPanel q = gc.qPanel;
 				q.shape = G12.Shapes(4);
 				q.cards = new GameObject[6];
 				for (int i = 0; i < 6; i++) q.cards[i] = Btn(g, "Cards/Card" + i, gc, "OnButtonClicked", i).gameObject;
-				return G12.Root(gc);
+				return Root(gc);
 			};
 
 			// Card memory: up to 8 cards shown face up, then turned; the target shape shows above them.
 			Resources.prefabs["Prefabs/Game/G1_3_Prefabs"] = () =>
 			{
-				G1_3_GC gc = G12.Game<G1_3_GC>("G1_3_Prefabs");
+				G1_3_GC gc = GamePrefab<G1_3_GC>("G1_3_Prefabs");
 				GameObject g = gc.gameObject;
 				G1_3_GC.QuestionPanel q = gc.qPanel;
 				q.shape = G12.Shapes(8);
-				q.backImage = G12.Spr("Card_Back");
+				q.backImage = Spr("Card_Back");
 				q.qImg = Add<Image>(g, "Question").gameObject;
 				q.cards = new GameObject[8];
 				for (int i = 0; i < 8; i++) q.cards[i] = Btn(g, "Cards/Card" + i, gc, "OnButtonClicked", i).gameObject;
-				return G12.Root(gc);
+				return Root(gc);
 			};
 
 			// Same or different: two rows of up to 5 shapes.
 			Resources.prefabs["Prefabs/Game/G1_4_Prefabs"] = () =>
 			{
-				G1_4_GC gc = G12.Game<G1_4_GC>("G1_4_Prefabs");
+				G1_4_GC gc = GamePrefab<G1_4_GC>("G1_4_Prefabs");
 				GameObject g = gc.gameObject;
 				G1_4_GC.QuestionPanel q = gc.qPanel;
 				q.shape = G12.Shapes(4);
@@ -78,13 +78,13 @@ namespace Player
 				}
 				Btn(g, "Button_Same", gc, "OnButtonEvent", true);
 				Btn(g, "Button_Different", gc, "OnButtonEvent", false);
-				return G12.Root(gc);
+				return Root(gc);
 			};
 
 			// Moles: 9 moles in a 3 x 3 field; child 1 of a mole shows its shape, its button shows while it is up.
 			Resources.prefabs["Prefabs/Game/G1_5_Prefabs"] = () =>
 			{
-				G1_5_GC gc = G12.Game<G1_5_GC>("G1_5_Prefabs");
+				G1_5_GC gc = GamePrefab<G1_5_GC>("G1_5_Prefabs");
 				GameObject g = gc.gameObject;
 				G1_5_GC.QuestionPanel q = gc.qPanel;
 				q.shape = G12.Shapes(6);
@@ -110,15 +110,15 @@ namespace Player
 					q.hits[i] = Add<Image>(g, "Hits/Hit" + i).gameObject;
 					q.hits[i].SetActive(false);
 				}
-				return G12.Root(gc);
+				return Root(gc);
 			};
 
 			// Numbers in order: 9 button slots, each with its number as child 0.
 			Resources.prefabs["Prefabs/Game/G2_1_Prefabs"] = () =>
 			{
-				G2_1_GC gc = G12.Game<G2_1_GC>("G2_1_Prefabs");
+				G2_1_GC gc = GamePrefab<G2_1_GC>("G2_1_Prefabs");
 				GameObject g = gc.gameObject;
-				Sprite forward = G12.Spr("Number_Forward"), reverse = G12.Spr("Number_Reverse");
+				Sprite forward = Spr("Number_Forward"), reverse = Spr("Number_Reverse");
 				for (int i = 0; i < 9; i++)
 				{
 					GameObject b = Btn(g, "Buttons/Button" + (i + 1), gc, "OnButtonEvent", i + 1).gameObject;
@@ -126,34 +126,34 @@ namespace Player
 					Add<Text>(b, "Text");
 					gc.buttons[i] = new G2_1_GC.Buttons { button = b, forwardSprite = forward, reverseSprite = reverse };
 				}
-				return G12.Root(gc);
+				return Root(gc);
 			};
 
 			// Rock-paper-scissors: hand i of the box is beaten by the hand of button i + 2 (mod 3) on the blue box,
 			// and beats the hand of button i + 1 (mod 3) on the red box.
 			Resources.prefabs["Prefabs/Game/G2_2_Prefabs"] = () =>
 			{
-				G2_2_GC gc = G12.Game<G2_2_GC>("G2_2_Prefabs");
+				G2_2_GC gc = GamePrefab<G2_2_GC>("G2_2_Prefabs");
 				GameObject g = gc.gameObject;
 				G2_2_GC.QuestionPanel q = gc.questionsPanel;
 				string[] hands = { "Rock", "Scissors", "Paper" };
 				q.boxPanel = Add<Image>(g, "BoxPanel").gameObject;
-				q.boxBackground = new[] { G12.Spr("Box_Blue"), G12.Spr("Box_Red") };
+				q.boxBackground = new[] { Spr("Box_Blue"), Spr("Box_Red") };
 				q.handList = new GameObject[3];
 				for (int i = 0; i < 3; i++)
 				{
 					q.handList[i] = Add<Image>(g, "BoxPanel/" + hands[i]).gameObject;
 					GameObject b = Btn(g, "Buttons/Button" + (i + 1), gc, "OnButtonEvent", i + 1).gameObject;
 					b.transform.localPosition = new Vector3(-200 + 200 * i, -300, 0);
-					q.buttondatas[i] = new G2_2_GC.QuestionPanel.ButtonDatas { button = b, sucSpr = G12.Spr("Hand_" + hands[i]), failSpr = G12.Spr("Hand_" + hands[i] + "_Fail") };
+					q.buttondatas[i] = new G2_2_GC.QuestionPanel.ButtonDatas { button = b, sucSpr = Spr("Hand_" + hands[i]), failSpr = Spr("Hand_" + hands[i] + "_Fail") };
 				}
-				return G12.Root(gc);
+				return Root(gc);
 			};
 
 			// Swipe the box: boxes come from the back (position 0) to the front (1) and leave to the left (2) or right (3).
 			Resources.prefabs["Prefabs/Game/G2_3_Prefabs"] = () =>
 			{
-				G2_3_GC gc = G12.Game<G2_3_GC>("G2_3_Prefabs");
+				G2_3_GC gc = GamePrefab<G2_3_GC>("G2_3_Prefabs");
 				GameObject g = gc.gameObject;
 				Add<Image>(g, null);
 				G2_3_GC.QuestionPanel q = gc.questionsPanel;
@@ -173,18 +173,18 @@ namespace Player
 					q.questionBox[i].transform.localPosition = at[0];
 					q.questionShape[i] = Add<Image>(q.questionBox[i], "Shape").gameObject;
 				}
-				q.shapeImage = new[] { G12.Spr("Shape_Circle"), G12.Spr("Shape_Triangle"), G12.Spr("Shape_Square") };
-				return G12.Root(gc);
+				q.shapeImage = new[] { Spr("Shape_Circle"), Spr("Shape_Triangle"), Spr("Shape_Square") };
+				return Root(gc);
 			};
 
 			// Swipe the tile: corners up, right, down, left (the images' order); the centre tile and the next one below it.
 			Resources.prefabs["Prefabs/Game/G2_4_Prefabs"] = () =>
 			{
-				G2_4_GC gc = G12.Game<G2_4_GC>("G2_4_Prefabs");
+				G2_4_GC gc = GamePrefab<G2_4_GC>("G2_4_Prefabs");
 				GameObject g = gc.gameObject;
 				Add<Image>(g, null);
 				G2_4_GC.QuestionPanel q = gc.qPanel = new G2_4_GC.QuestionPanel();
-				q.colors = new[] { G12.Spr("Tile_Red"), G12.Spr("Tile_Blue"), G12.Spr("Tile_Green"), G12.Spr("Tile_Yellow"), G12.Spr("Tile_Purple") };
+				q.colors = new[] { Spr("Tile_Red"), Spr("Tile_Blue"), Spr("Tile_Green"), Spr("Tile_Yellow"), Spr("Tile_Purple") };
 				string[] corners = { "Up", "Right", "Down", "Left" };
 				Vector3[] at = { new Vector3(0, 300, 0), new Vector3(300, 0, 0), new Vector3(0, -300, 0), new Vector3(-300, 0, 0) };
 				q.images = new GameObject[4];
@@ -212,14 +212,14 @@ namespace Player
 					fade.fadeWait = 0.2f;
 					q.dummies[i].SetActive(false);
 				}
-				return G12.Root(gc);
+				return Root(gc);
 			};
 
 			// Darts: the target swings between LeftPos and RightPos above the dart; a fever round sends targets from
 			// FeverRightPos to FeverLeftPos. The target and the stuck dart are prefabs of their own (not in the tree).
 			Resources.prefabs["Prefabs/Game/G2_5_Prefabs"] = () =>
 			{
-				G2_5_GC gc = G12.Game<G2_5_GC>("G2_5_Prefabs");
+				G2_5_GC gc = GamePrefab<G2_5_GC>("G2_5_Prefabs");
 				GameObject g = gc.gameObject;
 				Add<Image>(g, null);
 				G2_5_GC.QuestionPanel q = gc.questionsPanel;
@@ -235,7 +235,7 @@ namespace Player
 				q.arrowBack.transform.localPosition = new Vector3(0, -350, 0);
 				q.arrowMid = At(g, "ArrowMid");
 				q.arrowMid.transform.localPosition = new Vector3(0, -300, 0);
-				q.animSprite = new[] { G12.Spr("Dart_Throw1"), G12.Spr("Dart_Throw2"), G12.Spr("Dart_Throw3"), G12.Spr("Dart_Throw4") };
+				q.animSprite = new[] { Spr("Dart_Throw1"), Spr("Dart_Throw2"), Spr("Dart_Throw3"), Spr("Dart_Throw4") };
 
 				q.targetPanel = Go("TargetPanel");
 				q.targetPanel.transform.localPosition = new Vector3(0, 300, 0);
@@ -243,25 +243,12 @@ namespace Player
 				q.inArrowPanel = Go("InArrowPanel");
 				Add<Image>(q.inArrowPanel, "InArrow");
 				Add<Image>(q.inArrowPanel, "Effect");
-				return G12.Root(gc);
+				return Root(gc);
 			};
 		}
 
-		/// <summary>Helpers of the group 1 and 2 tables.</summary>
 		static class G12
 		{
-			/// <summary>A game prefab: its info panel at child 0 and the game, carrying T, at child 1.</summary>
-			public static T Game<T>(string name) where T : Component
-			{
-				GameObject root = Go(name);
-				Blank(Go("Info", root.transform));
-				return Go("Play", root.transform).AddComponent<T>();
-			}
-
-			public static GameObject Root(Component gc) { return gc.transform.parent.gameObject; }
-
-			public static Sprite Spr(string name) { return new Sprite { name = name }; }
-
 			static readonly string[] shapes = { "Circle", "Triangle", "Square", "Star", "Heart", "Diamond", "Moon", "Cross" };
 
 			/// <summary>The first n shape sprites, each its own asset.</summary>

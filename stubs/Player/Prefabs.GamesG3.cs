@@ -16,15 +16,6 @@ namespace Player
 			Resources.prefabs["Prefabs/Game/G3_5_Prefabs"] = G3_5;
 		}
 
-		/// <summary>A game prefab: the info panel at child 0, the game (carrying its script) at child 1.</summary>
-		static GameObject G3Root(string name, out GameObject game)
-		{
-			GameObject root = Go(name);
-			Blank(Go("Info", root.transform));
-			game = Go("Game", root.transform);
-			return root;
-		}
-
 		static GameObject G3Place(GameObject parent, string path, float x, float y)
 		{
 			GameObject go = At(parent, path);
@@ -42,9 +33,8 @@ namespace Player
 		// Find the matching pair: three level boards of buttons (child 0 the symbol), each button calling OnButtonClicked(its index).
 		static GameObject G3_1()
 		{
-			GameObject game;
-			GameObject root = G3Root("G3_1_Prefabs", out game);
-			G3_1_GC gc = game.AddComponent<G3_1_GC>();
+			G3_1_GC gc = GamePrefab<G3_1_GC>("G3_1_Prefabs");
+			GameObject game = gc.gameObject;
 			G3_1_GC.ButtonPanel bp = gc.buttonPanel;
 			bp.sAlphabets = G3Sprites("G3_1", "A", "B", "C", "D", "E", "F", "G", "H", "I", "J");
 			bp.sNumbers = G3Sprites("G3_1", "1", "2", "3", "4", "5", "6", "7", "8", "9", "10");
@@ -68,15 +58,14 @@ namespace Player
 				panel.SetActive(false);
 				bp.bPanels[p] = panel;
 			}
-			return root;
+			return Root(gc);
 		}
 
 		// Colour word vs card colour: four level boards of cards (an Image and a child Text), each calling OnButtonClicked(its index).
 		static GameObject G3_2()
 		{
-			GameObject game;
-			GameObject root = G3Root("G3_2_Prefabs", out game);
-			G3_2_GC gc = game.AddComponent<G3_2_GC>();
+			G3_2_GC gc = GamePrefab<G3_2_GC>("G3_2_Prefabs");
+			GameObject game = gc.gameObject;
 			G3_2_GC.ButtonPanel bp = gc.buttonPanel;
 			bp.cardBG = G3Sprites("G3_2", "card_white", "card_black", "card_red", "card_green", "card_blue", "card_yellow");
 			int[] sizes = { 3, 4, 5, 5 };
@@ -92,16 +81,15 @@ namespace Player
 				panel.SetActive(false);
 				bp.bPanels[p] = panel;
 			}
-			return root;
+			return Root(gc);
 		}
 
 		// Falling balls: GamePanel/Lv1 (2 lines) and Lv2 (3 lines); each line's start places, end circle, ball holder,
 		// and a button calling OnButtonEvent(its 1-based line).
 		static GameObject G3_3()
 		{
-			GameObject game;
-			GameObject root = G3Root("G3_3_Prefabs", out game);
-			G3_3_GC gc = game.AddComponent<G3_3_GC>();
+			G3_3_GC gc = GamePrefab<G3_3_GC>("G3_3_Prefabs");
+			GameObject game = gc.gameObject;
 			for (int lv = 1; lv <= 2; lv++)
 			{
 				GameObject level = At(game, "GamePanel/Lv" + lv);
@@ -117,16 +105,15 @@ namespace Player
 				}
 				level.SetActive(false);
 			}
-			return root;
+			return Root(gc);
 		}
 
 		// The bus's number: GamePanel's two buses (OImage, Text) and the places they move between; ButtonPanel/Button1..3
 		// (a Text at child 0) calling OnButtonEnvent(1..3).
 		static GameObject G3_4()
 		{
-			GameObject game;
-			GameObject root = G3Root("G3_4_Prefabs", out game);
-			G3_4_GC gc = game.AddComponent<G3_4_GC>();
+			G3_4_GC gc = GamePrefab<G3_4_GC>("G3_4_Prefabs");
+			GameObject game = gc.gameObject;
 			GameObject panel = At(game, "GamePanel");
 			foreach (string bus in new[] { "Bus1", "Bus2" })
 			{
@@ -145,15 +132,14 @@ namespace Player
 				Btn(game, "ButtonPanel/Button" + i, gc, "OnButtonEnvent", i);
 				Add<Text>(game, "ButtonPanel/Button" + i + "/Text");
 			}
-			return root;
+			return Root(gc);
 		}
 
 		// Shell game: GamePanel/Lv1's three slots, the cup panel's cups (each with a QuestionMark) calling OnButtonEnvent(0..2), and the coin.
 		static GameObject G3_5()
 		{
-			GameObject game;
-			GameObject root = G3Root("G3_5_Prefabs", out game);
-			G3_5_GC gc = game.AddComponent<G3_5_GC>();
+			G3_5_GC gc = GamePrefab<G3_5_GC>("G3_5_Prefabs");
+			GameObject game = gc.gameObject;
 			GameObject level = At(game, "GamePanel/Lv1");
 			G3Place(level, "LeftPosition", -250f, 0f);
 			G3Place(level, "CenterPosition", 0f, 0f);
@@ -164,7 +150,7 @@ namespace Player
 				Add<Image>(level, "CupPanel/Cup" + (i + 1) + "/QuestionMark");
 			}
 			Add<Image>(level, "Coin");
-			return root;
+			return Root(gc);
 		}
 	}
 }

@@ -11,7 +11,7 @@ namespace Player
 		{
 			Resources.prefabs["Prefabs/Game/G4_1_Prefabs"] = () =>
 			{
-				G4_1_GC gc = G45.Game<G4_1_GC>("G4_1_Prefabs");
+				G4_1_GC gc = GamePrefab<G4_1_GC>("G4_1_Prefabs");
 				GameObject g = gc.gameObject;
 				G4_1_GC.QuestionPanel q = gc.questionsPanel;
 				q.questionPanelObject = At(g, "Question");
@@ -23,15 +23,15 @@ namespace Player
 					q.buttondatas[i] = new G4_1_GC.QuestionPanel.ButtonDatas
 					{
 						button = Btn(g, "Buttons/" + marks[i], gc, "OnButtonEvent", i + 1).gameObject,
-						sucSpr = G45.Spr("Btn_" + marks[i]),
-						failSpr = G45.Spr("Btn_" + marks[i] + "_Fail"),
+						sucSpr = Spr("Btn_" + marks[i]),
+						failSpr = Spr("Btn_" + marks[i] + "_Fail"),
 					};
-				return G45.Root(gc);
+				return Root(gc);
 			};
 
 			Resources.prefabs["Prefabs/Game/G4_2_Prefabs"] = () =>
 			{
-				G4_2_GC gc = G45.Game<G4_2_GC>("G4_2_Prefabs");
+				G4_2_GC gc = GamePrefab<G4_2_GC>("G4_2_Prefabs");
 				GameObject g = gc.gameObject;
 				G4_2_GC.QuestionPanel q = gc.questionsPanel;
 				q.questionRow = new GameObject[7];
@@ -49,17 +49,17 @@ namespace Player
 						Add<Text>(card, "Number");
 					}
 				}
-				q.normalCard = G45.Spr("Card_Normal");
-				q.clickedCard = G45.Spr("Card_Clicked");
-				q.flipedCard = G45.Spr("Card_Fliped");
+				q.normalCard = Spr("Card_Normal");
+				q.clickedCard = Spr("Card_Clicked");
+				q.flipedCard = Spr("Card_Fliped");
 				q.normalNum = Color.black;
 				q.clickedNum = Color.white;
-				return G45.Root(gc);
+				return Root(gc);
 			};
 
 			Resources.prefabs["Prefabs/Game/G4_3_Prefabs"] = () =>
 			{
-				G4_3_GC gc = G45.Game<G4_3_GC>("G4_3_Prefabs");
+				G4_3_GC gc = GamePrefab<G4_3_GC>("G4_3_Prefabs");
 				GameObject g = gc.gameObject;
 				G4_3_GC.QuestionPanel q = gc.questionsPanel;
 				q.questionBox = new GameObject[5];
@@ -76,12 +76,12 @@ namespace Player
 					q.buttonBox[i] = Btn(g, "Buttons/Button" + (i + 1), gc, "OnButtonEvent", i + 1).gameObject;
 					Add<Text>(q.buttonBox[i], "Text").text = (i + 1).ToString();
 				}
-				return G45.Root(gc);
+				return Root(gc);
 			};
 
 			Resources.prefabs["Prefabs/Game/G4_4_Prefabs"] = () =>
 			{
-				G4_4_GC gc = G45.Game<G4_4_GC>("G4_4_Prefabs");
+				G4_4_GC gc = GamePrefab<G4_4_GC>("G4_4_Prefabs");
 				GameObject g = gc.gameObject;
 				G4_4_GC.QuestionPanel q = gc.questionsPanel;
 				Add<Image>(g, "QuestionPanel");
@@ -96,14 +96,14 @@ namespace Player
 					for (int i = 0; i < r + 3; i++) Add<Text>(Btn(q.rowPanel[r], names[i], gc, "OnButtonEvent", i).gameObject, "Text");
 				}
 				string[] colours = { "Red", "Blue", "Green", "Yellow" };
-				for (int i = 0; i < 4; i++) q.imageList[i] = G45.Spr("Question_" + colours[i]);
+				for (int i = 0; i < 4; i++) q.imageList[i] = Spr("Question_" + colours[i]);
 				q.numberColor = new[] { Color.gray, Color.red, Color.blue, Color.green, Color.yellow };
-				return G45.Root(gc);
+				return Root(gc);
 			};
 
 			Resources.prefabs["Prefabs/Game/G4_5_Prefabs"] = () =>
 			{
-				G4_5_GC gc = G45.Game<G4_5_GC>("G4_5_Prefabs");
+				G4_5_GC gc = GamePrefab<G4_5_GC>("G4_5_Prefabs");
 				GameObject g = gc.gameObject;
 				G4_5_GC.QuestionPanel q = gc.qPanel;
 				q.questionPanel = At(g, "Question");
@@ -116,12 +116,12 @@ namespace Player
 				q.answerPanel = At(g, "Answer");
 				q.aPanels = new[] { At(g, "Answer/Buttons") };
 				for (int i = 0; i < 4; i++) Add<Text>(Btn(q.aPanels[0], "Button" + (i + 1), gc, "OnButtonClicked", i).gameObject, "Text");
-				return G45.Root(gc);
+				return Root(gc);
 			};
 
 			Resources.prefabs["Prefabs/Game/G5_1_Prefabs"] = () =>
 			{
-				G5_1_GC gc = G45.Game<G5_1_GC>("G5_1_Prefabs");
+				G5_1_GC gc = GamePrefab<G5_1_GC>("G5_1_Prefabs");
 				GameObject g = gc.gameObject;
 				G5_1_GC.ButtonDatas d = gc.buttonDatas;
 				for (int p = 0; p < 3; p++)
@@ -134,16 +134,16 @@ namespace Player
 				d.memorizeButton = Btn(g, "Memorize", gc, "OnButtonEvent", 0).gameObject;
 				for (int i = 0; i < 6; i++)
 				{
-					d.noticeImages[i] = G45.Spr("Notice_" + (G5_1_GC.ColorType)i);
-					d.clickImages[i] = G45.Spr("Click_" + (G5_1_GC.ColorType)i);
+					d.noticeImages[i] = Spr("Notice_" + (G5_1_GC.ColorType)i);
+					d.clickImages[i] = Spr("Click_" + (G5_1_GC.ColorType)i);
 				}
-				d.blackImage = G45.Spr("Black");
-				return G45.Root(gc);
+				d.blackImage = Spr("Black");
+				return Root(gc);
 			};
 
 			Resources.prefabs["Prefabs/Game/G5_2_Prefabs"] = () =>
 			{
-				G5_2_GC gc = G45.Game<G5_2_GC>("G5_2_Prefabs");
+				G5_2_GC gc = GamePrefab<G5_2_GC>("G5_2_Prefabs");
 				GameObject g = gc.gameObject;
 				G5_2_GC.Datas d = gc.datas;
 				d.questionPanel = At(g, "Question");
@@ -159,14 +159,14 @@ namespace Player
 					d.qPanels[p].SetActive(false);
 					d.aPanels[p].SetActive(false);
 				}
-				d.cardBG = new[] { G45.Spr("Card_Blue"), G45.Spr("Card_Red"), G45.Spr("Card_Back") };
+				d.cardBG = new[] { Spr("Card_Blue"), Spr("Card_Red"), Spr("Card_Back") };
 				gc.memorizedBtn = Btn(d.questionPanel, "Memorized", gc, "MemorizedBtn").gameObject;
-				return G45.Root(gc);
+				return Root(gc);
 			};
 
 			Resources.prefabs["Prefabs/Game/G5_3_Prefabs"] = () =>
 			{
-				G5_3_GC gc = G45.Game<G5_3_GC>("G5_3_Prefabs");
+				G5_3_GC gc = GamePrefab<G5_3_GC>("G5_3_Prefabs");
 				GameObject g = gc.gameObject;
 				Add<Image>(g, null);
 				G5_3_GC.QuestionPanel q = gc.questionsPanel;
@@ -183,12 +183,12 @@ namespace Player
 					q.questionCard[i] = Add<Image>(g, "Cards/Card" + i).gameObject;
 					Add<Text>(q.questionCard[i], "Text");
 				}
-				return G45.Root(gc);
+				return Root(gc);
 			};
 
 			Resources.prefabs["Prefabs/Game/G5_4_Prefabs"] = () =>
 			{
-				G5_4_GC gc = G45.Game<G5_4_GC>("G5_4_Prefabs");
+				G5_4_GC gc = GamePrefab<G5_4_GC>("G5_4_Prefabs");
 				GameObject g = gc.gameObject;
 				foreach (string house in new[] { "Red", "Blue" })
 				{
@@ -200,12 +200,12 @@ namespace Player
 				Add<Image>(g, "Line");
 				string[] answers = { "RedMore", "Same", "BlueMore" };
 				for (int i = 0; i < 3; i++) Btn(g, "ButtonPanel/" + answers[i], gc, "OnButtonEvent", i);
-				return G45.Root(gc);
+				return Root(gc);
 			};
 
 			Resources.prefabs["Prefabs/Game/G5_5_Prefabs"] = () =>
 			{
-				G5_5_GC gc = G45.Game<G5_5_GC>("G5_5_Prefabs");
+				G5_5_GC gc = GamePrefab<G5_5_GC>("G5_5_Prefabs");
 				GameObject g = gc.gameObject;
 				GameObject list = At(g, "QuestionList");
 				Add<Image>(list, "MovePanel/Shape");
@@ -219,25 +219,9 @@ namespace Player
 						Btn(g, "ButtonPanel/Row" + r + "/Button" + i, gc, "OnButtonEvent", i);
 						Add<Image>(g, "ButtonPanel/Row" + r + "/Button" + i + "/Panel");
 					}
-				gc.questionsPanel.shapeList = new[] { G45.Spr("Shape_Circle"), G45.Spr("Shape_Triangle"), G45.Spr("Shape_Square"), G45.Spr("Shape_Star") };
-				return G45.Root(gc);
+				gc.questionsPanel.shapeList = new[] { Spr("Shape_Circle"), Spr("Shape_Triangle"), Spr("Shape_Square"), Spr("Shape_Star") };
+				return Root(gc);
 			};
-		}
-
-		/// <summary>Helpers of the group 4 and 5 tables.</summary>
-		static class G45
-		{
-			/// <summary>A game prefab: its info panel at child 0 and the game, carrying T, at child 1.</summary>
-			public static T Game<T>(string name) where T : Component
-			{
-				GameObject root = Go(name);
-				Go("Info", root.transform);
-				return Go("Play", root.transform).AddComponent<T>();
-			}
-
-			public static GameObject Root(Component gc) { return gc.transform.parent.gameObject; }
-
-			public static Sprite Spr(string name) { return new Sprite { name = name }; }
 		}
 	}
 }

@@ -14,6 +14,19 @@ namespace Player
 		static partial void RankFriend();
 		static partial void Store();
 
+		/// <summary>A game prefab: its info panel at child 0 and the game, carrying T, at child 1.</summary>
+		static T GamePrefab<T>(string name) where T : Component
+		{
+			GameObject root = Go(name);
+			Blank(Go("Info", root.transform));
+			return Go("Play", root.transform).AddComponent<T>();
+		}
+
+		static GameObject Root(Component game) { return game.transform.parent.gameObject; }
+
+		/// <summary>A blank sprite, named as the art was.</summary>
+		static Sprite Spr(string name) { return new Sprite { name = name }; }
+
 		public static void Register()
 		{
 			Resources.prefabs.Clear();
