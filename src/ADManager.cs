@@ -3,7 +3,6 @@ using System.Collections;
 using UnityEngine.Advertisements;
 
 /// <summary>
-/// 광고 매니져
 /// Ads of the game. A rewarded video reaches PracticeUIManager.AdResult only when the ad SDK
 /// reports it finished; nothing here grants a reward by itself.
 /// </summary>
@@ -68,11 +67,11 @@ public static class ADManager
 
 	public static void HideAD(AdType type)
 	{
-		// 배너를 띄우지 않았으므로 숨길 것도 없다. (no banner was shown, so none to hide)
+		// No banner was shown, so there is none to hide.
 	}
 
 	public static void CheckTapjoyMoney()
 	{
-		// 오퍼월이 없으므로 받을 포인트도 없다. (no offerwall, so nothing to collect)
+		// No offerwall, so there is nothing to collect.
 	}
 }

@@ -28,7 +28,6 @@ public class FFaniMation
 	Vector3 endValue;
 
 	FFani.Callback onFinish;
-	FFani.Callback onUpdate;
 	FFani.Callback onStop;
 
 	internal FFaniMation (Component target, string path, object to, object from, float duration, float delay)
@@ -46,11 +45,10 @@ public class FFaniMation
 		this.delay = delay;
 	}
 
-	/// <summary>finish: when it completes; update: each frame it runs; stop: when Stop ends it.</summary>
+	/// <summary>finish: when it completes; stop: when Stop ends it. No caller passes an update callback.</summary>
 	public FFaniMation Remind (FFani.Callback finish, FFani.Callback update = null, FFani.Callback stop = null)
 	{
 		onFinish = finish;
-		onUpdate = update;
 		onStop = stop;
 		return this;
 	}
@@ -88,8 +86,6 @@ public class FFaniMation
 		float left = Run (dt);
 		if (state != "running")
 			return 0f;
-		if (onUpdate != null)
-			onUpdate ();
 		if (left < 0f)
 			return 0f;
 		state = "finished";

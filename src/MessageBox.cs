@@ -359,6 +359,9 @@ public class MessageBox : SingleTon<MessageBox> {
 
     void Show2()
     {
+        // No open animation: the box shows at full size, and closes by scaling down.
+        type = ShowAnimationType.SCAILING;
+        boxPanel.localScale = new Vector3(1, 1, 1);
         GetComponent<Canvas>().enabled = true;
         SoundManager.PlaySound(SoundManager.SOUND_TYPE.PopUp);
     }
@@ -462,8 +465,7 @@ public class MessageBox : SingleTon<MessageBox> {
         messageBox.StartCoroutine(GD.LoadPicture(imgurl, delegate (Sprite sprite) {
             messageBox.transform.FindChild("Panel_BG").FindChild("Panel_EventBanner").GetComponent<Image>().sprite = sprite;
         }));
-        messageBox.type = ShowAnimationType.SCAILING;
-        messageBox.Show();
+        messageBox.Show2();
     }
 
     internal static void ShowCoupon(int couponIndex)
@@ -492,8 +494,7 @@ public class MessageBox : SingleTon<MessageBox> {
 
         // couponIndex must be a valid index into noodles, set up in the Inspector.
         messageBox.noodleImage.sprite = messageBox.noodles[couponIndex];
-        messageBox.type = ShowAnimationType.SCAILING;
-        messageBox.Show();
+        messageBox.Show2();
     }
 
 
@@ -519,8 +520,7 @@ public class MessageBox : SingleTon<MessageBox> {
         }
         messageBox.Init(BoxType.Noodle);
         messageBox.noodleImage.sprite = messageBox.noodles[couponIndex];
-        messageBox.type = ShowAnimationType.SCAILING;
-        messageBox.Show();
+        messageBox.Show2();
     }
 
     #region ClickButton
