@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Player;
+using Soomla.Profile;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -23,13 +24,13 @@ namespace Tests
 
 		static string Sprite(string path) { return Host.Resolve(path).GetComponent<Image>().sprite.name; }
 
-		/// <summary>A new guest names the player and reaches the lobby.</summary>
-		static string Login()
+		/// <summary>A new player logs in with the button, names the player and reaches the lobby.</summary>
+		static string Login(string button = "Button_Guest")
 		{
 			string nick = "M" + Guid.NewGuid().ToString("N").Substring(0, 7);
 			Host.Boot();
 			Host.Wait(1f);
-			Host.Tap("Panel_Login/Button_Guest");
+			Host.Tap("Panel_Login/" + button);
 			Host.Wait(3f);
 			Host.Type("Canvas_SetNick/Panel/InputField", nick);
 			Host.Tap("Canvas_SetNick/Panel/Button_Confirm");
@@ -220,6 +221,40 @@ namespace Tests
 			Assert.Equal(group, GD.DeliveryToGameSceneData.groupNO);
 			Assert.Equal(opponent, Text("OtherProfile/NickName"));
 			Assert.Equal("Prefabs/Game/G1_4_Prefabs", Data.gamePrefabName);
+		}
+
+		[Fact]
+		public void AMatchStartedFromAFriendsRowIsPlayedToItsResult()
+		{
+			// A Facebook friend, better in IQ, with one recorded run; then this player, on a new phone, reaches grade 3.
+			string friendId = "fb-" + Guid.NewGuid().ToString("N");
+			SoomlaProfile.LocalProfileId = friendId;
+			string friend = Login("Button_Facebook");
+			Train(3);
+			string prefs = PlayerPrefs.filePath;
+			new Phone();
+			File.Delete(prefs);
+			SoomlaProfile.LocalProfileId = "fb-" + Guid.NewGuid().ToString("N");
+			SoomlaProfile.LocalFriends = new List<string> { friendId };
+			Login("Button_Facebook");
+			Train(2);
+			Train(0);
+			Assert.Equal(3, GD.PlayerInfoData.Grade);
+
+			// The friend's row challenges (t023, then t021), and the match is played out to its result.
+			Host.Tap("Panel_Bottom/Button_Home");
+			Host.Wait(1f);
+			Host.Tap("Panel_Lobby/Button_Friend");
+			Host.Wait(2f);
+			Host.Tap("Panel_Friend/Panel_ScrollRect/Content/FriandItem(Clone)/Button");
+			WaitFor(() => SingleTon<G_Command>.haveInstance() && State == G_Command.CommandState.isPlayGameSchedule);
+			Assert.Equal(GD.DeliveryToGameSceneData.MODE.MATCH, GD.DeliveryToGameSceneData.mode);
+			Assert.Equal(friend, Text("OtherProfile/NickName"));
+			Assert.Equal("Prefabs/Game/G1_4_Prefabs", Data.gamePrefabName);
+			Assert.Equal(5, PlayMatch().Count);
+			Host.Wait(6f);
+			Assert.Equal("lose_1", Sprite(Res + "ScorePanel/MyWinOrLoseImg"));
+			Assert.Equal("win_1", Sprite(Res + "ScorePanel/OtherWinOrLoseImg"));
 		}
 	}
 }
