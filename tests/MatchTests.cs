@@ -237,7 +237,7 @@ namespace Tests
 			SoomlaProfile.LocalProfileId = "fb-" + Guid.NewGuid().ToString("N");
 			SoomlaProfile.LocalFriends = new List<string> { friendId };
 			Login("Button_Facebook");
-			Train(2);
+			Train(1);
 			Train(0);
 			Assert.Equal(3, GD.PlayerInfoData.Grade);
 

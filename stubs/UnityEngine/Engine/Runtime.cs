@@ -10,9 +10,6 @@ namespace UnityEngine
 	{
 		public static float deltaTime { get; internal set; }
 		public static float time { get; internal set; }
-		public static float unscaledDeltaTime { get { return deltaTime; } }
-		public static float realtimeSinceStartup { get { return time; } }
-		public static float timeScale = 1f;
 		public static int frameCount { get { return Engine.frameCount; } }
 	}
 
@@ -24,9 +21,6 @@ namespace UnityEngine
 		public static void PressKey(KeyCode key) { down.Add(key); }
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
 		public static bool GetKey(KeyCode key) { return down.Contains(key); }
-		public static bool GetMouseButtonDown(int b) { return false; }
-		public static bool GetMouseButton(int b) { return false; }
-		public static int touchCount { get { return 0; } }
 		internal static void EndFrame() { down.Clear(); }
 		internal static void Reset() { down.Clear(); mousePosition = Vector3.zero; }
 	}
@@ -37,10 +31,7 @@ namespace UnityEngine
 		public static SystemLanguage systemLanguage = ParseLanguage(Environment.GetEnvironmentVariable("SYSTEM_LANGUAGE"));
 		public static readonly List<string> openedUrls = new List<string>();
 		public static bool isEditor { get { return false; } }
-		public static bool isMobilePlatform { get { return true; } }
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-		public static string persistentDataPath { get { return Path.GetTempPath(); } }
-		public static int targetFrameRate;
 		public static string loadedLevelName { get; internal set; }
 
 		static SystemLanguage ParseLanguage(string s)
@@ -69,22 +60,18 @@ namespace UnityEngine
 			Engine.pendingLoad = op;
 			return op;
 		}
-		public static void LoadLevel(string name) { LoadLevelAsync(name); }
 	}
 
 	public static class Screen
 	{
 		public static int width = 720;
 		public static int height = 1280;
-		public static int sleepTimeout;
 	}
 
 	public static class SystemInfo
 	{
 		/// <summary>The device id: the setting DEVICE_ID, else one made for this machine.</summary>
 		public static string deviceUniqueIdentifier = Environment.GetEnvironmentVariable("DEVICE_ID") ?? ("device-" + Environment.MachineName);
-		public static string deviceModel { get { return "StandIn"; } }
-		public static string operatingSystem { get { return "Android OS"; } }
 	}
 
 	public static class Debug
@@ -97,7 +84,6 @@ namespace UnityEngine
 		public static void LogWarning(object message, Object context) { LogWarning(message); }
 		public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
 		public static void LogError(object message, Object context) { LogError(message); }
-		public static void LogException(Exception e) { LogError(e); }
 	}
 
 	public static class PlayerPrefs
@@ -136,13 +122,6 @@ namespace UnityEngine
 
 		public static int GetInt(string key, int defaultValue = 0) { string v; int i; return Values.TryGetValue(key, out v) && int.TryParse(v, out i) ? i : defaultValue; }
 		public static void SetInt(string key, int value) { Set(key, value.ToString()); }
-		public static float GetFloat(string key, float defaultValue = 0) { string v; float f; return Values.TryGetValue(key, out v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out f) ? f : defaultValue; }
-		public static void SetFloat(string key, float value) { Set(key, value.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
-		public static string GetString(string key, string defaultValue = "") { string v; return Values.TryGetValue(key, out v) ? v : defaultValue; }
-		public static void SetString(string key, string value) { Set(key, value ?? ""); }
-		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-		public static void DeleteKey(string key) { Values.Remove(key); Save(); }
-		public static void DeleteAll() { Values.Clear(); Save(); }
 	}
 
 	public class TextAsset : Object
@@ -196,7 +175,6 @@ namespace UnityEngine
 		public readonly List<string> played = new List<string>();
 		public void Play() { isPlaying = clip != null; if (clip != null) played.Add(clip.name); }
 		public void Stop() { isPlaying = false; }
-		public void Pause() { isPlaying = false; }
 		public void PlayOneShot(AudioClip c) { if (c != null) played.Add(c.name); }
 		public void PlayOneShot(AudioClip c, float volumeScale) { PlayOneShot(c); }
 	}
@@ -205,9 +183,6 @@ namespace UnityEngine
 	{
 		public int playing;
 		public void Play(int stateNameHash) { playing = stateNameHash; }
-		public void Play(string stateName) { playing = stateName.GetHashCode(); }
-		public void SetTrigger(string name) { }
-		public void SetBool(string name, bool value) { }
 	}
 
 	public class Camera : Behaviour
@@ -290,7 +265,5 @@ namespace UnityEngine
 			if (!folders.TryGetValue(path, out names)) return new T[0];
 			return names.Select(n => Load<T>(path + "/" + n)).Where(o => o != null).ToArray();
 		}
-
-		public static void UnloadUnusedAssets() { }
 	}
 }

@@ -110,11 +110,8 @@ namespace UnityEngine.EventSystems
 
 namespace UnityEngine.SceneManagement
 {
-	public static class SceneManager
-	{
-		public static void LoadScene(string name) { Application.LoadLevelAsync(name); }
-		public static AsyncOperation LoadSceneAsync(string name) { return Application.LoadLevelAsync(name); }
-	}
+	/// <summary>Only makes `using UnityEngine.SceneManagement;` compile: a namespace exists only if it holds a type.</summary>
+	internal static class NamespaceAnchor { }
 }
 
 namespace UnityEngine.UI
@@ -127,7 +124,6 @@ namespace UnityEngine.UI
 		public bool raycastTarget = true;
 		public RectTransform rectTransform { get { return transform as RectTransform; } }
 		public virtual void SetAllDirty() { }
-		public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { color.a = alpha; }
 	}
 
 	public class MaskableGraphic : Graphic { }
@@ -136,11 +132,9 @@ namespace UnityEngine.UI
 	{
 		public enum Type { Simple, Sliced, Tiled, Filled }
 		public Sprite sprite;
-		public Sprite overrideSprite;
 		public float fillAmount = 1f;
 		public Type type;
 		public bool preserveAspect;
-		public void SetNativeSize() { }
 	}
 
 	public class RawImage : MaskableGraphic
@@ -246,7 +240,6 @@ namespace UnityEngine.UI
 		[Serializable] public class SubmitEvent : UnityEvent<string> { }
 		public SubmitEvent onEndEdit = new SubmitEvent();
 		public Text textComponent;
-		public int characterLimit;
 		string t = "";
 		public string text { get { return t; } set { t = value ?? ""; if (textComponent != null) textComponent.text = t; } }
 	}

@@ -11,7 +11,6 @@ namespace UnityEngine
 		internal readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
 		public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, string>(fieldName, value ?? "")); }
 		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
-		public void AddBinaryData(string fieldName, byte[] contents, string fileName = null, string mimeType = null) { AddField(fieldName, Convert.ToBase64String(contents)); }
 	}
 
 	public class WWW : IDisposable
@@ -57,6 +56,5 @@ namespace UnityEngine
 		/// <summary>A picture: there is no renderer, so a blank texture named after the URL.</summary>
 		public Texture2D texture { get { return new Texture2D(4, 4) { name = url }; } }
 		public void Dispose() { }
-		public static string EscapeURL(string s) { return Uri.EscapeDataString(s ?? ""); }
 	}
 }

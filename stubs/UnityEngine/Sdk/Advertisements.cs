@@ -8,7 +8,6 @@ namespace UnityEngine.Advertisements
 	public class ShowOptions
 	{
 		public Action<ShowResult> resultCallback { get; set; }
-		public string gamerSid { get; set; }
 	}
 
 	public static class Advertisement
@@ -16,26 +15,14 @@ namespace UnityEngine.Advertisements
 		/// <summary>Test hook: while true, IsReady answers true and the next Show finishes its video (and clears it).</summary>
 		public static bool testVideoReady;
 
-		/// <summary>How many times Show was called.</summary>
-		public static int showCount;
-
-		public static bool isInitialized { get; private set; }
-
 		/// <summary>Test hook: the next video shown completes (ShowResult.Finished).</summary>
 		public static void CompleteNextVideoForTest() { testVideoReady = true; }
 
-		public static void Initialize(string gameId, bool testMode) { isInitialized = true; }
-
-		public static bool IsReady() { return IsReady(null); }
-		public static bool IsReady(string placementId) { return testVideoReady; }
-
-		public static void Show() { Show(null, null); }
-		public static void Show(string placementId) { Show(placementId, null); }
+		public static bool IsReady() { return testVideoReady; }
 
 		/// <summary>Without the test hook, no ad: the callback gets ShowResult.Failed at once.</summary>
 		public static void Show(string placementId, ShowOptions options)
 		{
-			showCount++;
 			ShowResult result = testVideoReady ? ShowResult.Finished : ShowResult.Failed;
 			testVideoReady = false;
 			Debug.Log("Advertisement.Show(" + placementId + "): " + result);

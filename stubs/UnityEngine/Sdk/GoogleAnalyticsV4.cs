@@ -6,20 +6,9 @@ public class GoogleAnalyticsV4 : MonoBehaviour
 {
 	/// <summary>Every screen name logged, in order.</summary>
 	[HideInInspector] public List<string> loggedScreens = new List<string>();
-	[HideInInspector] public int sessionsStarted, dispatches;
 
-	public void DispatchHits() { dispatches++; }
-	public void StartSession() { sessionsStarted++; }
+	public void DispatchHits() { }
+	public void StartSession() { }
 
-	/// <summary>Logs the screen through a hit builder, as LogScreen(AppViewHitBuilder) does.</summary>
-	public void LogScreen(string title) { LogScreen(new AppViewHitBuilder().SetScreenName(title)); }
-
-	public void LogScreen(AppViewHitBuilder builder) { loggedScreens.Add(builder.GetScreenName()); }
-}
-
-public class AppViewHitBuilder
-{
-	string screenName = string.Empty;
-	public AppViewHitBuilder SetScreenName(string screenName) { this.screenName = screenName; return this; }
-	public string GetScreenName() { return screenName; }
+	public void LogScreen(string title) { loggedScreens.Add(title); }
 }

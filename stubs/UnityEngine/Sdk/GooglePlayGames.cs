@@ -9,8 +9,6 @@ namespace UnityEngine.SocialPlatforms
 	public interface ILocalUser
 	{
 		bool authenticated { get; }
-		string id { get; }
-		string userName { get; }
 		void Authenticate(Action<bool> callback);
 	}
 }
@@ -28,22 +26,13 @@ namespace GooglePlayGames
 		/// <summary>Makes Play Games the platform behind UnityEngine.Social (it always is here).</summary>
 		public static PlayGamesPlatform Activate() { return instance; }
 
-		public void Authenticate(Action<bool> callback) { user.Authenticate(callback); }
 		public void SignOut() { user.signedIn = null; }
-
-		/// <summary>Recorded in Social.ReportedProgress as (id, steps).</summary>
-		public void IncrementAchievement(string achievementId, int steps, Action<bool> callback)
-		{
-			Social.Record(Social.ReportedProgress, achievementId, steps, callback);
-		}
 
 		/// <summary>Signs in Soomla.Profile.SoomlaProfile.LocalProfileId, or fails when it is not set.</summary>
 		class LocalUser : ILocalUser
 		{
 			internal string signedIn;
 			public bool authenticated { get { return signedIn != null; } }
-			public string id { get { return signedIn ?? string.Empty; } }
-			public string userName { get { return signedIn ?? string.Empty; } }
 			public void Authenticate(Action<bool> callback)
 			{
 				string profile = Soomla.Profile.SoomlaProfile.LocalProfileId;
@@ -61,12 +50,11 @@ namespace UnityEngine
 		/// <summary>What was reported, in order: (achievement id, progress) and (leaderboard id, score).</summary>
 		public static readonly List<KeyValuePair<string, double>> ReportedProgress = new List<KeyValuePair<string, double>>();
 		public static readonly List<KeyValuePair<string, double>> ReportedScores = new List<KeyValuePair<string, double>>();
-		public static int AchievementsUIShown, LeaderboardUIShown;
 
 		public static ILocalUser localUser { get { return GooglePlayGames.PlayGamesPlatform.Instance.localUser; } }
 
-		public static void ShowAchievementsUI() { AchievementsUIShown++; Debug.Log("Social.ShowAchievementsUI"); }
-		public static void ShowLeaderboardUI() { LeaderboardUIShown++; Debug.Log("Social.ShowLeaderboardUI"); }
+		public static void ShowAchievementsUI() { Debug.Log("Social.ShowAchievementsUI"); }
+		public static void ShowLeaderboardUI() { Debug.Log("Social.ShowLeaderboardUI"); }
 
 		/// <summary>Recorded (only when the local user is authenticated); the callback gets whether it was.</summary>
 		public static void ReportProgress(string achievementID, double progress, Action<bool> callback)

@@ -26,13 +26,6 @@ namespace TnkAd
 		/// <summary>The ad names requested, in order.</summary>
 		public readonly List<string> requests = new List<string>();
 
-		/// <summary>Loads nothing: answers onFailure on the handler at once.</summary>
-		public void prepareInterstitialAd(string logicName, string handlerName)
-		{
-			requests.Add(logicName);
-			Fail();
-		}
-
 		/// <summary>Shows nothing: answers onFailure on the handler at once.</summary>
 		public void showInterstitialAd(string logicName)
 		{
