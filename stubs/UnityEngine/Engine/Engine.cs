@@ -19,7 +19,6 @@ namespace UnityEngine
 	{
 		public bool isDone { get; internal set; }
 		public float progress { get { return isDone ? 1f : 0f; } }
-		public bool allowSceneActivation = true;
 	}
 
 	public sealed class Coroutine : YieldInstruction
@@ -41,7 +40,7 @@ namespace UnityEngine
 
 	public static class Engine
 	{
-		public class Invocation { public string method; public float at; public float repeat; }
+		public class Invocation { public string method; public float at; }
 
 		static readonly List<GameObject> objects = new List<GameObject>();
 		static readonly List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
@@ -272,7 +271,7 @@ namespace UnityEngine
 			foreach (Invocation inv in mb.invokes.ToArray())
 			{
 				if (inv.at > Time.time + 1e-5f || mb.destroyed || !mb.invokes.Contains(inv)) continue;
-				if (inv.repeat > 0) inv.at += inv.repeat; else mb.invokes.Remove(inv);
+				mb.invokes.Remove(inv);
 				CallByName(mb, inv.method, null);
 			}
 		}

@@ -38,7 +38,6 @@ namespace UnityEngine
 
 		public static void Destroy(Object obj) { Destroy(obj, 0f); }
 		public static void Destroy(Object obj, float t) { if (!IsNull(obj)) Engine.QueueDestroy(obj, t); }
-		public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) Engine.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object obj)
 		{
 			GameObject go = obj is Component ? ((Component)obj).gameObject : obj as GameObject;
@@ -170,14 +169,8 @@ namespace UnityEngine
 				Debug.LogError("SendMessage " + methodName + " has no receiver on " + name);
 		}
 		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
-		public void BroadcastMessage(string methodName, object value = null)
-		{
-			foreach (GameObject go in Engine.Walk(this, false)) go.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-		}
 
 		public static GameObject Find(string name) { return Engine.Find(name); }
-		public static GameObject FindWithTag(string tag) { return Engine.AllLive().FirstOrDefault(g => g.activeInHierarchy && g.tag == tag); }
-		public bool CompareTag(string t) { return tag == t; }
 	}
 
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
@@ -202,7 +195,6 @@ namespace UnityEngine
 		public void SendMessage(string methodName) { _gameObject.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { _gameObject.SendMessage(methodName, value); }
 		public void SendMessage(string methodName, object value, SendMessageOptions o) { _gameObject.SendMessage(methodName, value, o); }
-		public bool CompareTag(string t) { return _gameObject.tag == t; }
 	}
 
 	public class Behaviour : Component
@@ -218,7 +210,6 @@ namespace UnityEngine
 				Engine.EnabledChanged(this, value);
 			}
 		}
-		public bool isActiveAndEnabled { get { return enabledFlag && gameObject.activeInHierarchy; } }
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -227,7 +218,6 @@ namespace UnityEngine
 		internal List<Coroutine> coroutines = new List<Coroutine>();
 		internal List<Engine.Invocation> invokes = new List<Engine.Invocation>();
 
-		public bool useGUILayout;
 
 		public static void print(object message) { Debug.Log(message); }
 
@@ -246,8 +236,7 @@ namespace UnityEngine
 		public void StopCoroutine(string methodName) { foreach (Coroutine c in coroutines.ToArray()) if (c.methodName == methodName) c.Stop(); }
 		public void StopAllCoroutines() { foreach (Coroutine c in coroutines.ToArray()) c.Stop(); }
 
-		public void Invoke(string methodName, float time) { invokes.Add(new Engine.Invocation { method = methodName, at = Time.time + time, repeat = -1 }); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { invokes.Add(new Engine.Invocation { method = methodName, at = Time.time + time, repeat = repeatRate }); }
+		public void Invoke(string methodName, float time) { invokes.Add(new Engine.Invocation { method = methodName, at = Time.time + time }); }
 		public void CancelInvoke() { invokes.Clear(); }
 		public void CancelInvoke(string methodName) { invokes.RemoveAll(i => i.method == methodName); }
 		public bool IsInvoking(string methodName) { return invokes.Any(i => i.method == methodName); }
@@ -281,15 +270,6 @@ namespace UnityEngine
 		static Quaternion Inverse(Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
-		public Vector3 lossyScale
-		{
-			get
-			{
-				Vector3 s = localScale;
-				for (Transform p = _parent; p != null; p = p._parent) s = new Vector3(s.x * p.localScale.x, s.y * p.localScale.y, s.z * p.localScale.z);
-				return s;
-			}
-		}
 
 		public void SetParent(Transform p) { SetParent(p, true); }
 		public void SetParent(Transform p, bool worldPositionStays)
@@ -324,7 +304,6 @@ namespace UnityEngine
 			return t;
 		}
 		public Transform FindChild(string path) { return Find(path); }
-		public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t._parent) if (t == p) return true; return false; }
 
 		public int GetSiblingIndex() { return _parent == null ? 0 : _parent.children.IndexOf(this); }
 		public void SetSiblingIndex(int index)
@@ -335,7 +314,6 @@ namespace UnityEngine
 		}
 		public void SetAsFirstSibling() { SetSiblingIndex(0); }
 		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-		public void DetachChildren() { foreach (Transform c in children.ToArray()) c.SetParent(null); }
 
 		public void Translate(Vector3 v) { Translate(v, Space.Self); }
 		public void Translate(Vector3 v, Space space) { position = position + v; }
@@ -355,7 +333,6 @@ namespace UnityEngine
 	{
 		public Vector2 sizeDelta = new Vector2(100, 100);
 		public Vector2 anchorMin, anchorMax, pivot = new Vector2(0.5f, 0.5f);
-		public Vector2 anchoredPosition { get { return localPosition; } set { localPosition = new Vector3(value.x, value.y, localPosition.z); } }
 		public Rect rect { get { return new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y); } }
 	}
 }

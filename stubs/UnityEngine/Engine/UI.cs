@@ -46,38 +46,18 @@ namespace UnityEngine.Events
 		{
 			UnityEventBase copy = (UnityEventBase)MemberwiseClone();
 			copy.persistent = persistent.Select(c => new PersistentCall { target = map(c.target), method = c.method, argument = c.argument is Object ? map((Object)c.argument) : c.argument, hasArgument = c.hasArgument }).ToList();
-			copy.ClearRuntime();
 			return copy;
 		}
-		protected virtual void ClearRuntime() { }
 	}
 
 	public class UnityEvent : UnityEventBase
 	{
-		List<UnityAction> calls = new List<UnityAction>();
-		public void AddListener(UnityAction a) { calls.Add(a); }
-		public void RemoveListener(UnityAction a) { calls.Remove(a); }
-		public void RemoveAllListeners() { calls.Clear(); }
-		public void Invoke()
-		{
-			InvokePersistent(null, false);
-			foreach (UnityAction a in calls.ToArray()) a();
-		}
-		protected override void ClearRuntime() { calls = new List<UnityAction>(); }
+		public void Invoke() { InvokePersistent(null, false); }
 	}
 
 	public class UnityEvent<T0> : UnityEventBase
 	{
-		List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
-		public void AddListener(UnityAction<T0> a) { calls.Add(a); }
-		public void RemoveListener(UnityAction<T0> a) { calls.Remove(a); }
-		public void RemoveAllListeners() { calls.Clear(); }
-		public void Invoke(T0 arg)
-		{
-			InvokePersistent(arg, true);
-			foreach (UnityAction<T0> a in calls.ToArray()) a(arg);
-		}
-		protected override void ClearRuntime() { calls = new List<UnityAction<T0>>(); }
+		public void Invoke(T0 arg) { InvokePersistent(arg, true); }
 	}
 }
 
