@@ -219,7 +219,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void AShieldTakesTheFirstWrongAnswersPenalty()
+		public void AShieldTakesTheFirstWrongAnswersPenaltyAndItsChargeIsSpent()
 		{
 			Login();
 			// The store's offer on entering the menu: a shield for 100 stars.
@@ -242,6 +242,11 @@ namespace Tests
 			Assert.Equal(2, Data.wrongQuestions);
 			Host.Wait(0.2f);
 			Assert.Equal(new[] { points.ToString(), "0", Define.GameData.wrongPoint.ToString() }, Posted(GroupNo()).Select(r => r["IQ"].ToString()));
+			// After the run the inventory (t052) no longer holds the shield: its one charge is spent.
+			WaitForResults();
+			ItemInventory.GetItemList();
+			Host.Wait(0.2f);
+			Assert.DoesNotContain(ItemInventory.itemList, i => i.ItemCode == 101);
 		}
 
 		[Fact]

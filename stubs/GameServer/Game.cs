@@ -48,6 +48,7 @@ namespace GameServerStub
 			public Dictionary<int, Item> Items = new Dictionary<int, Item>();
 			public List<string[]> Coupons = new List<string[]>(); // { gifttype, GiftKey }
 			public string LastOffer = "";
+			public int Shield; // the shield the client's inventory picks from the item rows it was last sent (ItemInventory.GetShieldItem)
 			public int Grade { get { return 1 + Exp / 100; } }
 		}
 
@@ -264,12 +265,18 @@ namespace GameServerStub
 
 		#region Plays
 
-		/// <summary>One answer of a play; t021 hands these to an opponent's match.</summary>
+		/// <summary>
+		/// One answer of a play; t021 hands these to an opponent's match. Only training and match runs
+		/// post answers, and a wrong one with IQ 0 is a mistake the shield absorbed: it spends a charge.
+		/// </summary>
 		string AddAnswer(Player p, Dictionary<string, string> f)
 		{
 			Session s = SessionOf(p, Get(f, "Group_no"));
 			s.Answers.Add(new Answer { GameType = Get(f, "gametype"), Regdate = Get(f, "regdate"), PickTime = Int(f, "picktime"),
 				IQ = Int(f, "IQ"), Result = Int(f, "Result"), Order = answerOrder++ });
+			Item shield;
+			if (Get(f, "Result") == "0" && Int(f, "IQ") == 0 && p.Items.TryGetValue(p.Shield, out shield) && shield.Count > 0)
+				shield.Count--;
 			return Out(R("flag", "0"));
 		}
 
@@ -492,6 +499,7 @@ namespace GameServerStub
 
 		List<Dictionary<string, string>> ItemRows(Player p)
 		{
+			p.Shield = ActiveItems(p).Where(i => i.Code >= 100 && i.Code < 200).OrderByDescending(i => i.Count).Select(i => i.Code).FirstOrDefault();
 			return ActiveItems(p).Select(i => R("flag", "0", "itemCode", i.Code, "FinishDate", i.Finish.ToString(TimeFormat, CultureInfo.InvariantCulture),
 				"nCnt", i.Count, "IQ", Items[i.Code].IQ, "EXP", Items[i.Code].Exp, "STAR", 0)).ToList();
 		}
