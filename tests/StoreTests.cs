@@ -121,21 +121,33 @@ namespace Tests
 			Assert.Equal(stars, Stars());
 		}
 
+		/// <summary>The lobby shows the coupon button only in Korea; its handler opens the input.</summary>
+		static void EnterGiftCode(string code)
+		{
+			LobbyUIManager.instance.OnClickItemInputCoupon();
+			Host.Wait(0.2f);
+			Host.Resolve("Panel_InputCoupon/LayoutBox/Panel_InBox/InputField").GetComponent<InputField>().text = code;
+			Host.Tap("Panel_InputCoupon/LayoutBox/Layout_Button/Button_OK");
+			Host.Wait(0.5f);
+		}
+
 		[Fact]
-		public void AGiftCodeAddsStars()
+		public void AGiftCodePaysItsStarsOnceAndAnUnknownOneIsRefused()
 		{
 			Login();
 			int stars = Stars();
 
-			// The lobby shows the coupon button only in Korea; its handler opens the input.
-			LobbyUIManager.instance.OnClickItemInputCoupon();
-			Host.Wait(0.2f);
-			Host.Resolve("Panel_InputCoupon/LayoutBox/Panel_InBox/InputField").GetComponent<InputField>().text = "WELCOME";
-			Host.Tap("Panel_InputCoupon/LayoutBox/Layout_Button/Button_OK");
-			Host.Wait(0.5f);
+			EnterGiftCode("WELCOME");
+			Assert.Equal(stars + 25, GD.PlayerInfoData.Star);
+			Assert.Equal(stars + 25, Stars());
 
-			Assert.Equal(stars + 10, GD.PlayerInfoData.Star);
-			Assert.Equal(stars + 10, Stars());
+			foreach (var c in new[] { new[] { "WELCOME", "해당 쿠폰은 계정당 1회 만 사용가능합니다." }, new[] { "NOSUCH", "없는 쿠폰 번호 입니다." } })
+			{
+				EnterGiftCode(c[0]);
+				Assert.Equal(LocalizeString.Get(c[1]), Text("MessageBox(Clone)/Panel_BG/Panel_OutBox/LayoutBox/Panel_InBox/Text_Message"));
+				Host.Tap("MessageBox(Clone)/Panel_BG/Panel_OutBox/Layout_Button/Button_1");
+			}
+			Assert.Equal(stars + 25, Stars());
 		}
 
 		[Fact]

@@ -35,7 +35,23 @@ namespace GameServerStub
 			{ 400, new ItemDef(200, 1, 7, 10, 0) },
 			{ 500, new ItemDef(100, 1, 365, 0, 0) },
 		};
-		const int StarBoxStars = 50, GiftCodeStars = 10, ShareStars = 10;
+		const int StarBoxStars = 50, ShareStars = 10;
+
+		// Settings of the server, read at its start (README): GIFT_CODES lists the valid gift codes
+		// and what each pays ("SPRING26:10,WELCOME:5").
+		readonly Dictionary<string, int> giftCodes = GiftCodes(Environment.GetEnvironmentVariable("GIFT_CODES"));
+
+		static Dictionary<string, int> GiftCodes(string setting)
+		{
+			var codes = new Dictionary<string, int>();
+			foreach (string entry in (setting ?? string.Empty).Split(',', StringSplitOptions.RemoveEmptyEntries))
+			{
+				string[] kv = entry.Split(':');
+				int stars;
+				if (kv.Length == 2 && int.TryParse(kv[1], out stars)) codes[kv[0].Trim()] = stars;
+			}
+			return codes;
+		}
 
 		class Item { public int Code, Count; public DateTime Finish; }
 
@@ -541,13 +557,14 @@ namespace GameServerStub
 			return Out(R("flag", "0", "Star", StarBoxStars));
 		}
 
-		/// <summary>Any non-empty code pays once per player.</summary>
+		/// <summary>A code of GIFT_CODES pays its stars once per player; "1" is no such code, "3" one used already.</summary>
 		string GiftCode(Player p, string code)
 		{
-			if (code.Length == 0) return Out(R("flag", "1", "ReturnValue", "1", "Star", "0"));
+			int stars;
+			if (!giftCodes.TryGetValue(code, out stars)) return Out(R("flag", "1", "ReturnValue", "1", "Star", "0"));
 			if (!p.Claimed.Add("gift " + code)) return Out(R("flag", "1", "ReturnValue", "3", "Star", "0"));
-			p.Star += GiftCodeStars;
-			return Out(R("flag", "0", "ReturnValue", "0", "Star", GiftCodeStars));
+			p.Star += stars;
+			return Out(R("flag", "0", "ReturnValue", "0", "Star", stars));
 		}
 
 		static string[] Coupon(Player p, string key) { return p.Coupons.FirstOrDefault(c => c[1] == key); }
