@@ -28,7 +28,7 @@ namespace Tests
 		{
 			if (server == null)
 			{
-				Environment.SetEnvironmentVariable("GIFT_CODES", "WELCOME:25");   // the server's settings, read at its start
+				Environment.SetEnvironmentVariable("GIFT_CODES", "WELCOME:25,TEN:10");   // the server's settings, read at its start
 				server = new GameServerStub.GameServer(0);
 				server.Start();
 				HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + server.Port);
