@@ -40,6 +40,8 @@ namespace GameServerStub
 		// Settings of the server, read at its start (README): GIFT_CODES lists the valid gift codes
 		// and what each pays ("SPRING26:10,WELCOME:5").
 		readonly Dictionary<string, int> giftCodes = GiftCodes(Environment.GetEnvironmentVariable("GIFT_CODES"));
+		// COUPON_ON: the coupon kind (1-5) that each player wins once, with their next reward or result answer.
+		readonly int couponOn = int.TryParse(Environment.GetEnvironmentVariable("COUPON_ON"), out int kind) && kind >= 1 && kind <= 5 ? kind : 0;
 
 		static Dictionary<string, int> GiftCodes(string setting)
 		{
@@ -339,7 +341,7 @@ namespace GameServerStub
 			}
 			// PS..PC: the player's average per group over finished plays, the scale of the result bars.
 			List<Session> mine = Finished(p).ToList();
-			var reply = R("flag", "0", "IQ", p.IQ, "CouponOn", "0");
+			var reply = R("flag", "0", "IQ", p.IQ, "CouponOn", WonCoupon(p));
 			string[] names = { "S", "M", "J", "O", "C" };
 			for (int g = 0; g < 5; g++)
 			{
@@ -505,7 +507,15 @@ namespace GameServerStub
 			}
 			if (key != null && !p.Claimed.Add(key)) return Out(R("flag", "1", "ReturnValue", "2", "CouponOn", "0"));
 			p.Star += stars;
-			return Out(R("flag", "0", "CouponOn", "0"));
+			return Out(R("flag", "0", "CouponOn", WonCoupon(p)));
+		}
+
+		/// <summary>CouponOn of a successful reward or result answer: the COUPON_ON kind, won once and put in the player's coupons; else "0".</summary>
+		string WonCoupon(Player p)
+		{
+			if (couponOn == 0 || !p.Claimed.Add("coupon " + couponOn)) return "0";
+			p.Coupons.Add(new[] { couponOn.ToString(CultureInfo.InvariantCulture), "C" + p.Seq + "-W" + couponOn });
+			return couponOn.ToString(CultureInfo.InvariantCulture);
 		}
 
 		IEnumerable<Item> ActiveItems(Player p)
