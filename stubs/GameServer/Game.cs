@@ -42,6 +42,9 @@ namespace GameServerStub
 		readonly Dictionary<string, int> giftCodes = GiftCodes(Environment.GetEnvironmentVariable("GIFT_CODES"));
 		// COUPON_ON: the coupon kind (1-5) that each player wins once, with their next reward or result answer.
 		readonly int couponOn = int.TryParse(Environment.GetEnvironmentVariable("COUPON_ON"), out int kind) && kind >= 1 && kind <= 5 ? kind : 0;
+		// GATE_VER: the version the gate answers (130 unless set); EVENT_IMGURL: the day's event banner, none unless set.
+		readonly string gateVer = Environment.GetEnvironmentVariable("GATE_VER") ?? "130";
+		readonly string eventImg = Environment.GetEnvironmentVariable("EVENT_IMGURL") ?? string.Empty;
 
 		static Dictionary<string, int> GiftCodes(string setting)
 		{
@@ -107,7 +110,7 @@ namespace GameServerStub
 
 		public string Gate()
 		{
-			return Out(R("cPost", Host + "Brain.asp", "ver", "130", "event", "0", "imgurl", ""));
+			return Out(R("cPost", Host + "Brain.asp", "ver", gateVer, "event", eventImg.Length > 0 ? "1" : "0", "imgurl", eventImg));
 		}
 
 		public string ExitAd()
