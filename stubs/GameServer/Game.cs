@@ -35,7 +35,28 @@ namespace GameServerStub
 			{ 400, new ItemDef(200, 1, 7, 10, 0) },
 			{ 500, new ItemDef(100, 1, 365, 0, 0) },
 		};
-		const int StarBoxStars = 50, GiftCodeStars = 10, ShareStars = 10;
+		const int StarBoxStars = 50, ShareStars = 10;
+
+		// Settings of the server, read at its start (README): GIFT_CODES lists the valid gift codes
+		// and what each pays ("SPRING26:10,WELCOME:5").
+		readonly Dictionary<string, int> giftCodes = GiftCodes(Environment.GetEnvironmentVariable("GIFT_CODES"));
+		// COUPON_ON: the coupon kind (1-5) that each player wins once, with their next reward or result answer.
+		readonly int couponOn = int.TryParse(Environment.GetEnvironmentVariable("COUPON_ON"), out int kind) && kind >= 1 && kind <= 5 ? kind : 0;
+		// GATE_VER: the version the gate answers (130 unless set); EVENT_IMGURL: the day's event banner, none unless set.
+		readonly string gateVer = Environment.GetEnvironmentVariable("GATE_VER") ?? "130";
+		readonly string eventImg = Environment.GetEnvironmentVariable("EVENT_IMGURL") ?? string.Empty;
+
+		static Dictionary<string, int> GiftCodes(string setting)
+		{
+			var codes = new Dictionary<string, int>();
+			foreach (string entry in (setting ?? string.Empty).Split(',', StringSplitOptions.RemoveEmptyEntries))
+			{
+				string[] kv = entry.Split(':');
+				int stars;
+				if (kv.Length == 2 && int.TryParse(kv[1], out stars)) codes[kv[0].Trim()] = stars;
+			}
+			return codes;
+		}
 
 		class Item { public int Code, Count; public DateTime Finish; }
 
@@ -48,6 +69,7 @@ namespace GameServerStub
 			public Dictionary<int, Item> Items = new Dictionary<int, Item>();
 			public List<string[]> Coupons = new List<string[]>(); // { gifttype, GiftKey }
 			public string LastOffer = "";
+			public int Shield; // the shield the client's inventory picks from the item rows it was last sent (ItemInventory.GetShieldItem)
 			public int Grade { get { return 1 + Exp / 100; } }
 		}
 
@@ -88,7 +110,7 @@ namespace GameServerStub
 
 		public string Gate()
 		{
-			return Out(R("cPost", Host + "Brain.asp", "ver", "130", "event", "0", "imgurl", ""));
+			return Out(R("cPost", Host + "Brain.asp", "ver", gateVer, "event", eventImg.Length > 0 ? "1" : "0", "imgurl", eventImg));
 		}
 
 		public string ExitAd()
@@ -264,12 +286,18 @@ namespace GameServerStub
 
 		#region Plays
 
-		/// <summary>One answer of a play; t021 hands these to an opponent's match.</summary>
+		/// <summary>
+		/// One answer of a play; t021 hands these to an opponent's match. Only training and match runs
+		/// post answers, and a wrong one with IQ 0 is a mistake the shield absorbed: it spends a charge.
+		/// </summary>
 		string AddAnswer(Player p, Dictionary<string, string> f)
 		{
 			Session s = SessionOf(p, Get(f, "Group_no"));
 			s.Answers.Add(new Answer { GameType = Get(f, "gametype"), Regdate = Get(f, "regdate"), PickTime = Int(f, "picktime"),
 				IQ = Int(f, "IQ"), Result = Int(f, "Result"), Order = answerOrder++ });
+			Item shield;
+			if (Get(f, "Result") == "0" && Int(f, "IQ") == 0 && p.Items.TryGetValue(p.Shield, out shield) && shield.Count > 0)
+				shield.Count--;
 			return Out(R("flag", "0"));
 		}
 
@@ -316,7 +344,7 @@ namespace GameServerStub
 			}
 			// PS..PC: the player's average per group over finished plays, the scale of the result bars.
 			List<Session> mine = Finished(p).ToList();
-			var reply = R("flag", "0", "IQ", p.IQ, "CouponOn", "0");
+			var reply = R("flag", "0", "IQ", p.IQ, "CouponOn", WonCoupon(p));
 			string[] names = { "S", "M", "J", "O", "C" };
 			for (int g = 0; g < 5; g++)
 			{
@@ -482,7 +510,15 @@ namespace GameServerStub
 			}
 			if (key != null && !p.Claimed.Add(key)) return Out(R("flag", "1", "ReturnValue", "2", "CouponOn", "0"));
 			p.Star += stars;
-			return Out(R("flag", "0", "CouponOn", "0"));
+			return Out(R("flag", "0", "CouponOn", WonCoupon(p)));
+		}
+
+		/// <summary>CouponOn of a successful reward or result answer: the COUPON_ON kind, won once and put in the player's coupons; else "0".</summary>
+		string WonCoupon(Player p)
+		{
+			if (couponOn == 0 || !p.Claimed.Add("coupon " + couponOn)) return "0";
+			p.Coupons.Add(new[] { couponOn.ToString(CultureInfo.InvariantCulture), "C" + p.Seq + "-W" + couponOn });
+			return couponOn.ToString(CultureInfo.InvariantCulture);
 		}
 
 		IEnumerable<Item> ActiveItems(Player p)
@@ -492,6 +528,7 @@ namespace GameServerStub
 
 		List<Dictionary<string, string>> ItemRows(Player p)
 		{
+			p.Shield = ActiveItems(p).Where(i => i.Code >= 100 && i.Code < 200).OrderByDescending(i => i.Count).Select(i => i.Code).FirstOrDefault();
 			return ActiveItems(p).Select(i => R("flag", "0", "itemCode", i.Code, "FinishDate", i.Finish.ToString(TimeFormat, CultureInfo.InvariantCulture),
 				"nCnt", i.Count, "IQ", Items[i.Code].IQ, "EXP", Items[i.Code].Exp, "STAR", 0)).ToList();
 		}
@@ -533,13 +570,14 @@ namespace GameServerStub
 			return Out(R("flag", "0", "Star", StarBoxStars));
 		}
 
-		/// <summary>Any non-empty code pays once per player.</summary>
+		/// <summary>A code of GIFT_CODES pays its stars once per player; "1" is no such code, "3" one used already.</summary>
 		string GiftCode(Player p, string code)
 		{
-			if (code.Length == 0) return Out(R("flag", "1", "ReturnValue", "1", "Star", "0"));
+			int stars;
+			if (!giftCodes.TryGetValue(code, out stars)) return Out(R("flag", "1", "ReturnValue", "1", "Star", "0"));
 			if (!p.Claimed.Add("gift " + code)) return Out(R("flag", "1", "ReturnValue", "3", "Star", "0"));
-			p.Star += GiftCodeStars;
-			return Out(R("flag", "0", "ReturnValue", "0", "Star", GiftCodeStars));
+			p.Star += stars;
+			return Out(R("flag", "0", "ReturnValue", "0", "Star", stars));
 		}
 
 		static string[] Coupon(Player p, string key) { return p.Coupons.FirstOrDefault(c => c[1] == key); }
