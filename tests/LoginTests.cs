@@ -83,6 +83,14 @@ namespace Tests
 		}
 
 		[Fact]
+		public void ThePushIdReachesThePushRegistrationAndTheLogin()
+		{
+			NewPlayerOnMain();
+			Assert.NotEqual(string.Empty, GD.gcmId);
+			Assert.Equal(GD.gcmId, Server.PushIdOf(SystemInfo.deviceUniqueIdentifier));
+		}
+
+		[Fact]
 		public void ANewPlayersNickIsCheckedThenTakesThePlayerToTheMainScreen()
 		{
 			string other = "other-" + Guid.NewGuid().ToString("N"), taken = NewNick();

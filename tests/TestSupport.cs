@@ -76,6 +76,7 @@ namespace Tests
 			}
 		}
 
+		protected static GameServerStub.GameServer Server { get { return server; } }
 		protected static G_DAO.GamePlayData Data { get { return SingleTon<G_DAO>.instance.gamePlayData; } }
 		protected static G_Command.CommandState State { get { return SingleTon<G_Command>.instance.state; } }
 		protected static string Text(string path) { return Host.Resolve(path).GetComponent<UnityEngine.UI.Text>().text; }

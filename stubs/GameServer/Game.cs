@@ -63,7 +63,7 @@ namespace GameServerStub
 		class Player
 		{
 			public int Seq, IQ, Exp, Star = 100;
-			public string IK, AndroidId, Nick = "", PicURL = "", Country = "US";
+			public string IK, AndroidId, Nick = "", PicURL = "", Country = "US", GcmId = "";
 			public List<string> Friends = new List<string>();
 			public HashSet<string> Claimed = new HashSet<string>();
 			public Dictionary<int, Item> Items = new Dictionary<int, Item>();
@@ -90,6 +90,7 @@ namespace GameServerStub
 
 		readonly object gate = new object();
 		readonly List<Player> players = new List<Player>();
+		readonly HashSet<string> pushIds = new HashSet<string>();
 		readonly Dictionary<string, Session> sessions = new Dictionary<string, Session>();
 		readonly List<Match> matches = new List<Match>();
 		int answerOrder;
@@ -116,6 +117,20 @@ namespace GameServerStub
 		public string ExitAd()
 		{
 			return Out(R("URL", Host + "exitad.html", "img", Host + "exitad.png"));
+		}
+
+		public void RegisterPush(Dictionary<string, string> f)
+		{
+			lock (gate) pushIds.Add(Get(f, "gcm_id"));
+		}
+
+		public string PushIdOf(string androidId)
+		{
+			lock (gate)
+			{
+				Player p = ByAndroidId(androidId);
+				return p != null && pushIds.Contains(p.GcmId) ? p.GcmId : string.Empty;
+			}
 		}
 
 		public string Handle(Dictionary<string, string> f)
@@ -185,6 +200,7 @@ namespace GameServerStub
 				players.Add(p);
 			}
 			p.PicURL = Get(f, "PicURL");
+			p.GcmId = Get(f, "GCM_ID");
 			if (Get(f, "uCountry").Length > 0) p.Country = Get(f, "uCountry");
 			return Out(R("flag", "0", "IK", p.IK, "Seq", p.Seq, "UserNick", p.Nick, "EPP", "0", "SView", "1"));
 		}

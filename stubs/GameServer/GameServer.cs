@@ -22,6 +22,9 @@ namespace GameServerStub
 
 		public int Port { get; private set; }
 
+		/// <summary>The push id a player's last login sent, when the push registration carried it too; else "".</summary>
+		public string PushIdOf(string androidId) { return game.PushIdOf(androidId); }
+
 		public GameServer(int port)
 		{
 			requestedPort = port;
@@ -121,6 +124,7 @@ namespace GameServerStub
 				path = slash >= 0 ? path.Substring(slash) : "/";
 			}
 			int q = path.IndexOf('?');
+			string query = q >= 0 ? path.Substring(q + 1) : string.Empty;
 			if (q >= 0)
 				path = path.Substring(0, q);
 			path = path.ToLowerInvariant();
@@ -139,7 +143,9 @@ namespace GameServerStub
 				json = game.ExitAd();
 			else
 			{
-				// Pictures, banners, the ad registration GET: any reply will do.
+				// Pictures, banners, the push registration GET (its id kept): any reply will do.
+				if (path.EndsWith("/ad.asp"))
+					game.RegisterPush(ParseForm(Encoding.UTF8.GetBytes(query), string.Empty));
 				contentType = "text/plain";
 				return Encoding.ASCII.GetBytes("OK");
 			}
