@@ -131,5 +131,25 @@ namespace Tests
 			Assert.NotNull(Host.Resolve("Panel_Practice/Panel/Content"));
 			Assert.False(Locked(3));
 		}
+
+		[Fact]
+		public void AGamePlayedAgainInTheSameRunAsksItsOwnQuestions()
+		{
+			OpenPractice();
+			Unlock(0);
+			for (int play = 0; play < 2; play++)
+			{
+				Host.Tap("Button_Start[0]");
+				WaitFor(() => SingleTon<G_Command>.haveInstance() && State == G_Command.CommandState.isPlayGameSchedule);
+				G1_1_GC.QuestionPanel q = UnityEngine.Object.FindObjectOfType<G1_1_GC>().questionsPanel;
+				Engine.ThrowErrors = true;
+				Host.Tap(q.imageDB[q.numCount - 5].answerDir ? "G1_1_Prefabs/Play/Button_Left" : "G1_1_Prefabs/Play/Button_Right");
+				Assert.Equal(1, Data.correctQuestions);
+				WaitFor(() => State == G_Command.CommandState.isResultSchedule, 30f);
+				Host.Wait(8f);
+				Host.Tap(Single + "Button_Exit");
+				Host.Wait(2f);
+			}
+		}
 	}
 }

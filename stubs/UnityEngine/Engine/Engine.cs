@@ -536,7 +536,6 @@ namespace UnityEngine
 			{
 				Array a = (Array)v;
 				Type et = a.GetType().GetElementType();
-				if (!typeof(Object).IsAssignableFrom(et) && !IsPlainSerializable(et)) return v;
 				Array n = Array.CreateInstance(et, a.Length);
 				for (int i = 0; i < a.Length; i++) n.SetValue(RemapValue(a.GetValue(i), et, map), i);
 				return n;
@@ -544,7 +543,6 @@ namespace UnityEngine
 			if (v is IList && v.GetType().IsGenericType && v.GetType().GetGenericTypeDefinition() == typeof(List<>))
 			{
 				Type et = v.GetType().GetGenericArguments()[0];
-				if (!typeof(Object).IsAssignableFrom(et) && !IsPlainSerializable(et)) return v;
 				IList n = (IList)Activator.CreateInstance(v.GetType());
 				foreach (object o in (IList)v) n.Add(RemapValue(o, et, map));
 				return n;
@@ -552,7 +550,12 @@ namespace UnityEngine
 			if (IsPlainSerializable(v.GetType()))
 			{
 				if (map.TryGetValue(v, out mapped)) return mapped;
-				object n = memberwiseClone.Invoke(v, null);
+				// A new instance with the serialized fields: the others keep their initial values.
+				Type t = v.GetType();
+				object n = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+					? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
+				foreach (FieldInfo f in Fields(t))
+					if (Copied(f)) f.SetValue(n, f.GetValue(v));
 				map[v] = n;
 				Remap(n, map);
 				return n;
