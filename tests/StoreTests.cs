@@ -162,6 +162,9 @@ namespace Tests
 		public void DeletingACouponRemovesItFromTheList()
 		{
 			Login();
+			// An item's row comes before the coupon's: the deletion looks for the coupon among all the rows.
+			NetworkManager.instance.PostRequestBuyItemByStar(200, ItemInventory.SetItem);
+			Host.Wait(0.2f);
 			OpenInventory();
 			Host.Tap(Rows + "InventoryCouponItem(Clone)/Button");
 			Host.Wait(0.5f);
@@ -175,6 +178,7 @@ namespace Tests
 			Assert.Null(Host.Resolve(Rows + "InventoryCouponItem(Clone)"));
 			Assert.Null(Host.Resolve("Panel_Coupon"));
 			Assert.Empty(ItemInventory.couponList);
+			Assert.NotNull(Host.Resolve(Rows + "InventoryItem(Clone)"));
 		}
 	}
 }

@@ -12,14 +12,15 @@ namespace Player
 			ItemInventory inv = inventory.GetComponent<ItemInventory>();
 			inventory.GetComponent<Canvas>().enabled = false;
 
-			// The list: rows go into Content; the pools keep the spare rows, with the template at child 0.
+			// The list: rows go into Content; the pools keep the spare rows, with the template at child 0 (a real
+			// object: the code tells item rows from coupon rows by their scripts).
 			const string list = "Panel_bg/Panel/Panel_List";
 			Add<ScrollRect>(inventory, list);
 			At(inventory, list + "/Content");
 			Add<Image>(inventory, list + "/Image_Empty");
 			Btn(inventory, "Panel_bg/Panel/Button_Close", inv, "Close");
 
-			GameObject row = At(inventory, list + "/Pool/InventoryItem");
+			GameObject row = Go("InventoryItem", At(inventory, list + "/Pool").transform);
 			row.AddComponent<InventoryItem>();
 			Add<Image>(row, "Image_Icon");
 			Add<Text>(row, "Panel_Text/Text1");
@@ -28,7 +29,7 @@ namespace Player
 			Btn(row, "Panel_Info/Button", inv, "OnClickStarboxButton");
 			At(inventory, list + "/Pool").SetActive(false);
 
-			GameObject coupon = At(inventory, list + "/PoolCoupon/InventoryCouponItem");
+			GameObject coupon = Go("InventoryCouponItem", At(inventory, list + "/PoolCoupon").transform);
 			Add<Image>(coupon, null);
 			InventoryCouponItem ci = coupon.AddComponent<InventoryCouponItem>();
 			ci.spriteImage = new Sprite[6];  // by gifttype (1..5)
