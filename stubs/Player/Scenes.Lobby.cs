@@ -27,7 +27,8 @@ namespace Player
 			Btn(tab, "Panel_Like/Button_Google/Button_Rank", l, "OnClickGoogleRank");
 			Btn(tab, "Panel_Like/Button_Addition", l, "OnClickAdditon");
 			Btn(tab, "Panel_Like/Button_Addition/Button_Inventory", l, "OnClickItemInventory");
-			Btn(tab, "Panel_Like/Button_Addition/Button_Coupon", l, "OnClickItemInputCoupon");
+			// Hidden until OnClickAdditon shows it (for a Korean country code only).
+			Btn(tab, "Panel_Like/Button_Addition/Button_Coupon", l, "OnClickItemInputCoupon").gameObject.SetActive(false);
 			float y = 300;
 			foreach (string b in new[] { "FaceBook", "Google", "Additon" })
 			{
