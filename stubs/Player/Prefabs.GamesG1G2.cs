@@ -239,7 +239,8 @@ namespace Player
 
 				q.targetPanel = Go("TargetPanel");
 				q.targetPanel.transform.localPosition = new Vector3(0, 300, 0);
-				Add<Image>(q.targetPanel, "Target");
+				// Big enough that the fever line's last target, shrunk by 4 x movingTargetSize (at most 60), keeps a size.
+				Add<Image>(q.targetPanel, "Target").rectTransform.sizeDelta = new Vector2(300, 300);
 				q.inArrowPanel = Go("InArrowPanel");
 				Add<Image>(q.inArrowPanel, "InArrow");
 				Add<Image>(q.inArrowPanel, "Effect");
