@@ -150,7 +150,7 @@ namespace Player
 			return false;
 		}
 
-		/// <summary>The screen: active objects under enabled canvases, with their texts, toggles, sliders and sprites.</summary>
+		/// <summary>The screen: active objects under enabled canvases, with their texts, toggles, sliders, sprites, positions and z rotations.</summary>
 		public static string Show()
 		{
 			StringBuilder sb = new StringBuilder();
@@ -179,6 +179,10 @@ namespace Player
 				if (c is Button && !((Button)c).interactable) sb.Append(" (disabled)");
 			}
 			if (go.transform.localScale != Vector3.one) sb.Append(" x").Append(go.transform.localScale.x.ToString("0.##"));
+			Vector3 p = go.transform.position;
+			if (p != Vector3.zero) sb.AppendFormat(" @{0:0.#},{1:0.#}", p.x, p.y);
+			float z = Mathf.Round(go.transform.eulerAngles.z * 10) / 10 % 360;
+			if (z != 0) sb.Append(" rot ").Append(z.ToString("0.#"));
 			sb.Append('\n');
 			foreach (Transform t in go.transform)
 				if (t.gameObject.activeSelf) Show(t.gameObject, depth + 1, sb);
