@@ -60,6 +60,15 @@ namespace Player
 			return t;
 		}
 
+		/// <summary>A static label at path: its Strings.json key, which the LocalizeString on it swaps for the device language's text.</summary>
+		public static Text Label(GameObject root, string path, string key)
+		{
+			Text t = Add<Text>(root, path);
+			t.text = key;
+			t.gameObject.AddComponent<LocalizeString>();
+			return t;
+		}
+
 		/// <summary>The click sound the scene put on a button or toggle, its callback target left empty.</summary>
 		public static void ClickSound(Component c)
 		{

@@ -54,6 +54,7 @@ namespace Player
 				go.AddComponent<Canvas>();
 				StarRain rain = go.AddComponent<StarRain>();
 				rain.spriteNum = new Sprite[10];
+				for (int i = 0; i < 10; i++) rain.spriteNum[i] = Spr(i.ToString());   // the digit pictures, by digit
 				// The template star: the root moves along x, its first child (the picture) along y.
 				Add<StarAnimation>(go, "StarX");
 				Add<Image>(go, "StarX/Image_Star");
@@ -76,6 +77,10 @@ namespace Player
 				"MenuButton", "GameButton", "IqUp", "Correct", "Wrong", "StartCount", "PopUp", "CoinToss",
 				"LevelUp", "Shutter", "tick2", "pp", "shield", "UnLock", "JackPotWin",
 			};
+
+			// LocalizeImage's pictures: a blank of the login screen's title per language folder.
+			foreach (string lang in new[] { "English", "Chinese", "Japanese", "Spanish" })
+				Resources.folders["LocalizeImage/" + lang] = new[] { "login_title" };
 		}
 	}
 }

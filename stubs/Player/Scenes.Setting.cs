@@ -37,12 +37,15 @@ namespace Player
 
 			Btn(bg, "Panel_Setting/Panel_Buttom/Button_Confirm", s, "OnClickConfirm");
 			Btn(bg, "Panel_Setting/Panel_Buttom/Button_Cancel", s, "OnClickCancle");
+			Label(bg, "Panel_Setting/Panel_Buttom/Button_Confirm/Text", "확인");
+			Label(bg, "Panel_Setting/Panel_Buttom/Button_Cancel/Text", "취소");
 			Btn(bg, "Panel_Setting/Button_Close", s, "OnClickClose");
 			Btn(bg, "Panel_Setting/Panel_Community/Button_Facebook", s, "OnClickFacebook");
 			Btn(bg, "Panel_Setting/Panel_Community/Button_Community", s, "OnClickCommunity");
 			Btn(bg, "Panel_Setting/Panel_Community/Button_Help", s, "OnClicHelp");
 
-			// The help tab and the grade list hold only pictures; nothing in the code opens either.
+			// The help tab and the grade list hold only pictures; nothing in the code opens either (the main
+			// screen's grade picture is the scene's own opener of the grade list).
 			Add<Image>(help, "Image_Help");
 			Add<Image>(grades, "Panel_bg/Image_GradeList");
 		}

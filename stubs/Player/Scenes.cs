@@ -55,6 +55,10 @@ namespace Player
 			Btn(login, "Panel_Login/Button_Naver", lm, "OnClickNaverButton");
 			Btn(login, "Panel_Login/Button_Guest", lm, "OnClickGuestButton");
 			foreach (Transform b in At(login, "Panel_Login").transform) b.gameObject.SetActive(false);
+			// The title picture, swapped for the device language's (not blank: LocalizeImage looks for a Button too).
+			GameObject title = Go("Image_Title", login.transform);
+			title.AddComponent<Image>().sprite = new Sprite { name = "login_title" };
+			title.AddComponent<LocalizeImage>();
 
 			// LOADING
 			GameObject loading = Blank(Go("Canvas_Loading", state.transform));
@@ -69,6 +73,8 @@ namespace Player
 			InputField input = Add<InputField>(nick, "Panel/InputField");
 			input.textComponent = Add<Text>(nick, "Panel/InputField/Text");
 			Btn(nick, "Panel/Button_Confirm", snm, "OnClickConfirm");
+			Label(nick, "Panel/Text_Message", "닉네임설정");
+			Label(nick, "Panel/Button_Confirm/Text", "확인");
 
 			// MAIN
 			GameObject main = Blank(Go("Canvas_Main", state.transform));
@@ -107,6 +113,8 @@ namespace Player
 			GameObject grades = Blank(Go("Canvas_GradeList"));
 			grades.AddComponent<Canvas>().enabled = false;
 			grades.AddComponent<GradeListUIManager>();
+			// The grade picture opens the list: its click enables the list's Canvas directly, as the scene wired it.
+			Btn(main, "Panel_Top/Panel_Grade", grades.GetComponent<Canvas>(), "set_enabled", true);
 			roots.Add(inventory);
 			roots.Add(grades);
 
