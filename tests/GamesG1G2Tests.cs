@@ -19,13 +19,9 @@ namespace Tests
 		{
 			int point = SingleTon<G_DAO>.instance.scoreDatas.questionPoint;
 			right();
-			Assert.Equal(1, Data.correctQuestions);
-			Assert.Equal(0, Data.wrongQuestions);
-			Assert.Equal(point, Data.myIQ);
+			AssertCounts(1, 0, point);
 			wrong();
-			Assert.Equal(1, Data.correctQuestions);
-			Assert.Equal(1, Data.wrongQuestions);
-			Assert.Equal(Math.Max(0, point + Define.GameData.wrongPoint), Data.myIQ);
+			AssertCounts(1, 1, Math.Max(0, point + Define.GameData.wrongPoint));
 		}
 
 		static Sprite SpriteOf(GameObject go) { return go.GetComponent<Image>().sprite; }

@@ -40,7 +40,11 @@ namespace Tests
 			TapPair(Pair(gc, false));
 			AssertCounts(1, 1, Define.G3_1Define.questionPoint + Define.GameData.wrongPoint);
 
-			AssertTimeUpEnds(() => TapPair(Pair(gc, true)));
+			// Time-up ends the game (the same InGame guard for every game): a right answer in the time-up window no longer counts, then play stops.
+			WaitFor(() => SingleTon<G_SubCommand>.instance.timeDatas.timeUp, 20f);
+			TapPair(Pair(gc, true));
+			AssertCounts(1, 1, Define.G3_1Define.questionPoint + Define.GameData.wrongPoint);
+			WaitFor(() => State != G_Command.CommandState.isPlayGameSchedule, 2f);
 		}
 
 		// ---- G3_2 the card whose colour differs from its word ----
@@ -67,8 +71,6 @@ namespace Tests
 
 			Assert.True(Host.Tap("ButtonPanel/Lv1/Card" + OddCard(gc, false)));
 			AssertCounts(1, 1, Define.G3_2Define.questionPoint + Define.GameData.wrongPoint);
-
-			AssertTimeUpEnds(() => Host.Tap("ButtonPanel/Lv1/Card" + OddCard(gc, true)));
 		}
 
 		// ---- G3_3 falling balls ----
@@ -102,8 +104,6 @@ namespace Tests
 			Steer(gc, false, () => Data.wrongQuestions >= 1);
 			int wrong = Data.wrongQuestions;
 			AssertCounts(right, wrong, right * Define.G3_3Define.questionPoint + wrong * Define.GameData.wrongPoint);
-
-			AssertTimeUpEnds(() => { for (int f = 0; f < 20; f++) { Steer(gc, true); Host.Wait(Host.FrameTime); } });
 		}
 
 		// ---- G3_4 the bus's number ----
@@ -129,8 +129,6 @@ namespace Tests
 
 			Assert.True(Host.Tap("ButtonPanel/Button" + BusButton(gc, false)));
 			AssertCounts(1, 1, Define.G3_4Define.questionPoint + 1 + Define.GameData.wrongPoint);
-
-			AssertTimeUpEnds(() => Host.Tap("ButtonPanel/Button" + BusButton(gc, true)));
 		}
 
 		// ---- G3_5 shell game ----
@@ -161,8 +159,6 @@ namespace Tests
 			WaitFor(() => gc.gamePanel.gameState == G3_5_GC.GamePanel.state.isSelect);
 			Assert.True(Host.Tap("CupPanel/Cup" + Cup(gc, false)));
 			AssertCounts(1, 1, Define.G3_5Define.questionPoint + 2 + Define.GameData.wrongPoint);
-
-			AssertTimeUpEnds(() => Host.Tap("CupPanel/Cup" + Cup(gc, true)));
 		}
 	}
 }

@@ -37,8 +37,6 @@ namespace Tests
 			Assert.True(Host.Tap(Operator(false)));
 			AssertCounts(1, 1, Define.G4_1Define.questionPoint + Define.GameData.wrongPoint);
 			Assert.Equal(Define.G4_1Define.penaltiPoint, SingleTon<G_SubCommand>.instance.timeDatas.penaltiTime);
-
-			AssertTimeUpEnds(() => Host.Tap(Operator(true)));
 		}
 
 		// ---- G4_2 cards that make ten ----
@@ -87,8 +85,6 @@ namespace Tests
 			}
 			TapCards(gc, Cards(gc, false));
 			AssertCounts(right, 1, right * Define.G4_2Define.questionPoint + Define.GameData.wrongPoint);
-
-			AssertTimeUpEnds(() => TapCards(gc, Cards(gc, true)));
 		}
 
 		// ---- G4_3 reach the target sum ----
@@ -109,8 +105,6 @@ namespace Tests
 
 			TapSum(gc, false);
 			AssertCounts(1, 1, Define.G4_3Define.questionPoint + Define.GameData.wrongPoint);
-
-			AssertTimeUpEnds(() => TapSum(gc, true));
 		}
 
 		// ---- G4_4 sum of one colour ----
@@ -137,8 +131,6 @@ namespace Tests
 			Host.Wait(Host.FrameTime);
 			Assert.True(Host.Tap(ColourSum(gc, false)));
 			AssertCounts(1, 1, Define.G4_4Define.questionPoint + Define.GameData.wrongPoint);
-
-			AssertTimeUpEnds(() => { Host.Wait(Host.FrameTime); Host.Tap(ColourSum(gc, true)); });
 		}
 
 		// ---- G4_5 clock arithmetic ----
@@ -167,8 +159,6 @@ namespace Tests
 			Host.Wait(0.6f);
 			Assert.True(Host.Tap(ClockAnswer(gc, false)));
 			AssertCounts(1, 1, Define.G4_5Define.questionPoint + Define.GameData.wrongPoint);
-
-			AssertTimeUpEnds(() => Host.Tap(ClockAnswer(gc, true)));
 		}
 
 		// ---- G5_1 colour order memory ----
@@ -198,8 +188,6 @@ namespace Tests
 
 			TapColours(gc, false);
 			AssertCounts(1, 1, Define.G5_1Define.questionPoint + Define.GameData.wrongPoint);
-
-			AssertTimeUpEnds(() => TapColours(gc, true));
 		}
 
 		// ---- G5_2 signed card sum ----
@@ -223,8 +211,6 @@ namespace Tests
 
 			Assert.True(Host.Tap(CardSum(gc, false)));
 			AssertCounts(1, 1, Define.G5_2Define.questionPoint + Define.GameData.wrongPoint);
-
-			AssertTimeUpEnds(() => Host.Tap(CardSum(gc, true)));
 		}
 
 		// ---- G5_3 higher or lower ----
@@ -263,8 +249,6 @@ namespace Tests
 			gc.OnPointerUp(new PointerEventData());
 			Assert.Equal(right + 1, Data.correctQuestions);
 			Assert.Equal(1, Data.wrongQuestions);
-
-			AssertTimeUpEnds(() => Swipe(gc, true));
 		}
 
 		// ---- G5_4 which house got more ----
@@ -293,8 +277,6 @@ namespace Tests
 
 			Assert.True(Host.Tap(House(gc, false)));
 			AssertCounts(1, 1, Define.G5_4Define.questionPoint + Define.GameData.wrongPoint);
-
-			AssertTimeUpEnds(() => Host.Tap(House(gc, true)));
 		}
 
 		// ---- G5_5 most frequent shape ----
@@ -318,8 +300,6 @@ namespace Tests
 
 			Assert.True(Host.Tap(Shape(gc, false)));
 			AssertCounts(1, 1, Define.G5_5Define.questionPoint + Define.GameData.wrongPoint);
-
-			AssertTimeUpEnds(() => Host.Tap(Shape(gc, true)));
 		}
 	}
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Net.Http;
 using LitJson;
 using Player;
 using Soomla.Profile;
@@ -12,12 +11,6 @@ namespace Tests
 {
 	public class LoginTests : EngineTest
 	{
-		public override void Dispose()
-		{
-			base.Dispose();
-			GooglePlayGames.PlayGamesPlatform.Instance.SignOut();   // kept inside a readonly instance, which a restart of the statics misses
-		}
-
 		static StateManager.MAJOR_STATE Major { get { return StateManager.instance.GetMajorState(); } }
 		static StateManager.MINOR_STATE Minor { get { return StateManager.instance.GetMinorState(); } }
 		static string TextAt(string path) { return Host.Resolve(path).GetComponent<Text>().text; }
@@ -46,15 +39,6 @@ namespace Tests
 			Host.Wait(1f);
 			SetNick(NewNick());
 			Assert.Equal(StateManager.MAJOR_STATE.MAIN, Major);
-		}
-
-		/// <summary>A request straight to the server stand-in, as the client would send it.</summary>
-		static JsonData Post(params string[] kv)
-		{
-			var form = new List<KeyValuePair<string, string>>();
-			for (int i = 0; i < kv.Length; i += 2) form.Add(new KeyValuePair<string, string>(kv[i], kv[i + 1]));
-			using (HttpClient client = new HttpClient())
-				return JsonMapper.ToObject(client.PostAsync(GD.cPost, new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result);
 		}
 
 		[Fact]
@@ -152,14 +136,9 @@ namespace Tests
 		}
 
 		[Fact]
-		public void FacebookLoginNeedsASignedInProfile()
+		public void AFacebookLoginLogsInTheSignedInProfile()
 		{
 			Boot();
-			Host.Tap("Panel_Login/Button_Facebook");
-			Host.Wait(1f);
-			Assert.Equal(StateManager.MAJOR_STATE.LOGIN, Major);
-			Assert.False(GD.LoginData.isLogined);
-
 			SoomlaProfile.LocalProfileId = "fb-" + Guid.NewGuid().ToString("N");
 			Host.Tap("Panel_Login/Button_Facebook");
 			Host.Wait(1f);

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net.Http;
 using System.Text.RegularExpressions;
 using LitJson;
 using Player;
@@ -16,21 +15,6 @@ namespace Tests
 	public class RankFriendTests : EngineTest
 	{
 		const string Invite = "Canvas_InviteFriand(Clone)/Panel_bg/Panel/";
-
-		public override void Dispose()
-		{
-			base.Dispose();
-			SoomlaProfile.ResetForTest();
-		}
-
-		/// <summary>A request straight to the server stand-in, as another player's client would send it.</summary>
-		static JsonData Post(params string[] kv)
-		{
-			var form = new List<KeyValuePair<string, string>>();
-			for (int i = 0; i < kv.Length; i += 2) form.Add(new KeyValuePair<string, string>(kv[i], kv[i + 1]));
-			using (HttpClient client = new HttpClient())
-				return JsonMapper.ToObject(client.PostAsync(GD.cPost, new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result);
-		}
 
 		static string NewNick() { return "R" + Guid.NewGuid().ToString("N").Substring(0, 7); }
 		static string NewId(string kind) { return kind + "-" + Guid.NewGuid().ToString("N"); }

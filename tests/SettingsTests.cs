@@ -7,12 +7,6 @@ namespace Tests
 {
 	public class SettingsTests : EngineTest
 	{
-		public override void Dispose()
-		{
-			Application.systemLanguage = SystemLanguage.English;
-			base.Dispose();
-		}
-
 		/// <summary>A new guest with a nickname, on the lobby with the store's offer closed.</summary>
 		static void EnterLobby()
 		{

@@ -19,9 +19,6 @@ namespace Tests
 		{
 			Host.Boot();
 			Host.Wait(1f);
-			// A new launch: the static login data and one-box lock that an earlier test left are cleared, as a new process has them.
-			GD.ResetLoginData();
-			MessageBox.ReSet();
 			Host.Tap("Panel_Login/Button_Guest");
 			Host.Wait(3f);
 			Host.Resolve("Canvas_SetNick/Panel/InputField").GetComponent<InputField>().text = "S" + Guid.NewGuid().ToString("N").Substring(0, 7);

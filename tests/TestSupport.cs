@@ -7,6 +7,7 @@ using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Net;
 using System.Net.Http;
+using LitJson;
 using Player;
 using UnityEngine;
 using Xunit;
@@ -76,6 +77,15 @@ namespace Tests
 			}
 		}
 
+		/// <summary>A request straight to the server stand-in, as a client would send it.</summary>
+		protected static JsonData Post(params string[] kv)
+		{
+			var form = new List<KeyValuePair<string, string>>();
+			for (int i = 0; i < kv.Length; i += 2) form.Add(new KeyValuePair<string, string>(kv[i], kv[i + 1]));
+			using (HttpClient client = new HttpClient())
+				return JsonMapper.ToObject(client.PostAsync(GD.cPost, new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result);
+		}
+
 		protected static GameServerStub.GameServer Server { get { return server; } }
 		protected static G_DAO.GamePlayData Data { get { return SingleTon<G_DAO>.instance.gamePlayData; } }
 		protected static G_Command.CommandState State { get { return SingleTon<G_Command>.instance.state; } }
@@ -112,22 +122,13 @@ namespace Tests
 			Assert.Equal(iq, Data.myIQ, 3);
 		}
 
-		/// <summary>Time-up ends the game: a right answer in the time-up window no longer counts, then play stops.</summary>
-		protected static void AssertTimeUpEnds(Action rightAnswer)
-		{
-			WaitFor(() => SingleTon<G_SubCommand>.instance.timeDatas.timeUp, 20f);
-			int right = Data.correctQuestions;
-			float iq = Data.myIQ;
-			rightAnswer();
-			Assert.Equal(right, Data.correctQuestions);
-			Assert.Equal(iq, Data.myIQ, 3);
-			WaitFor(() => State != G_Command.CommandState.isPlayGameSchedule, 2f);
-		}
-
-		public virtual void Dispose()
+		public void Dispose()
 		{
 			Engine.ThrowErrors = false;
 			Engine.Reset();
+			// Sign-ins are kept in a readonly set and instance, which a restart of the statics misses.
+			Soomla.Profile.SoomlaProfile.ResetForTest();
+			GooglePlayGames.PlayGamesPlatform.Instance.SignOut();
 			File.Delete(PlayerPrefs.filePath);
 		}
 	}

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net.Http;
 using LitJson;
 using Player;
 using Soomla.Profile;
@@ -22,36 +21,7 @@ namespace Tests
 		const string Boast = "MessageBox(Clone)/Panel_BG/Panel_BoastFacebook/Panel_BoastFacebook/";
 		const string Message = "MessageBox(Clone)/Panel_BG/Panel_OutBox/";
 
-		public TrainingTests() { Fresh(); }
-
-		public override void Dispose()
-		{
-			base.Dispose();
-			Fresh();
-		}
-
-		/// <summary>A new launch: the game's static fields start over, and no one is signed in to a network.</summary>
-		static void Fresh()
-		{
-			foreach (Type t in typeof(GD).Assembly.GetTypes())
-				if (!t.ContainsGenericParameters && t.TypeInitializer != null) t.TypeInitializer.Invoke(null, null);
-			MessageBox.ReSet();
-			SoomlaProfile.ResetForTest();
-			GooglePlayGames.PlayGamesPlatform.Instance.SignOut();
-			Social.ReportedProgress.Clear();
-			Social.ReportedScores.Clear();
-			AndroidJavaObject.Calls.Clear();
-		}
-
 		static bool Shown(string path) { return Host.Resolve(path) != null; }
-
-		static JsonData Post(params string[] kv)
-		{
-			var form = new List<KeyValuePair<string, string>>();
-			for (int i = 0; i < kv.Length; i += 2) form.Add(new KeyValuePair<string, string>(kv[i], kv[i + 1]));
-			using (HttpClient client = new HttpClient())
-				return JsonMapper.ToObject(client.PostAsync(GD.cPost, new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result);
-		}
 
 		/// <summary>Signs in (a guest, or through the sign-in stand-in's profile), names the new player and reaches the lobby.</summary>
 		static void Login(string button = "Button_Guest")

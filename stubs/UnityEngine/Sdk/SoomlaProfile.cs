@@ -110,13 +110,10 @@ namespace Soomla.Profile
 			Likes.Add(new LikeRecord { Provider = provider, PageId = pageId });
 		}
 
-		/// <summary>Test hook: logs every provider out, clears the records and rereads the settings.</summary>
+		/// <summary>Test hook: logs every provider out.</summary>
 		public static void ResetForTest()
 		{
 			loggedIn.Clear();
-			Invites.Clear(); Uploads.Clear(); Likes.Clear();
-			LocalProfileId = Environment.GetEnvironmentVariable("SIGNIN_PROFILE");
-			LocalFriends = ParseFriends(Environment.GetEnvironmentVariable("SIGNIN_FRIENDS"));
 		}
 	}
 }
