@@ -327,11 +327,11 @@ public class G_DAO : SingleTon<G_DAO>
 				if(myDataOfEachGame[currentPlayCount - 1] != null)
 				{
 					// The per-play IQ is clamped at zero; when it would go to zero or below, the
-					// session total is reset to zero too, not just reduced.
+					// session total loses only what this play's IQ loses.
 					if(myDataOfEachGame[currentPlayCount - 1].iq + _score <= 0.0f)
 					{
+						myIQ -= myDataOfEachGame[currentPlayCount - 1].iq;
 						myDataOfEachGame[currentPlayCount - 1].iq = 0.0f;
-						myIQ = 0.0f;
 					}
 					else
 					{
@@ -353,8 +353,8 @@ public class G_DAO : SingleTon<G_DAO>
 				{
 					if(otherDataOfEachGame[currentPlayCount - 1].iq + _score <= 0.0f)
 					{
+						otherIQ -= otherDataOfEachGame[currentPlayCount - 1].iq;
 						otherDataOfEachGame[currentPlayCount - 1].iq = 0.0f;
-						otherIQ = 0.0f;
 					}
 					else
 					{

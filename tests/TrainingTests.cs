@@ -68,13 +68,13 @@ namespace Tests
 		/// <summary>
 		/// Starts a run from the training tab. The engine's generator is seeded so that SetGameList's first pick
 		/// among the five group-1 games (a new player has played none) is the fourth: the run opens with G1_4,
-		/// whose answer the test can read.
+		/// whose answer the test can read; group 2's pick is the given index when one is given.
 		/// </summary>
-		static G1_4_GC StartTraining()
+		static G1_4_GC StartTraining(int group2 = -1)
 		{
 			Host.Tap("Panel_Lobby/Button_Training");
 			Host.Wait(1f);
-			UnityEngine.Random.InitState(Enumerable.Range(0, 100).First(s => new System.Random(s).Next(0, 5) == 3));
+			UnityEngine.Random.InitState(Enumerable.Range(0, 1000).First(s => { var r = new System.Random(s); return r.Next(0, 5) == 3 && (group2 < 0 || r.Next(0, 5) == group2); }));
 			Host.Tap("Panel_Trainning/Button_Start");
 			WaitFor(() => SingleTon<G_Command>.haveInstance() && State == G_Command.CommandState.isPlayGameSchedule);
 			Assert.Equal("Prefabs/Game/G1_4_Prefabs", Data.gamePrefabName);
@@ -242,6 +242,21 @@ namespace Tests
 			Assert.Equal(2, Data.wrongQuestions);
 			Host.Wait(0.2f);
 			Assert.Equal(new[] { points.ToString(), "0", Define.GameData.wrongPoint.ToString() }, Posted(GroupNo()).Select(r => r["IQ"].ToString()));
+		}
+
+		[Fact]
+		public void APenaltyThatZeroesAGameTakesOnlyThatGamesIQFromTheRun()
+		{
+			Login();
+			Answer(StartTraining(1), true);
+			float points = Data.myIQ;
+			WaitFor(() => Data.currentPlayCount == 2 && State == G_Command.CommandState.isPlayGameSchedule, 60f);
+			G2_2_GC.QuestionPanel q = UnityEngine.Object.FindObjectOfType<G2_2_GC>().questionsPanel;
+			Host.Wait(0.5f);
+			Host.Tap("G2_2_Prefabs/Play/Buttons/Button" + (Array.FindIndex(q.handList, h => !h.name.Equals(q.handDatas.answerHand)) + 1));
+			Assert.Equal(1, Data.wrongQuestions);
+			Assert.Equal(0f, Data.myDataOfEachGame[1].iq);
+			Assert.Equal(points, Data.myIQ);
 		}
 
 		[Fact]
