@@ -83,11 +83,11 @@ public class BGMManager : SingleTon<BGMManager>
         if (BGM)
         {
             GetComponent<AudioSource>().mute = false;
-            // Resumes the current clip only if it was stopped, so unmuting never restarts
-            // playback.
+            // Plays the scene's track only if none is playing (music off from the start never
+            // loaded one), so unmuting never restarts playback.
             if (!GetComponent<AudioSource>().isPlaying)
             {
-                GetComponent<AudioSource>().Play();
+                PlayBGM();
             }
         }
         else

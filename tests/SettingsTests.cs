@@ -57,6 +57,22 @@ namespace Tests
 		}
 
 		[Fact]
+		public void MusicTurnedOnByAPlayerWhoStartedWithItOffPlaysTheScenesTrack()
+		{
+			PlayerPrefs.SetInt("BGM", 0);
+			EnterLobby();
+			AudioSource music = GameObject.Find("Managers").GetComponent<AudioSource>();
+			Assert.False(music.isPlaying);
+			Host.Tap("Panel_Top/Button_Setting");
+			Host.Wait(1f);
+			Host.Tap("Panel_Set/Toggle_Bgm");
+			Host.Tap("Panel_Buttom/Button_Confirm");
+			Host.Wait(1f);
+			Assert.True(music.isPlaying && !music.mute);
+			Assert.Equal("mainBGM", music.clip.name);
+		}
+
+		[Fact]
 		public void AMenuTapPlaysTheMenuClickUnlessSoundEffectsAreOff()
 		{
 			EnterLobby();
