@@ -128,6 +128,18 @@ namespace Tests
 			}
 		}
 
+		[Theory]
+		[InlineData("KR", true)]
+		[InlineData("US", false)]
+		public void OnlyAKoreanCountryDeviceSeesTheCouponEntry(string country, bool shown)
+		{
+			AndroidJavaObject.DeviceCountry = country;
+			EnterLobby();
+			Host.Tap("Panel_Like/Button_Addition");
+			Host.Wait(1f);
+			Assert.Equal(shown, Host.Resolve("Panel_Like/Button_Addition/Button_Coupon") != null);
+		}
+
 		[Fact]
 		public void BackKeyOnTheLobbyAsksToExitAndOkQuits()
 		{

@@ -1,4 +1,5 @@
-// Stand-in for Unity's Android Java bridge (AndroidJavaObject, AndroidJavaClass) and Handheld: calls are recorded, nothing runs.
+// Stand-in for Unity's Android Java bridge (AndroidJavaObject, AndroidJavaClass) and Handheld: calls are recorded, nothing runs,
+// except that the default java.util.Locale's country is the setting DEVICE_COUNTRY.
 using System;
 using System.Collections.Generic;
 
@@ -16,6 +17,9 @@ namespace UnityEngine
 
 		/// <summary>Every Call and CallStatic made, in order, so that what was sent (a share, a push) can be read back.</summary>
 		public static readonly List<CallRecord> Calls = new List<CallRecord>();
+
+		/// <summary>The device's country (java.util.Locale.getDefault().getCountry()): the setting DEVICE_COUNTRY, empty when unset.</summary>
+		public static string DeviceCountry = Environment.GetEnvironmentVariable("DEVICE_COUNTRY") ?? string.Empty;
 
 		public readonly string className;
 
@@ -40,6 +44,7 @@ namespace UnityEngine
 		{
 			if (typeof(T) == typeof(AndroidJavaObject)) return (T)(object)new AndroidJavaObject(name);
 			if (typeof(T) == typeof(AndroidJavaClass)) return (T)(object)new AndroidJavaClass(name);
+			if (name == "java.util.Locale.getDefault.getCountry") return (T)(object)DeviceCountry;
 			return default(T);
 		}
 	}
