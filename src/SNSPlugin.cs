@@ -1,5 +1,4 @@
 using UnityEngine;
-using Soomla.Profile;
 
 /// <summary>
 /// SNS 플러그인
@@ -10,16 +9,19 @@ public class SNSPlugin : SingleTon<SNSPlugin>
 	const string PluginClass = "com.brain.plugin.SNSPlugin";
 
 	/// <summary>
-	/// Signs in the local profile and hands it to LoginManager; with none the login screen stays.
+	/// Asks the Naver plugin to sign in; it answers with the OnLoginNaver message to this object, and with no
+	/// answer the login screen stays.
 	/// </summary>
 	public void Login_Naver()
 	{
-		string id = SoomlaProfile.LocalProfileId;
-		if (string.IsNullOrEmpty(id))
-		{
-			GD.Log("Login_Naver : refused");
-			return;
-		}
+		CallPlugin("Login_Naver", gameObject.name, "OnLoginNaver");
+	}
+
+	/// <summary>
+	/// The Naver plugin's answer (a Unity message): the signed-in id, handed to LoginManager.
+	/// </summary>
+	void OnLoginNaver(string id)
+	{
 		SingleTon<LoginManager>.instance.OnLoginNaver(id, string.Empty);
 	}
 

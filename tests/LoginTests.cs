@@ -162,6 +162,16 @@ namespace Tests
 		}
 
 		[Fact]
+		public void NaverLoginOnAKoreanDeviceReachesTheMainScreen()
+		{
+			AndroidJavaObject.DeviceCountry = "KR";
+			SoomlaProfile.LocalProfileId = "nv-" + Guid.NewGuid().ToString("N");
+			NewPlayerOnMain("Button_Naver");
+			Assert.Equal(GD.LOGIN_TYPE.NAVER, GD.SnsData.LoginType);
+			Assert.Equal(SoomlaProfile.LocalProfileId, GD.SnsData.ID);
+		}
+
+		[Fact]
 		public void TheLobbysLikeButtonsLikeThePages()
 		{
 			NewPlayerOnMain();

@@ -1,5 +1,5 @@
 // Stand-in for Unity's Android Java bridge (AndroidJavaObject, AndroidJavaClass) and Handheld: calls are recorded, nothing runs,
-// except that the default java.util.Locale's country is the setting DEVICE_COUNTRY.
+// except that the default java.util.Locale's country is the setting DEVICE_COUNTRY and the game's SNS plugin signs in to Naver.
 using System;
 using System.Collections.Generic;
 
@@ -27,7 +27,11 @@ namespace UnityEngine
 
 		public void Call(string methodName, params object[] args) { Record(methodName, args, false); }
 		public T Call<T>(string methodName, params object[] args) { Record(methodName, args, false); return Make<T>(className + "." + methodName); }
-		public void CallStatic(string methodName, params object[] args) { Record(methodName, args, true); }
+		public void CallStatic(string methodName, params object[] args)
+		{
+			Record(methodName, args, true);
+			if (className == "com.brain.plugin.SNSPlugin" && methodName == "Login_Naver") LoginNaver((string)args[0], (string)args[1]);
+		}
 		public T CallStatic<T>(string methodName, params object[] args) { Record(methodName, args, true); return Make<T>(className + "." + methodName); }
 
 		/// <summary>A new AndroidJavaObject for an object type, else the type's default.</summary>
@@ -38,6 +42,18 @@ namespace UnityEngine
 		void Record(string methodName, object[] args, bool isStatic)
 		{
 			Calls.Add(new CallRecord { ClassName = className, Method = methodName, Args = args, IsStatic = isStatic });
+		}
+
+		/// <summary>Signs in the local profile (SIGNIN_PROFILE) and sends its id to the object's method, as UnitySendMessage does; refuses when none is set.</summary>
+		static void LoginNaver(string objectName, string methodName)
+		{
+			string id = Soomla.Profile.SoomlaProfile.LocalProfileId;
+			if (string.IsNullOrEmpty(id))
+			{
+				Debug.Log("Naver login: refused, no local profile (SIGNIN_PROFILE)");
+				return;
+			}
+			GameObject.Find(objectName).SendMessage(methodName, id);
 		}
 
 		static T Make<T>(string name)
