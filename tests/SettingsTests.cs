@@ -173,6 +173,14 @@ namespace Tests
 		}
 
 		[Fact]
+		public void AJapaneseDeviceShowsTheServersGradeNameInJapanese()
+		{
+			Application.systemLanguage = SystemLanguage.Japanese;
+			EnterLobby();
+			Assert.Equal("初心者(Lv:1)", Text("Panel_Grade/Text_Name"));
+		}
+
+		[Fact]
 		public void ChangingTheTabLogsItsScreenOnce()
 		{
 			EnterLobby();
