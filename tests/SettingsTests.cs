@@ -51,6 +51,22 @@ namespace Tests
 		}
 
 		[Fact]
+		public void MusicTurnedOnByAPlayerWhoStartedWithItOffPlaysTheScenesTrack()
+		{
+			PlayerPrefs.SetInt("BGM", 0);
+			EnterLobby();
+			AudioSource music = GameObject.Find("Managers").GetComponent<AudioSource>();
+			Assert.False(music.isPlaying);
+			Host.Tap("Panel_Top/Button_Setting");
+			Host.Wait(1f);
+			Host.Tap("Panel_Set/Toggle_Bgm");
+			Host.Tap("Panel_Buttom/Button_Confirm");
+			Host.Wait(1f);
+			Assert.True(music.isPlaying && !music.mute);
+			Assert.Equal("mainBGM", music.clip.name);
+		}
+
+		[Fact]
 		public void AMenuTapPlaysTheMenuClickUnlessSoundEffectsAreOff()
 		{
 			EnterLobby();
@@ -106,6 +122,18 @@ namespace Tests
 			}
 		}
 
+		[Theory]
+		[InlineData("KR", true)]
+		[InlineData("US", false)]
+		public void OnlyAKoreanCountryDeviceSeesTheCouponEntry(string country, bool shown)
+		{
+			AndroidJavaObject.DeviceCountry = country;
+			EnterLobby();
+			Host.Tap("Panel_Like/Button_Addition");
+			Host.Wait(1f);
+			Assert.Equal(shown, Host.Resolve("Panel_Like/Button_Addition/Button_Coupon") != null);
+		}
+
 		[Fact]
 		public void BackKeyOnTheLobbyAsksToExitAndOkQuits()
 		{
@@ -136,6 +164,14 @@ namespace Tests
 			MessageBox.ShowLevupBox(4, true);
 			Host.Wait(1f);
 			Assert.Contains("Text_Message \"Level up! You reached level 4.\"", Host.Show());
+		}
+
+		[Fact]
+		public void AJapaneseDeviceShowsTheServersGradeNameInJapanese()
+		{
+			Application.systemLanguage = SystemLanguage.Japanese;
+			EnterLobby();
+			Assert.Equal("初心者(Lv:1)", Text("Panel_Grade/Text_Name"));
 		}
 
 		[Fact]
