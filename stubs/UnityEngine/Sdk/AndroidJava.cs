@@ -1,4 +1,4 @@
-// Stand-in for Unity's Android Java bridge (AndroidJavaObject, AndroidJavaClass) and Handheld: calls are recorded, nothing runs,
+// Stand-in for Unity's Android Java bridge (AndroidJavaObject, AndroidJavaClass) and Handheld: Java calls are recorded, nothing runs,
 // except that the default java.util.Locale's country is the setting DEVICE_COUNTRY and the game's SNS plugin signs in to Naver.
 using System;
 using System.Collections.Generic;
@@ -11,8 +11,6 @@ namespace UnityEngine
 		{
 			public string ClassName;
 			public string Method;
-			public object[] Args;
-			public bool IsStatic;
 		}
 
 		/// <summary>Every Call and CallStatic made, in order, so that what was sent (a share, a push) can be read back.</summary>
@@ -25,23 +23,23 @@ namespace UnityEngine
 
 		public AndroidJavaObject(string className, params object[] args) { this.className = className; }
 
-		public void Call(string methodName, params object[] args) { Record(methodName, args, false); }
-		public T Call<T>(string methodName, params object[] args) { Record(methodName, args, false); return Make<T>(className + "." + methodName); }
+		public void Call(string methodName, params object[] args) { Record(methodName); }
+		public T Call<T>(string methodName, params object[] args) { Record(methodName); return Make<T>(className + "." + methodName); }
 		public void CallStatic(string methodName, params object[] args)
 		{
-			Record(methodName, args, true);
+			Record(methodName);
 			if (className == "com.brain.plugin.SNSPlugin" && methodName == "Login_Naver") LoginNaver((string)args[0], (string)args[1]);
 		}
-		public T CallStatic<T>(string methodName, params object[] args) { Record(methodName, args, true); return Make<T>(className + "." + methodName); }
+		public T CallStatic<T>(string methodName, params object[] args) { Record(methodName); return Make<T>(className + "." + methodName); }
 
 		/// <summary>A new AndroidJavaObject for an object type, else the type's default.</summary>
 		public T GetStatic<T>(string fieldName) { return Make<T>(className + "." + fieldName); }
 
 		public void Dispose() { }
 
-		void Record(string methodName, object[] args, bool isStatic)
+		void Record(string methodName)
 		{
-			Calls.Add(new CallRecord { ClassName = className, Method = methodName, Args = args, IsStatic = isStatic });
+			Calls.Add(new CallRecord { ClassName = className, Method = methodName });
 		}
 
 		/// <summary>Signs in the local profile (SIGNIN_PROFILE) and sends its id to the object's method, as UnitySendMessage does; refuses when none is set.</summary>
@@ -72,9 +70,6 @@ namespace UnityEngine
 
 	public static class Handheld
 	{
-		/// <summary>How many times Vibrate was called.</summary>
-		public static int VibrateCount;
-
-		public static void Vibrate() { VibrateCount++; }
+		public static void Vibrate() { }
 	}
 }

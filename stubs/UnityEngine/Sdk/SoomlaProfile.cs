@@ -21,7 +21,6 @@ namespace Soomla.Profile
 		public Provider Provider;
 		public string ProfileId;
 		public string Username;
-		public string FirstName;
 		public string AvatarLink = string.Empty;
 	}
 
@@ -52,8 +51,6 @@ namespace Soomla.Profile
 			return ids;
 		}
 
-		public static void Initialize() { }
-
 		public static bool IsLoggedIn(Provider provider) { return loggedIn.Contains(provider); }
 
 		/// <summary>Signs in LocalProfileId at once (onSuccess), or refuses (onFail) when it is not set.</summary>
@@ -75,7 +72,7 @@ namespace Soomla.Profile
 		public static UserProfile GetStoredUserProfile(Provider provider)
 		{
 			if (!IsLoggedIn(provider)) return null;
-			return new UserProfile { Provider = provider, ProfileId = LocalProfileId, Username = LocalProfileId, FirstName = LocalProfileId };
+			return new UserProfile { Provider = provider, ProfileId = LocalProfileId, Username = LocalProfileId };
 		}
 
 		/// <summary>The local friends, or none when not logged in with that provider.</summary>
@@ -84,7 +81,7 @@ namespace Soomla.Profile
 			List<UserProfile> friends = new List<UserProfile>();
 			if (!IsLoggedIn(provider)) return friends;
 			foreach (string id in LocalFriends)
-				friends.Add(new UserProfile { Provider = provider, ProfileId = id, Username = id, FirstName = id });
+				friends.Add(new UserProfile { Provider = provider, ProfileId = id, Username = id });
 			return friends;
 		}
 
