@@ -54,6 +54,10 @@ namespace Player
 			Btn(login, "Panel_Login/Button_GooglePlus", lm, "OnClickGoogleplusButton");
 			Btn(login, "Panel_Login/Button_Naver", lm, "OnClickNaverButton");
 			Btn(login, "Panel_Login/Button_Guest", lm, "OnClickGuestButton");
+			Label(login, "Panel_Login/Button_Facebook/Text", "페이스북 로그인");
+			Label(login, "Panel_Login/Button_GooglePlus/Text", "구글 로그인");
+			Label(login, "Panel_Login/Button_Naver/Text", "네이버 로그인");
+			Label(login, "Panel_Login/Button_Guest/Text", "게스트 로그인");
 			foreach (Transform b in At(login, "Panel_Login").transform) b.gameObject.SetActive(false);
 			// The title picture, swapped for the device language's (not blank: LocalizeImage looks for a Button too).
 			GameObject title = Go("Image_Title", login.transform);
