@@ -14,16 +14,6 @@ namespace Tests
 	/// </summary>
 	public class GamesG1G2Tests : EngineTest
 	{
-		/// <summary>The right answer scores the game's question points; the wrong one after it takes Define.GameData.wrongPoint (IQ floored at 0).</summary>
-		static void RightThenWrong(Action right, Action wrong)
-		{
-			int point = SingleTon<G_DAO>.instance.scoreDatas.questionPoint;
-			right();
-			AssertCounts(1, 0, point);
-			wrong();
-			AssertCounts(1, 1, Math.Max(0, point + Define.GameData.wrongPoint));
-		}
-
 		static Sprite SpriteOf(GameObject go) { return go.GetComponent<Image>().sprite; }
 
 		[Fact]

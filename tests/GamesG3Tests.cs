@@ -34,11 +34,7 @@ namespace Tests
 			int[] pair = Pair(gc, true);
 			Sprite symbol = gc.buttonPanel.buttons[pair[0]].transform.GetChild(0).GetComponent<Image>().sprite;
 			Assert.Same(symbol, gc.buttonPanel.buttons[pair[1]].transform.GetChild(0).GetComponent<Image>().sprite);
-			TapPair(pair);
-			AssertCounts(1, 0, Define.G3_1Define.questionPoint);
-
-			TapPair(Pair(gc, false));
-			AssertCounts(1, 1, Define.G3_1Define.questionPoint + Define.GameData.wrongPoint);
+			RightThenWrong(() => TapPair(pair), () => TapPair(Pair(gc, false)));
 
 			// Time-up ends the game (the same InGame guard for every game): a right answer in the time-up window no longer counts, then play stops.
 			WaitFor(() => SingleTon<G_SubCommand>.instance.timeDatas.timeUp, 20f);
@@ -66,11 +62,7 @@ namespace Tests
 		public void G3_2_TheMismatchedCardScoresAndAMatchingOneTakesThePenalty()
 		{
 			G3_2_GC gc = Play<G3_2_GC>("G3_2");
-			Assert.True(Host.Tap("ButtonPanel/Lv1/Card" + OddCard(gc, true)));
-			AssertCounts(1, 0, Define.G3_2Define.questionPoint);
-
-			Assert.True(Host.Tap("ButtonPanel/Lv1/Card" + OddCard(gc, false)));
-			AssertCounts(1, 1, Define.G3_2Define.questionPoint + Define.GameData.wrongPoint);
+			RightThenWrong(() => Assert.True(Host.Tap("ButtonPanel/Lv1/Card" + OddCard(gc, true))), () => Assert.True(Host.Tap("ButtonPanel/Lv1/Card" + OddCard(gc, false))));
 		}
 
 		// ---- G3_3 falling balls ----

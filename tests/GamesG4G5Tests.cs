@@ -31,11 +31,7 @@ namespace Tests
 		public void G4_1_TheFittingOperatorScoresAndAnotherTakesThePenaltyAndPenaltyTime()
 		{
 			Play<G4_1_GC>("G4_1");
-			Assert.True(Host.Tap(Operator(true)));
-			AssertCounts(1, 0, Define.G4_1Define.questionPoint);
-
-			Assert.True(Host.Tap(Operator(false)));
-			AssertCounts(1, 1, Define.G4_1Define.questionPoint + Define.GameData.wrongPoint);
+			RightThenWrong(() => Assert.True(Host.Tap(Operator(true))), () => Assert.True(Host.Tap(Operator(false))));
 			Assert.Equal(Define.G4_1Define.penaltiPoint, SingleTon<G_SubCommand>.instance.timeDatas.penaltiTime);
 		}
 
@@ -100,11 +96,7 @@ namespace Tests
 		public void G4_3_ReachingTheTargetScoresAndOvershootingTakesThePenalty()
 		{
 			G4_3_GC gc = Play<G4_3_GC>("G4_3");
-			TapSum(gc, true);
-			AssertCounts(1, 0, Define.G4_3Define.questionPoint);
-
-			TapSum(gc, false);
-			AssertCounts(1, 1, Define.G4_3Define.questionPoint + Define.GameData.wrongPoint);
+			RightThenWrong(() => TapSum(gc, true), () => TapSum(gc, false));
 		}
 
 		// ---- G4_4 sum of one colour ----
@@ -183,11 +175,7 @@ namespace Tests
 		public void G5_1_TheShownColourOrderScoresAndAnotherColourTakesThePenalty()
 		{
 			G5_1_GC gc = Play<G5_1_GC>("G5_1");
-			TapColours(gc, true);
-			AssertCounts(1, 0, Define.G5_1Define.questionPoint);
-
-			TapColours(gc, false);
-			AssertCounts(1, 1, Define.G5_1Define.questionPoint + Define.GameData.wrongPoint);
+			RightThenWrong(() => TapColours(gc, true), () => TapColours(gc, false));
 		}
 
 		// ---- G5_2 signed card sum ----
@@ -206,11 +194,7 @@ namespace Tests
 		public void G5_2_TheSignedSumOfTheCardsScoresAndAnotherTotalTakesThePenalty()
 		{
 			G5_2_GC gc = Play<G5_2_GC>("G5_2");
-			Assert.True(Host.Tap(CardSum(gc, true)));
-			AssertCounts(1, 0, Define.G5_2Define.questionPoint);
-
-			Assert.True(Host.Tap(CardSum(gc, false)));
-			AssertCounts(1, 1, Define.G5_2Define.questionPoint + Define.GameData.wrongPoint);
+			RightThenWrong(() => Assert.True(Host.Tap(CardSum(gc, true))), () => Assert.True(Host.Tap(CardSum(gc, false))));
 		}
 
 		// ---- G5_3 higher or lower ----
@@ -233,11 +217,7 @@ namespace Tests
 		{
 			G5_3_GC gc = Play<G5_3_GC>("G5_3");
 			Host.Wait(0.6f); // the fixed 0 card, then the first number to judge
-			Swipe(gc, true);
-			AssertCounts(1, 0, Define.G5_3Define.questionPoint);
-
-			Swipe(gc, false);
-			AssertCounts(1, 1, Define.G5_3Define.questionPoint + Define.GameData.wrongPoint);
+			RightThenWrong(() => Swipe(gc, true), () => Swipe(gc, false));
 
 			// A swipe pressed while the cards still move or blink is judged, once they stop, by its own way: down for a lower number.
 			while (Higher(gc)) Swipe(gc, true);
@@ -272,11 +252,7 @@ namespace Tests
 			// Until the fourth right answer every runner goes in; each is counted by its run's Remind.
 			Assert.Equal(q.redList.Count, q.redHouse.enterNumber);
 			Assert.Equal(q.blueList.Count, q.blueHouse.enterNumber);
-			Assert.True(Host.Tap(answer));
-			AssertCounts(1, 0, Define.G5_4Define.questionPoint);
-
-			Assert.True(Host.Tap(House(gc, false)));
-			AssertCounts(1, 1, Define.G5_4Define.questionPoint + Define.GameData.wrongPoint);
+			RightThenWrong(() => Assert.True(Host.Tap(answer)), () => Assert.True(Host.Tap(House(gc, false))));
 		}
 
 		// ---- G5_5 most frequent shape ----
@@ -295,11 +271,7 @@ namespace Tests
 		public void G5_5_TheMostFrequentShapeScoresAndAnotherTakesThePenalty()
 		{
 			G5_5_GC gc = Play<G5_5_GC>("G5_5");
-			Assert.True(Host.Tap(Shape(gc, true)));
-			AssertCounts(1, 0, Define.G5_5Define.questionPoint);
-
-			Assert.True(Host.Tap(Shape(gc, false)));
-			AssertCounts(1, 1, Define.G5_5Define.questionPoint + Define.GameData.wrongPoint);
+			RightThenWrong(() => Assert.True(Host.Tap(Shape(gc, true))), () => Assert.True(Host.Tap(Shape(gc, false))));
 		}
 	}
 }

@@ -122,6 +122,16 @@ namespace Tests
 			Assert.Equal(iq, Data.myIQ, 3);
 		}
 
+		/// <summary>The right answer scores the game's question points; the wrong one after it takes Define.GameData.wrongPoint (IQ floored at 0).</summary>
+		protected static void RightThenWrong(Action right, Action wrong)
+		{
+			int point = SingleTon<G_DAO>.instance.scoreDatas.questionPoint;
+			right();
+			AssertCounts(1, 0, point);
+			wrong();
+			AssertCounts(1, 1, Math.Max(0, point + Define.GameData.wrongPoint));
+		}
+
 		public void Dispose()
 		{
 			Engine.ThrowErrors = false;
