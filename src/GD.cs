@@ -169,7 +169,7 @@ public static class GD
             IK = data["IK"].ToString();
             Seq = int.Parse(data["Seq"].ToString());
             UserNick = data["UserNick"].ToString();
-			EPP = float.Parse(data["EPP"].ToString());
+			EPP = float.Parse(data["EPP"].ToString(), System.Globalization.CultureInfo.InvariantCulture);
             SView = int.Parse(data["SView"].ToString());
         }
 

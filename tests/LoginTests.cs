@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using LitJson;
 using Player;
 using Soomla.Profile;
@@ -194,6 +195,19 @@ namespace Tests
 			Host.Wait(1f);
 			Assert.Equal(StateManager.MAJOR_STATE.SET_NICK, Major);
 			Assert.NotEqual(fbSeq, GD.LoginData.Seq);
+		}
+
+		[Fact]
+		public void TheLoginsDottedEppReadsTheSameOnACommaDecimalDevice()
+		{
+			CultureInfo culture = CultureInfo.CurrentCulture;
+			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+			try
+			{
+				GD.LoginData.SetData(JsonMapper.ToObject("{\"IK\":\"k\",\"Seq\":\"7\",\"UserNick\":\"Ann\",\"EPP\":\"1.5\",\"SView\":\"1\"}"));
+				Assert.Equal(1.5f, GD.LoginData.EPP);
+			}
+			finally { CultureInfo.CurrentCulture = culture; }
 		}
 	}
 }
