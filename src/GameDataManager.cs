@@ -158,9 +158,14 @@ public class GameDataManager : SingleTon<GameDataManager> {
             {
                 SingleTon<NetworkManager>.instance.PostGameData(gamedata, new NetworkManager.NetworkTrainningCallBack(CallBackGameTrainningData));
             }
-            else if(gamedata.type == GameData.TYPE.TRAINING_RESULT || gamedata.type == GameData.TYPE.MATCH_RESULT)
+            else if(gamedata.type == GameData.TYPE.TRAINING_RESULT)
             {
                 SingleTon<NetworkManager>.instance.PostTrainingResult(gamedata,
+                    new NetworkManager.NetworkTrainningCallBack(CallBackGameResult), null);
+            }
+            else if(gamedata.type == GameData.TYPE.MATCH_RESULT)
+            {
+                SingleTon<NetworkManager>.instance.PostMatchResult(gamedata,
                     new NetworkManager.NetworkTrainningCallBack(CallBackGameResult), null);
             }
             yield return null;

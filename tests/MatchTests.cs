@@ -224,6 +224,26 @@ namespace Tests
 		}
 
 		[Fact]
+		public void AMatchResultThatFailedToSendIsResentAsAMatchWhenTheLobbySlidesIn()
+		{
+			Login();
+			int opponent = GD.LoginData.Seq;
+			string prefs = PlayerPrefs.filePath, post = GD.cPost;
+			new Phone();
+			File.Delete(prefs);
+			Login();
+			GD.cPost = "https" + post.Substring(4);   // the stand-in takes no https: the post fails and the result is kept
+			SingleTon<GameDataManager>.instance.AddMatchResultData(DateTime.Now, 10, 10, 0, 0, 0, 0, 1, DateTime.Now, opponent, opponent + "G");
+			GD.cPost = post;
+			Host.Wait(0.5f);
+			Host.Tap("Panel_Lobby/Button_Training");
+			Host.Wait(1f);
+			Host.Tap("Panel_Bottom/Button_Home");
+			Host.Wait(1f);
+			Assert.Equal(1, Post("ptx", "t020", "IK", GD.LoginData.IK, "Seq", GD.LoginData.Seq.ToString()).Count);
+		}
+
+		[Fact]
 		public void AMatchStartedFromAFriendsRowIsPlayedToItsResult()
 		{
 			// A Facebook friend, better in IQ, with one recorded run; then this player, on a new phone, reaches grade 3.
