@@ -95,6 +95,13 @@ public class GameDataManager : SingleTon<GameDataManager> {
 
     internal void ReSetGameData()
     {
+        if (isResending)
+        {
+            StopCoroutine(runningCoroutine);
+            runningCoroutine = null;
+            removeDataList.Clear();
+            isResending = false;
+        }
         dataList.Clear();
         SaveData();
     }

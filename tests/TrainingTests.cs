@@ -132,6 +132,21 @@ namespace Tests
 		}
 
 		[Fact]
+		public void AResetWhileKeptResultsAreResentEndsTheResend()
+		{
+			Login();
+			string post = GD.cPost;
+			GD.cPost = "https" + post.Substring(4);   // the stand-in takes no https: the post fails and the result is kept
+			SingleTon<GameDataManager>.instance.AddTrainningResultData(DateTime.Now, 10, 10, 0, 0, 0, 0, 1, DateTime.Now);
+			GD.cPost = post;
+			Host.Wait(0.5f);
+			SingleTon<GameDataManager>.instance.ReSendData();
+			SingleTon<GameDataManager>.instance.ReSetGameData();
+			Engine.ThrowErrors = true;
+			Host.Wait(0.5f);
+		}
+
+		[Fact]
 		public void AFacebookPlayersResultsRankFriendsShareAndBoastAndOpenTheRankTab()
 		{
 			SoomlaProfile.LocalProfileId = "fb-trainer";
