@@ -33,14 +33,17 @@ public class NetworkManager : SingleTon<NetworkManager> {
         yield return www;
         //Debug
         GD.Log("www text : " + www.text);
+        JsonData json = null;
         try
         {
-            JsonData json = JsonMapper.ToObject(www.text);
+            json = JsonMapper.ToObject(www.text);
             callback(json);
         }
         catch (System.Exception e)
         {
             GD.E_Log(e.ToString());
+            if (json == null)
+                callback(null);
         }
 		yield break;
 	}
