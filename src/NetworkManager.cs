@@ -53,9 +53,10 @@ public class NetworkManager : SingleTon<NetworkManager> {
         yield return www;
         //Debug
         GD.Log("www text : " + www.text);
+        JsonData json = null;
         try
         {
-            JsonData json = JsonMapper.ToObject(www.text);
+            json = JsonMapper.ToObject(www.text);
             callback(json,gamedata);
 
             if(gameCallback != null)
@@ -64,7 +65,8 @@ public class NetworkManager : SingleTon<NetworkManager> {
         catch (System.Exception e)
         {
             GD.E_Log(e.ToString());
-            callback(null, null);
+            if (json == null)
+                callback(null, null);
         }
         yield break;
     }
