@@ -45,6 +45,7 @@ public class NetworkManager : SingleTon<NetworkManager> {
             if (json == null)
                 callback(null);
         }
+        www.Dispose();
 		yield break;
 	}
 
@@ -68,6 +69,7 @@ public class NetworkManager : SingleTon<NetworkManager> {
             if (json == null)
                 callback(null, null);
         }
+        www.Dispose();
         yield break;
     }
 
@@ -86,6 +88,7 @@ public class NetworkManager : SingleTon<NetworkManager> {
             GD.E_Log(e.ToString());
             callback(null, type);
         }
+        www.Dispose();
         yield break;
     }
 
