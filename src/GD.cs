@@ -655,6 +655,7 @@ public static class GD
              sprite = Sprite.Create(www.texture,
                                         new Rect(0, 0, www.texture.width, www.texture.height),
                                         new Vector2());
+		    www.Dispose();
 		}
         yield return null;
 
