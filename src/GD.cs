@@ -668,6 +668,7 @@ public static class GD
 
 		MD5 md5 = System.Security.Cryptography.MD5.Create ();
 		var result = md5.ComputeHash(Encoding.UTF8.GetBytes(input));
+		md5.Clear();
 
         // Convert the byte array to hexadecimal string
         StringBuilder strBuilder = new StringBuilder ();
