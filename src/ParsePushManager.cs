@@ -6,7 +6,8 @@ public class ParsePushManager : MonoBehaviour {
 
     void Awake()
     {
-        ParsePush.ParsePushNotificationReceived += (sender, args) =>
+        ParsePush.ParsePushNotificationReceived -= nf;
+        ParsePush.ParsePushNotificationReceived += nf = (sender, args) =>
         {
             AndroidJavaClass parseUnityClass = new AndroidJavaClass("com.parse.ParseUnityHelper");
             AndroidJavaClass player = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
