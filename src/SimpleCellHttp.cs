@@ -39,10 +39,13 @@ public class SimpleCellHttp : MonoBehaviour{
 			yield return 0;
 	    }
         
-		// A request that ends with an error also falls through to the result branch.
 		if (_timer >= WWW_TIMEOUT) {
 			NotificationMgr.inst.MsgServerLog = "[Error] - Time out";	
 			Debug.LogError("Time out");
+		}
+		else if (www.error != null) {
+			NotificationMgr.inst.MsgServerLog = "[Error] - " + www.error;
+			Debug.LogError(www.error);
 		}
 		else{
 			NotificationMgr.inst.MsgServerLog = "Result: " + www.text;	
