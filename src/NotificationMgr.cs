@@ -130,8 +130,8 @@ public class NotificationMgr : MonoBehaviour {
 	public void SendMsgServer(string title, string Msg){
 		string strArg = string.Empty;
 		
-		strArg = strArg + "&Msg=" + Msg;
-		strArg = strArg + "&title=" + title;
+		strArg = strArg + "&Msg=" + System.Uri.EscapeDataString(Msg);
+		strArg = strArg + "&title=" + System.Uri.EscapeDataString(title);
 		mHttp.SendServer("SEND",strArg);
 	}
 	
