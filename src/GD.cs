@@ -373,6 +373,10 @@ public static class GD
 					{
 						SingleTon<MainUIManager>.instance.StartCoroutine(LoadPicture(PicURL, new CallBack(Callback)));
 					}
+					else
+					{
+						PicURL = String.Empty;
+					}
 				}
 		}
         }
