@@ -157,8 +157,8 @@ public class NetworkManager : SingleTon<NetworkManager> {
     private void SetFormGameData(WWWForm form, GameData gamedata)
     {
         string ptx = "t012";
-        string group_no = gamedata.groupID.ToString("yyyy-MM-dd HH:mm:ss.ff");
-        string regdate = gamedata.regDate.ToString("yyyy-MM-dd HH:mm:ss.ff");
+        string group_no = gamedata.groupID.ToString("yyyy-MM-dd HH:mm:ss.ff", System.Globalization.CultureInfo.InvariantCulture);
+        string regdate = gamedata.regDate.ToString("yyyy-MM-dd HH:mm:ss.ff", System.Globalization.CultureInfo.InvariantCulture);
         string GroupNo = GD.LoginData.Seq.ToString() + group_no;
 
         AddField(form, "ptx", ptx);
@@ -198,8 +198,8 @@ public class NetworkManager : SingleTon<NetworkManager> {
     private void SetFormTrainingResult(WWWForm form, GameData gamedata)
     {
         string ptx = "t014";
-        string group_no = gamedata.groupID.ToString("yyyy-MM-dd HH:mm:ss.ff");
-        string regdate = gamedata.regDate.ToString("yyyy-MM-dd HH:mm:ss.ff");
+        string group_no = gamedata.groupID.ToString("yyyy-MM-dd HH:mm:ss.ff", System.Globalization.CultureInfo.InvariantCulture);
+        string regdate = gamedata.regDate.ToString("yyyy-MM-dd HH:mm:ss.ff", System.Globalization.CultureInfo.InvariantCulture);
         string GroupNo = GD.LoginData.Seq.ToString() + group_no;
 
         AddField(form, "ptx", ptx);
@@ -232,8 +232,8 @@ public class NetworkManager : SingleTon<NetworkManager> {
     private void SetFormMatchResult(WWWForm form, GameData gamedata)
     {
         string ptx = "t015";
-        string group_no = gamedata.groupID.ToString("yyyy-MM-dd HH:mm:ss.ff");
-        string regdate = gamedata.regDate.ToString("yyyy-MM-dd HH:mm:ss.ff");
+        string group_no = gamedata.groupID.ToString("yyyy-MM-dd HH:mm:ss.ff", System.Globalization.CultureInfo.InvariantCulture);
+        string regdate = gamedata.regDate.ToString("yyyy-MM-dd HH:mm:ss.ff", System.Globalization.CultureInfo.InvariantCulture);
         string GroupNo = GD.LoginData.Seq.ToString() + group_no;
 
         AddField(form, "ptx", ptx);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using LitJson;
 using Player;
@@ -129,6 +130,22 @@ namespace Tests
 			Assert.Equal(iq.ToString(), Text("Panel_IQ/Panel_Content/Text_IQ"));
 			Assert.Equal(iq.ToString(), Text("Panel_Trainning/Layout_Fentagon/Panel_Fentagon/Panel_Iq/Text_Iq"));
 			Assert.Equal(points.ToString(), Text("Panel_Trainning/Layout_Best/Panel_Best1/Text_IQ"));
+		}
+
+		[Fact]
+		public void AnAnswerFromAThaiDeviceIsPostedUnderTheGregorianGroupNo()
+		{
+			Login();
+			DateTime start = DateTime.Now;
+			CultureInfo culture = CultureInfo.CurrentCulture;
+			CultureInfo.CurrentCulture = new CultureInfo("th-TH");
+			try
+			{
+				SingleTon<GameDataManager>.instance.AddTrainningGameData(start, "G1_4", 1200, 10, 1, start);
+				Host.Wait(0.5f);
+			}
+			finally { CultureInfo.CurrentCulture = culture; }
+			Assert.Single(Posted(GD.LoginData.Seq + start.ToString("yyyy-MM-dd HH:mm:ss.ff", CultureInfo.InvariantCulture)));
 		}
 
 		[Fact]
