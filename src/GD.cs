@@ -169,7 +169,7 @@ public static class GD
             IK = data["IK"].ToString();
             Seq = int.Parse(data["Seq"].ToString());
             UserNick = data["UserNick"].ToString();
-			EPP = float.Parse(data["EPP"].ToString());
+			EPP = float.Parse(data["EPP"].ToString(), System.Globalization.CultureInfo.InvariantCulture);
             SView = int.Parse(data["SView"].ToString());
         }
 
@@ -372,6 +372,10 @@ public static class GD
 					if (SingleTon<MainUIManager>.haveInstance())
 					{
 						SingleTon<MainUIManager>.instance.StartCoroutine(LoadPicture(PicURL, new CallBack(Callback)));
+					}
+					else
+					{
+						PicURL = String.Empty;
 					}
 				}
 		}
@@ -655,6 +659,7 @@ public static class GD
              sprite = Sprite.Create(www.texture,
                                         new Rect(0, 0, www.texture.width, www.texture.height),
                                         new Vector2());
+		    www.Dispose();
 		}
         yield return null;
 
@@ -667,6 +672,7 @@ public static class GD
 
 		MD5 md5 = System.Security.Cryptography.MD5.Create ();
 		var result = md5.ComputeHash(Encoding.UTF8.GetBytes(input));
+		md5.Clear();
 
         // Convert the byte array to hexadecimal string
         StringBuilder strBuilder = new StringBuilder ();

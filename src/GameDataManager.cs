@@ -95,6 +95,13 @@ public class GameDataManager : SingleTon<GameDataManager> {
 
     internal void ReSetGameData()
     {
+        if (isResending)
+        {
+            StopCoroutine(runningCoroutine);
+            runningCoroutine = null;
+            removeDataList.Clear();
+            isResending = false;
+        }
         dataList.Clear();
         SaveData();
     }
@@ -158,9 +165,14 @@ public class GameDataManager : SingleTon<GameDataManager> {
             {
                 SingleTon<NetworkManager>.instance.PostGameData(gamedata, new NetworkManager.NetworkTrainningCallBack(CallBackGameTrainningData));
             }
-            else if(gamedata.type == GameData.TYPE.TRAINING_RESULT || gamedata.type == GameData.TYPE.MATCH_RESULT)
+            else if(gamedata.type == GameData.TYPE.TRAINING_RESULT)
             {
                 SingleTon<NetworkManager>.instance.PostTrainingResult(gamedata,
+                    new NetworkManager.NetworkTrainningCallBack(CallBackGameResult), null);
+            }
+            else if(gamedata.type == GameData.TYPE.MATCH_RESULT)
+            {
+                SingleTon<NetworkManager>.instance.PostMatchResult(gamedata,
                     new NetworkManager.NetworkTrainningCallBack(CallBackGameResult), null);
             }
             yield return null;

@@ -33,15 +33,19 @@ public class NetworkManager : SingleTon<NetworkManager> {
         yield return www;
         //Debug
         GD.Log("www text : " + www.text);
+        JsonData json = null;
         try
         {
-            JsonData json = JsonMapper.ToObject(www.text);
+            json = JsonMapper.ToObject(www.text);
             callback(json);
         }
         catch (System.Exception e)
         {
             GD.E_Log(e.ToString());
+            if (json == null)
+                callback(null);
         }
+        www.Dispose();
 		yield break;
 	}
 
@@ -50,9 +54,10 @@ public class NetworkManager : SingleTon<NetworkManager> {
         yield return www;
         //Debug
         GD.Log("www text : " + www.text);
+        JsonData json = null;
         try
         {
-            JsonData json = JsonMapper.ToObject(www.text);
+            json = JsonMapper.ToObject(www.text);
             callback(json,gamedata);
 
             if(gameCallback != null)
@@ -61,8 +66,10 @@ public class NetworkManager : SingleTon<NetworkManager> {
         catch (System.Exception e)
         {
             GD.E_Log(e.ToString());
-            callback(null, null);
+            if (json == null)
+                callback(null, null);
         }
+        www.Dispose();
         yield break;
     }
 
@@ -81,6 +88,7 @@ public class NetworkManager : SingleTon<NetworkManager> {
             GD.E_Log(e.ToString());
             callback(null, type);
         }
+        www.Dispose();
         yield break;
     }
 
@@ -149,8 +157,8 @@ public class NetworkManager : SingleTon<NetworkManager> {
     private void SetFormGameData(WWWForm form, GameData gamedata)
     {
         string ptx = "t012";
-        string group_no = gamedata.groupID.ToString("yyyy-MM-dd HH:mm:ss.ff");
-        string regdate = gamedata.regDate.ToString("yyyy-MM-dd HH:mm:ss.ff");
+        string group_no = gamedata.groupID.ToString("yyyy-MM-dd HH:mm:ss.ff", System.Globalization.CultureInfo.InvariantCulture);
+        string regdate = gamedata.regDate.ToString("yyyy-MM-dd HH:mm:ss.ff", System.Globalization.CultureInfo.InvariantCulture);
         string GroupNo = GD.LoginData.Seq.ToString() + group_no;
 
         AddField(form, "ptx", ptx);
@@ -190,8 +198,8 @@ public class NetworkManager : SingleTon<NetworkManager> {
     private void SetFormTrainingResult(WWWForm form, GameData gamedata)
     {
         string ptx = "t014";
-        string group_no = gamedata.groupID.ToString("yyyy-MM-dd HH:mm:ss.ff");
-        string regdate = gamedata.regDate.ToString("yyyy-MM-dd HH:mm:ss.ff");
+        string group_no = gamedata.groupID.ToString("yyyy-MM-dd HH:mm:ss.ff", System.Globalization.CultureInfo.InvariantCulture);
+        string regdate = gamedata.regDate.ToString("yyyy-MM-dd HH:mm:ss.ff", System.Globalization.CultureInfo.InvariantCulture);
         string GroupNo = GD.LoginData.Seq.ToString() + group_no;
 
         AddField(form, "ptx", ptx);
@@ -224,8 +232,8 @@ public class NetworkManager : SingleTon<NetworkManager> {
     private void SetFormMatchResult(WWWForm form, GameData gamedata)
     {
         string ptx = "t015";
-        string group_no = gamedata.groupID.ToString("yyyy-MM-dd HH:mm:ss.ff");
-        string regdate = gamedata.regDate.ToString("yyyy-MM-dd HH:mm:ss.ff");
+        string group_no = gamedata.groupID.ToString("yyyy-MM-dd HH:mm:ss.ff", System.Globalization.CultureInfo.InvariantCulture);
+        string regdate = gamedata.regDate.ToString("yyyy-MM-dd HH:mm:ss.ff", System.Globalization.CultureInfo.InvariantCulture);
         string GroupNo = GD.LoginData.Seq.ToString() + group_no;
 
         AddField(form, "ptx", ptx);
