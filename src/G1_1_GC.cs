@@ -67,6 +67,7 @@ public class G1_1_GC : InGame<G1_1_GC>
         public void InitQuestionArray()
         {
             numCount = 0;
+            imageDB.Clear();
             // Difficulty starts from the configured value on every new game.
             difficult = Define.G1_1Define.difficult;
 
@@ -299,8 +300,9 @@ public class G1_1_GC : InGame<G1_1_GC>
     {
         AddCorrectQuestion();
         questionsPanel.successCount++;
-        // Difficulty rises by one every 15 correct answers.
-        if (questionsPanel.successCount != 0 && questionsPanel.successCount % 15 == 0)
+        // Difficulty rises by one every 15 correct answers, up to 9: at 10 the answer-direction
+        // run check in MakeQuestionList could never pass.
+        if (questionsPanel.successCount != 0 && questionsPanel.successCount % 15 == 0 && questionsPanel.difficult < 9)
         {
             questionsPanel.difficult++;
         }

@@ -29,6 +29,17 @@ namespace Tests
 		}
 
 		[Fact]
+		public void G1_1_TheFifteenthRightAnswerAtDifficultyNineStillMakesTheNextCue()
+		{
+			G1_1_GC.QuestionPanel q = Play<G1_1_GC>("G1_1").questionsPanel;
+			q.difficult = 9;
+			q.successCount = 14;
+			Host.Tap(q.imageDB[q.numCount - 5].answerDir ? "G1_1_Prefabs/Play/Button_Left" : "G1_1_Prefabs/Play/Button_Right");
+			Assert.Equal(6, q.imageDB.Count);
+			Assert.Equal(1, Data.correctQuestions);
+		}
+
+		[Fact]
 		public void G1_2_TheOddCardIsTheAnswer()
 		{
 			G1_2_GC.QuestionPanel q = Play<G1_2_GC>("G1_2").qPanel;
