@@ -316,6 +316,8 @@ public class G4_2_GC : InGame<G4_2_GC> {
         case G_Command.CommandState.isPlayGameSchedule://게임 진행 상태.
             if (SingleTon<G_SubCommand>.instance.timeDatas.GetCurrentQuestionTime() >= SingleTon<G_SubCommand>.instance.timeDatas.questionLimitTime)
             {
+                // The front row rotates away unanswered, so its buttons go off as after a success.
+                questionsPanel.SetButtonOnOff(questionsPanel.questionRow[(questionsPanel.numCount + 1) % 7], false);
                 MakeQuestion();
             }
             break;

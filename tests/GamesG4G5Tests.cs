@@ -83,6 +83,16 @@ namespace Tests
 			AssertCounts(right, 1, right * Define.G4_2Define.questionPoint + Define.GameData.wrongPoint);
 		}
 
+		[Fact]
+		public void G4_2_ARowLeftAtTheTimeLimitTakesNoMoreTaps()
+		{
+			G4_2_GC gc = Play<G4_2_GC>("G4_2");
+			GameObject row = gc.questionsPanel.questionRow[(gc.questionsPanel.numCount + 1) % 7];
+			Host.Wait(Define.G4_2Define.questionLimitTime + 0.5f);
+			Assert.True(Host.Tap(row.name + "/Panel/Card1/White"));
+			Assert.Equal(0, gc.questionsPanel.sumNum);
+		}
+
 		// ---- G4_3 reach the target sum ----
 
 		static void TapSum(G4_3_GC gc, bool right)
