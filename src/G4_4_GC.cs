@@ -45,9 +45,11 @@ public class G4_4_GC : InGame<G4_4_GC>
                 this.colorNumberRange = _dif < 3 ? 2 : 3;
                 // The base count is 6 for tier 1, 8 for tier 2 or 3, and 10 for tier 4 and above,
                 // plus one per six correct answers. It is capped at 14 so the scatter loop can
-                // still find non-overlapping spots.
+                // still find non-overlapping spots, and kept at least colorRange * colorNumberRange
+                // (at most 12) so every recoloured number exists.
                 this.numberRange = (_correct / 6) + (_dif == 1 ? 6 : _dif == 2 ? 8 : _dif >= 4 ? 10 : 8);
                 this.numberRange = this.numberRange > 14 ? 14 : this.numberRange;
+                this.numberRange = this.numberRange < this.colorRange * this.colorNumberRange ? this.colorRange * this.colorNumberRange : this.numberRange;
                 this.minNumRange = 1;
                 // Random.Range(int, int) excludes its upper bound, so with tier 2 and 6 correct
                 // the values run from 1 to 20.

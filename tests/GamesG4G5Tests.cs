@@ -135,6 +135,20 @@ namespace Tests
 			AssertCounts(1, 1, Define.G4_4Define.questionPoint + Define.GameData.wrongPoint);
 		}
 
+		[Fact]
+		public void G4_4_FourColoursOfUpToThreeNumbersAllFindANumberAtTierThree()
+		{
+			G4_4_GC gc = Play<G4_4_GC>("G4_4");
+			gc.questionsPanel.difficult = 3;
+			gc.questionsPanel.correctAnswer = 12;
+			for (int i = 1; i <= 20; i++)
+			{
+				Assert.True(Host.Tap(ColourSum(gc, true)));
+				Host.Wait(Host.FrameTime);
+			}
+			Assert.Equal(20, Data.correctQuestions);
+		}
+
 		// ---- G4_5 clock arithmetic ----
 
 		/// <summary>Reads the clock (the hour hand in half-degrees is the minutes past twelve), applies "+/- HH : MM", presses Memorized and gives that time's button (or another).</summary>
