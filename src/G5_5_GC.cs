@@ -63,12 +63,14 @@ public class G5_5_GC : InGame<G5_5_GC>
 
 			public void SetLevel(int _diff, int _correct)
 			{
-				// Example: diff 3, 10 correct gives 5 + 2 + (-1..1) + 2 = 8..10 cards. Only the
-				// tables for 5 to 9 exist, and any other value falls through to the 9 table.
+				// Example: diff 3, 10 correct gives 5 + 2 + (-1..1) + 2 = 8..10 cards, capped at 9:
+				// only the tables for 5 to 9 exist, and the 9 tables hold nine indices.
 				questionRange = 5 + (_diff > 2 ? _diff - 1 : _diff) + UnityEngine.Random.Range(-1, 2) + _correct / 5;
-				// row 0 means 3 shapes with 3 buttons and row 1 means 4 of each. row must stay 0
-				// or 1 because it indexes the two-element button row array.
+				questionRange = questionRange > 9 ? 9 : questionRange;
+				// row 0 means 3 shapes with 3 buttons and row 1 means 4 of each. row is capped at
+				// 1 because it indexes the two-element button row array.
 				row = (_diff > 2 ? 1 : 0) + _correct / 8;
+				row = row > 1 ? 1 : row;
 				shapeRange = 3 + row;
 				pattern.Clear();
 

@@ -297,5 +297,16 @@ namespace Tests
 			G5_5_GC gc = Play<G5_5_GC>("G5_5");
 			RightThenWrong(() => Assert.True(Host.Tap(Shape(gc, true))), () => Assert.True(Host.Tap(Shape(gc, false))));
 		}
+
+		[Fact]
+		public void G5_5_PastFifteenRightAtDifficultyThreeTheQuestionsKeepToTheFourButtonRowAndNineShapes()
+		{
+			G5_5_GC gc = Play<G5_5_GC>("G5_5");
+			gc.questionsPanel.difficult = 3;
+			gc.questionsPanel.correctAnswer = 15;
+			for (int i = 1; i <= 6; i++)
+				Assert.True(Host.Tap(Shape(gc, true)));
+			Assert.Equal(6, Data.correctQuestions);
+		}
 	}
 }
