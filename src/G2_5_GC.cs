@@ -150,6 +150,8 @@ public class G2_5_GC : InGame<G2_5_GC>, IPointerDownHandler, IPointerUpHandler {
 	
 	public void OnPointerUp(PointerEventData eventData){
 		if(check){
+			// One release throws once; a second release during the throw finds no press.
+			check = false;
 			shootDelayTime = Define.G2_5Define.defaultShootDelayTime;
 
 			iTween2.MoveTo (questionsPanel.arrow, iTween2.Hash ("y", questionsPanel.arrowMid.transform.position.y, "time", 0.1f, "easetype", "linear"));

@@ -153,5 +153,16 @@ namespace Tests
 			// The fever gauge's limit after the first hit: 6 + 0 steps of 2.
 			Assert.Equal(6, q.level.feverLimit);
 		}
+
+		[Fact]
+		public void G2_5_ASecondTapDuringTheThrowThrowsNoSecondDart()
+		{
+			G2_5_GC.QuestionPanel q = Play<G2_5_GC>("G2_5").questionsPanel;
+			Host.Wait(0.5f);
+			Host.Tap("G2_5_Prefabs/Play");
+			Host.Tap("G2_5_Prefabs/Play");
+			Host.Wait(q.animSprite.Length * Define.G2_5Define.animTime + 0.1f);
+			Assert.Equal(1, Data.correctQuestions + Data.wrongQuestions);
+		}
 	}
 }
