@@ -83,8 +83,7 @@ public class G4_1_GC : InGame<G4_1_GC>
 			numberDatas.resultNumber = numberDatas.markNumber.Equals (markList [0]) ? numberDatas.firstNumber + numberDatas.secondNumber : numberDatas.markNumber.Equals (markList [1])
 			                           ? numberDatas.firstNumber - numberDatas.secondNumber : numberDatas.markNumber.Equals (markList [2]) ? numberDatas.firstNumber * numberDatas.secondNumber : numberDatas.firstNumber / numberDatas.secondNumber;
 
-			// An equation already asked is drawn again by recursion; numberDB only grows, so once
-			// every combination has been used this keeps recursing.
+			// An equation still in numberDB (asked lately) is drawn again by recursion.
 			for (int i = 0; i < numberDB.Count; i++) {
 				if (numberDatas.firstNumber == numberDB [i].firstNumber && numberDatas.secondNumber == numberDB [i].secondNumber && numberDatas.resultNumber == numberDB [i].resultNumber && numberDatas.markNumber.Equals (numberDB [i].markNumber)) {
 					makeNumber ();
@@ -107,6 +106,11 @@ public class G4_1_GC : InGame<G4_1_GC>
 						return;
 					}
 				}
+			}
+			// Only the last difficult * difficult equations are kept (100 of the 368 valid ones at
+			// difficult 10), so one not asked lately is always left to draw.
+			if (numberDB.Count >= Define.G4_1Define.difficult * Define.G4_1Define.difficult) {
+				numberDB.RemoveAt (0);
 			}
 			numberDB.Add (new NumberDatas (numberDatas.markNumber, numberDatas.firstNumber, numberDatas.secondNumber, numberDatas.resultNumber));
 		}

@@ -35,6 +35,15 @@ namespace Tests
 			Assert.Equal(Define.G4_1Define.penaltiPoint, SingleTon<G_SubCommand>.instance.timeDatas.penaltiTime);
 		}
 
+		[Fact]
+		public void G4_1_QuestionsGoOnPastEveryDistinctEquation()
+		{
+			Play<G4_1_GC>("G4_1");
+			for (int i = 0; i < 400; i++)
+				Assert.True(Host.Tap(Operator(true)));
+			Assert.Equal(400, Data.correctQuestions);
+		}
+
 		// ---- G4_2 cards that make ten ----
 
 		/// <summary>The front row's cards to tap: a set making 10 exactly, or a set whose last card takes the sum past 10; null if the row has none.</summary>
