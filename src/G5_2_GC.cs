@@ -318,8 +318,10 @@ public class G5_2_GC :  InGame< G5_2_GC >
             iTween2.RotateTo(datas.questionCard[datas.spinOrder[i]], new Vector3(0f, 0f, 0f), 0.2f);
         }
 
-        // Answers are built only after every card has been shown.
+        // Answers are built only after every card has been shown; only then can the player
+        // go on to them.
         datas.MakeAnswer();
+        memorizedBtn.GetComponent<Button>().interactable = true;
     }
     // 문제 미리보기 버튼
     
@@ -365,6 +367,7 @@ public class G5_2_GC :  InGame< G5_2_GC >
         // Puts back the scale of the memorise button, which may still be changed from an earlier
         // tween.
         memorizedBtn.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
+        memorizedBtn.GetComponent<Button>().interactable = false;
 
         if (questionCount > 0)
         {

@@ -230,6 +230,16 @@ namespace Tests
 			RightThenWrong(() => Assert.True(Host.Tap(CardSum(gc, true))), () => Assert.True(Host.Tap(CardSum(gc, false))));
 		}
 
+		[Fact]
+		public void G5_2_MemorizedWaitsUntilTheCardsHaveTurned()
+		{
+			G5_2_GC gc = Play<G5_2_GC>("G5_2");
+			Assert.True(Host.Tap("Question/Memorized"));
+			Assert.False(gc.datas.answerPanel.activeSelf);
+			Assert.True(Host.Tap(CardSum(gc, true)));
+			Assert.Equal(1, Data.correctQuestions);
+		}
+
 		// ---- G5_3 higher or lower ----
 
 		static bool Higher(G5_3_GC gc)
