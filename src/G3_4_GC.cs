@@ -106,7 +106,7 @@ public class G3_4_GC : InGame<G3_4_GC>
 
 			// The move loops until the player answers.
 			iTween2.MoveTo(workingBus,
-				iTween2.Hash("position", completePosition, "time", 0.3f, "loopType", "loop", "easyType", "linear", "delay", 0.5f, "name", ActionName));
+				iTween2.Hash("position", completePosition, "time", 0.3f, "loopType", "loop", "easeType", "linear", "delay", 0.5f, "name", ActionName));
 
 			SetDifficultUp();
 			
