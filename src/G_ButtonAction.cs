@@ -23,12 +23,12 @@ public class G_ButtonAction : MonoBehaviour, IPointerDownHandler, IPointerUpHand
     public void OnPointerDown(PointerEventData data)
     {
         // Growth is added, not multiplied: a button at scale 1.0 grows to 1.2, one at 0.5 to 0.7.
-        FFani.TweenWithTag("DefaultScaleAction", this.gameObject.transform,"localScale", new Vector3(myScale.x + 0.2f, myScale.y + 0.2f), null, 0.05f, 0f, null).Start();
+        FFani.TweenWithTag("DefaultScaleAction", this.gameObject.transform,"localScale", new Vector3(myScale.x + 0.2f, myScale.y + 0.2f, myScale.z), null, 0.05f, 0f, null).Start();
     }
 
     public void OnPointerUp(PointerEventData data)
     {
-        FFani.TweenWithTag("DefaultScaleAction", this.gameObject.transform, "localScale", new Vector3(myScale.x, myScale.y), null, 0.05f, 0f, null).Start();
+        FFani.TweenWithTag("DefaultScaleAction", this.gameObject.transform, "localScale", new Vector3(myScale.x, myScale.y, myScale.z), null, 0.05f, 0f, null).Start();
     }
 
     /// <summary>
@@ -36,6 +36,6 @@ public class G_ButtonAction : MonoBehaviour, IPointerDownHandler, IPointerUpHand
     /// </summary>
     public void OnPointerExit(PointerEventData data)
     {
-        FFani.TweenWithTag("DefaultScaleAction", this.gameObject.transform, "localScale", new Vector3(myScale.x, myScale.y), null, 0.05f, 0f, null).Start();
+        FFani.TweenWithTag("DefaultScaleAction", this.gameObject.transform, "localScale", new Vector3(myScale.x, myScale.y, myScale.z), null, 0.05f, 0f, null).Start();
     }
 }
