@@ -90,7 +90,7 @@ public class G_ObjectActions : MonoBehaviour
                 break;
             // A single move 50 units to the right. This case does not repeat.
             case Type.isTest:
-                iTween2.MoveTo(this.gameObject, iTween2.Hash("position", new Vector3(objectInfo.position.x + 50, objectInfo.position.y), "EaseType", "easeInBounce", "time", 2f));
+                iTween2.MoveTo(this.gameObject, iTween2.Hash("position", new Vector3(objectInfo.position.x + 50, objectInfo.position.y, objectInfo.position.z), "EaseType", "easeInBounce", "time", 2f));
                 break;
             default:
                 break;
