@@ -100,11 +100,11 @@ public class G2_2_GC : InGame<G2_2_GC>
                     buttonXPos[0] = temp;
                 }
             }
-            // Button 0 is sent to slot 1, button 1 to slot 2 and button 2 to slot 0, so the
-            // buttons move even when buttonXPos was only swapped.
-            Hashtable ht_01 = iTween2.Hash("x", buttonXPos[1], "time", 0.3f, "easetype", "easeInOutBack", "name", "moveTag");
-            Hashtable ht_02 = iTween2.Hash("x", buttonXPos[2], "time", 0.3f, "easetype", "easeInOutBack", "name", "moveTag");
-            Hashtable ht_03 = iTween2.Hash("x", buttonXPos[0], "time", 0.3f, "easetype", "easeInOutBack", "name", "moveTag");
+            // Button i is sent to slot i, where buttonXPos[i] started as its own x, so the
+            // shuffled slots move the buttons.
+            Hashtable ht_01 = iTween2.Hash("x", buttonXPos[0], "time", 0.3f, "easetype", "easeInOutBack", "name", "moveTag");
+            Hashtable ht_02 = iTween2.Hash("x", buttonXPos[1], "time", 0.3f, "easetype", "easeInOutBack", "name", "moveTag");
+            Hashtable ht_03 = iTween2.Hash("x", buttonXPos[2], "time", 0.3f, "easetype", "easeInOutBack", "name", "moveTag");
 
             iTween2.MoveTo(buttondatas[0].button, ht_01);
             iTween2.MoveTo(buttondatas[1].button, ht_02);
