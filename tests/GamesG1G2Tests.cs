@@ -29,6 +29,17 @@ namespace Tests
 		}
 
 		[Fact]
+		public void G1_1_TheFifteenthRightAnswerAtDifficultyNineStillMakesTheNextCue()
+		{
+			G1_1_GC.QuestionPanel q = Play<G1_1_GC>("G1_1").questionsPanel;
+			q.difficult = 9;
+			q.successCount = 14;
+			Host.Tap(q.imageDB[q.numCount - 5].answerDir ? "G1_1_Prefabs/Play/Button_Left" : "G1_1_Prefabs/Play/Button_Right");
+			Assert.Equal(6, q.imageDB.Count);
+			Assert.Equal(1, Data.correctQuestions);
+		}
+
+		[Fact]
 		public void G1_2_TheOddCardIsTheAnswer()
 		{
 			G1_2_GC.QuestionPanel q = Play<G1_2_GC>("G1_2").qPanel;
@@ -141,6 +152,17 @@ namespace Tests
 			RightThenWrong(() => throwDart(true), () => throwDart(false));
 			// The fever gauge's limit after the first hit: 6 + 0 steps of 2.
 			Assert.Equal(6, q.level.feverLimit);
+		}
+
+		[Fact]
+		public void G2_5_ASecondTapDuringTheThrowThrowsNoSecondDart()
+		{
+			G2_5_GC.QuestionPanel q = Play<G2_5_GC>("G2_5").questionsPanel;
+			Host.Wait(0.5f);
+			Host.Tap("G2_5_Prefabs/Play");
+			Host.Tap("G2_5_Prefabs/Play");
+			Host.Wait(q.animSprite.Length * Define.G2_5Define.animTime + 0.1f);
+			Assert.Equal(1, Data.correctQuestions + Data.wrongQuestions);
 		}
 	}
 }

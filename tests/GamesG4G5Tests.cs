@@ -35,6 +35,15 @@ namespace Tests
 			Assert.Equal(Define.G4_1Define.penaltiPoint, SingleTon<G_SubCommand>.instance.timeDatas.penaltiTime);
 		}
 
+		[Fact]
+		public void G4_1_QuestionsGoOnPastEveryDistinctEquation()
+		{
+			Play<G4_1_GC>("G4_1");
+			for (int i = 0; i < 400; i++)
+				Assert.True(Host.Tap(Operator(true)));
+			Assert.Equal(400, Data.correctQuestions);
+		}
+
 		// ---- G4_2 cards that make ten ----
 
 		/// <summary>The front row's cards to tap: a set making 10 exactly, or a set whose last card takes the sum past 10; null if the row has none.</summary>
@@ -83,6 +92,16 @@ namespace Tests
 			AssertCounts(right, 1, right * Define.G4_2Define.questionPoint + Define.GameData.wrongPoint);
 		}
 
+		[Fact]
+		public void G4_2_ARowLeftAtTheTimeLimitTakesNoMoreTaps()
+		{
+			G4_2_GC gc = Play<G4_2_GC>("G4_2");
+			GameObject row = gc.questionsPanel.questionRow[(gc.questionsPanel.numCount + 1) % 7];
+			Host.Wait(Define.G4_2Define.questionLimitTime + 0.5f);
+			Assert.True(Host.Tap(row.name + "/Panel/Card1/White"));
+			Assert.Equal(0, gc.questionsPanel.sumNum);
+		}
+
 		// ---- G4_3 reach the target sum ----
 
 		static void TapSum(G4_3_GC gc, bool right)
@@ -123,6 +142,20 @@ namespace Tests
 			Host.Wait(Host.FrameTime);
 			Assert.True(Host.Tap(ColourSum(gc, false)));
 			AssertCounts(1, 1, Define.G4_4Define.questionPoint + Define.GameData.wrongPoint);
+		}
+
+		[Fact]
+		public void G4_4_FourColoursOfUpToThreeNumbersAllFindANumberAtTierThree()
+		{
+			G4_4_GC gc = Play<G4_4_GC>("G4_4");
+			gc.questionsPanel.difficult = 3;
+			gc.questionsPanel.correctAnswer = 12;
+			for (int i = 1; i <= 20; i++)
+			{
+				Assert.True(Host.Tap(ColourSum(gc, true)));
+				Host.Wait(Host.FrameTime);
+			}
+			Assert.Equal(20, Data.correctQuestions);
 		}
 
 		// ---- G4_5 clock arithmetic ----
@@ -195,6 +228,16 @@ namespace Tests
 		{
 			G5_2_GC gc = Play<G5_2_GC>("G5_2");
 			RightThenWrong(() => Assert.True(Host.Tap(CardSum(gc, true))), () => Assert.True(Host.Tap(CardSum(gc, false))));
+		}
+
+		[Fact]
+		public void G5_2_MemorizedWaitsUntilTheCardsHaveTurned()
+		{
+			G5_2_GC gc = Play<G5_2_GC>("G5_2");
+			Assert.True(Host.Tap("Question/Memorized"));
+			Assert.False(gc.datas.answerPanel.activeSelf);
+			Assert.True(Host.Tap(CardSum(gc, true)));
+			Assert.Equal(1, Data.correctQuestions);
 		}
 
 		// ---- G5_3 higher or lower ----
@@ -272,6 +315,17 @@ namespace Tests
 		{
 			G5_5_GC gc = Play<G5_5_GC>("G5_5");
 			RightThenWrong(() => Assert.True(Host.Tap(Shape(gc, true))), () => Assert.True(Host.Tap(Shape(gc, false))));
+		}
+
+		[Fact]
+		public void G5_5_PastFifteenRightAtDifficultyThreeTheQuestionsKeepToTheFourButtonRowAndNineShapes()
+		{
+			G5_5_GC gc = Play<G5_5_GC>("G5_5");
+			gc.questionsPanel.difficult = 3;
+			gc.questionsPanel.correctAnswer = 15;
+			for (int i = 1; i <= 6; i++)
+				Assert.True(Host.Tap(Shape(gc, true)));
+			Assert.Equal(6, Data.correctQuestions);
 		}
 	}
 }
