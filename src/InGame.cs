@@ -210,14 +210,14 @@ public abstract class InGame<T> : MonoBehaviour where T : MonoBehaviour {
 			isResultOk = true;
 		}
 		else if (!SingleTon<G_Command>.instance.isServer){
-            return;
+            isResultOk = true;
 		}
-		if(GD.DeliveryToGameSceneData.mode == GD.DeliveryToGameSceneData.MODE.MATCH)
+		else if(GD.DeliveryToGameSceneData.mode == GD.DeliveryToGameSceneData.MODE.MATCH)
 			SendServerResultMatching();
 		else if(GD.DeliveryToGameSceneData.mode == GD.DeliveryToGameSceneData.MODE.TRAINING)
 			SendServerResultTraining();
         
-		// Practice also reaches this line, since it calls neither server request above.
+		// Practice and offline play also reach this line, since they call neither server request above.
 		SingleTon<G_Command>.instance.SetChangeStatus(G_Command.CommandState.isSendResultSchedule);
     }
 

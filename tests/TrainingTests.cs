@@ -235,6 +235,16 @@ namespace Tests
 		}
 
 		[Fact]
+		public void AnOfflineRunStillEndsOnTheResultsScreen()
+		{
+			Login();
+			StartTraining();
+			SingleTon<G_Command>.instance.isServer = false;
+			WaitFor(() => State == G_Command.CommandState.isResultSchedule, 130f);
+			Assert.True(Shown(Res + "IQPanel"));
+		}
+
+		[Fact]
 		public void TheBackKeyLeavesARunForTheMenuOnceConfirmed()
 		{
 			Login();
