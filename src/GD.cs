@@ -739,6 +739,8 @@ public static class GD
 
                 break;
             case SystemLanguage.Chinese:
+            case SystemLanguage.ChineseSimplified:
+            case SystemLanguage.ChineseTraditional:
                 language = "ZH";
 
                 break;

@@ -161,7 +161,9 @@ public class StoreItem {
             case SystemLanguage.English: {
                 return Language.US;
             }
-            case SystemLanguage.Chinese: {                  
+            case SystemLanguage.Chinese:
+            case SystemLanguage.ChineseSimplified:
+            case SystemLanguage.ChineseTraditional: {                  
                 return Language.CN;
             }
             case SystemLanguage.Japanese: {                  

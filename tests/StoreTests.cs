@@ -118,6 +118,17 @@ namespace Tests
 			Assert.Equal(stars, Stars());
 		}
 
+		[Fact]
+		public void AChineseDeviceReadsTheStoresChineseColumnAndLogsInAsChinese()
+		{
+			foreach (SystemLanguage l in new[] { SystemLanguage.ChineseSimplified, SystemLanguage.ChineseTraditional })
+			{
+				Application.systemLanguage = l;
+				Assert.Equal(StoreItem.Language.CN, StoreItem.GetLang());
+				Assert.Equal("ZH", GD.GetLanguage());
+			}
+		}
+
 		/// <summary>The lobby shows the coupon button only in Korea; its handler opens the input.</summary>
 		static void EnterGiftCode(string code)
 		{
