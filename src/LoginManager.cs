@@ -294,7 +294,7 @@ public class LoginManager : SingleTon<LoginManager>
         // so it is treated as outside rather than filling a pixel.
         if ((ab == 0) && (bc == 0) && (ca == 0))	// 점이 전혀 없을 때(문제 상황), 무조건 false처리하기!
 			return false;
-        if ((ab >= 0 && bc >= 0 && ca >= 0) || (ab <= 0 && bc <= 0 && ca <= 3))
+        if ((ab >= 0 && bc >= 0 && ca >= 0) || (ab <= 0 && bc <= 0 && ca <= 0))
 			return true;
 		return false;
     }
