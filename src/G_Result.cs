@@ -203,7 +203,7 @@ public class G_Result : SingleTon<G_Result>
                 // Filled slots grow in one after another, 0.7 s apart. Slot 3 starts at 2.1 s.
                 // Negative (empty) slots stay collapsed.
                 if (_score >= 0)
-                    iTween2.ScaleTo(bar[_idx], iTween2.Hash("scale", new Vector3(1.0f, 1.0f), "time", 0.7f, "easyType", "linear", "delay", 0.7f * _idx));
+                    iTween2.ScaleTo(bar[_idx], iTween2.Hash("scale", new Vector3(1.0f, 1.0f), "time", 0.7f, "easetype", "linear", "delay", 0.7f * _idx));
                 else
                     bar[_idx].transform.localScale = new Vector3(1.0f, 0.0f);
             }
@@ -308,7 +308,7 @@ public class G_Result : SingleTon<G_Result>
             float avgScore = _score / _avgScore;
 
             // 플레이어 점수대비 보너스 점수를 base로하여, 그래프 바 편차
-            float bonusRatio = (float)bonusScore / (float)score;
+            float bonusRatio = bonusScore == 0 ? 0f : (float)bonusScore / (float)score;
             // A nonzero bonus never shows smaller than 11% of the bar, so the "+n" label stays
             // readable. For example, bonus 5 on score 90 is 0.055, which is raised to 0.11.
             if (bonusRatio <= 0.11f)
@@ -402,7 +402,7 @@ public class G_Result : SingleTon<G_Result>
 
             // Collapse along x before tweening, so the bar grows from its pivot.
             bar.GetComponent<RectTransform>().localScale = new Vector3(0, 1, 1);
-            iTween2.ScaleTo(bar, iTween2.Hash("scale", new Vector3(1, 1, 1), "time", 0.7f, "easyType", "linear", "delay", 0.7f * _delay));
+            iTween2.ScaleTo(bar, iTween2.Hash("scale", new Vector3(1, 1, 1), "time", 0.7f, "easetype", "linear", "delay", 0.7f * _delay));
         }
     }
 
