@@ -221,14 +221,14 @@ public class FriendInviteManager : SingleTon<FriendInviteManager>
 
     /// <summary>
     /// Only Facebook logins qualify. The stored day is overwritten on every check, so a second call
-    /// on the same day returns false. The default 0 matches no real day (1–31), so the first run
-    /// counts.
+    /// on the same day returns false. The day is counted from year 1, so the same day of another
+    /// month counts as new; the default 0 matches no real day, so the first run counts.
     /// </summary>
     static bool CheckFirstToday()
     {
         if (GD.SnsData.LoginType == GD.LOGIN_TYPE.FACEBOOK)
         {
-            int today = System.DateTime.Today.Day;
+            int today = (int)(System.DateTime.Today.Ticks / System.TimeSpan.TicksPerDay);
             int last = PlayerPrefs.GetInt("LastDay", 0);
             PlayerPrefs.SetInt("LastDay", today);
 

@@ -123,7 +123,7 @@ namespace Tests
 			Player(NewId("fb"), NewNick(), 50);
 			SoomlaProfile.LocalProfileId = NewId("fb");
 			SoomlaProfile.LocalFriends = new List<string> { low, top, NewId("fb") };
-			PlayerPrefs.SetInt("LastDay", DateTime.Today.Day);
+			PlayerPrefs.SetInt("LastDay", (int)(DateTime.Today.Ticks / TimeSpan.TicksPerDay));
 			LogIn("Button_Facebook", me);
 			OpenTab("Button_Friend");
 
