@@ -443,6 +443,7 @@ public class ItemInventory : SingleTon<ItemInventory>
         else
         {
             GD.Log("에러");
+            panelList.gameObject.SetActive(true);
         }
 
         GetItemList();
