@@ -118,6 +118,7 @@ public class MessageBox : SingleTon<MessageBox> {
         catch (Exception e)
         {
 			GD.E_Log(e.ToString());
+			yield break;
         }
 
         // 이미지를 받아옵니다
