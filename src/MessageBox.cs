@@ -601,6 +601,9 @@ public class MessageBox : SingleTon<MessageBox> {
             // Only Boast boxes set callbackMsg, and they also set inputField.
             callbackMsg(returnIndex, inputField.text);
         }
+        // A level or Boast box's own copy goes; the shared instance stays for the next box.
+        if (this != instance)
+            Destroy(gameObject);
     }
 
     internal static void CloseBox()
