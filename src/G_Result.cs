@@ -44,6 +44,7 @@ public class G_Result : SingleTon<G_Result>
         // ReadPixels must run after the frame has been rendered. Reading earlier would capture an
         // unfinished back buffer.
         yield return new WaitForEndOfFrame();
+        Destroy(t2d);
         t2d = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, true);
 
         t2d.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0, true);

@@ -626,6 +626,7 @@ public class MessageBox : SingleTon<MessageBox> {
         yield return new WaitForEndOfFrame();
 
         GD.Log("Screen Shot!!!");
+        Destroy(t2d);
         t2d = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, true);
         // ReadPixels must run after WaitForEndOfFrame, when the finished frame can be read.
         t2d.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0, true);

@@ -116,7 +116,8 @@ public class TrainningUIManager : SingleTon<TrainningUIManager>, ISlideHandler{
 		yield return new WaitForEndOfFrame ();
 		GD.Log ("Screen Shot!!!");
 		// The texture stays in a field so Callback can upload the same image after the popup
-		// closes. Each shot replaces it.
+		// closes. Each shot replaces it, and the one before is destroyed.
+		Destroy (t2d);
 		t2d = new Texture2D (Screen.width, Screen.height, TextureFormat.RGB24, true);
 		t2d.ReadPixels (new Rect (0f, 0f, Screen.width, Screen.height), 0, 0, true);
 		t2d.Apply ();
