@@ -79,15 +79,14 @@ public class LoginManager : SingleTon<LoginManager>
                     DateTime nowTime = DateTime.Now;
 
                     int lastPopupDay = PlayerPrefs.GetInt("LastPopupDay", 0);
-                    // Only the day of the month is stored, so the banner shows once per calendar
-                    // day. The same day in the next month counts as already shown, for example a
-                    // popup on the 5th blocks the 5th of the following month.
-                    if (lastPopupDay != nowTime.Day)
+                    // The day counted from year 1 is stored, so the banner shows once per calendar
+                    // day, and again on the same day of a later month.
+                    if (lastPopupDay != (int)(nowTime.Ticks / TimeSpan.TicksPerDay))
                     {
                         string imgurl = "";
                         imgurl = jsonVersion["imgurl"].ToString();
                         MessageBox.ShowEventBanner(imgurl);
-                        PlayerPrefs.SetInt("LastPopupDay", nowTime.Day);
+                        PlayerPrefs.SetInt("LastPopupDay", (int)(nowTime.Ticks / TimeSpan.TicksPerDay));
                     }
                 }
             }
