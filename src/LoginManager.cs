@@ -79,15 +79,14 @@ public class LoginManager : SingleTon<LoginManager>
                     DateTime nowTime = DateTime.Now;
 
                     int lastPopupDay = PlayerPrefs.GetInt("LastPopupDay", 0);
-                    // Only the day of the month is stored, so the banner shows once per calendar
-                    // day. The same day in the next month counts as already shown, for example a
-                    // popup on the 5th blocks the 5th of the following month.
-                    if (lastPopupDay != nowTime.Day)
+                    // The day counted from year 1 is stored, so the banner shows once per calendar
+                    // day, and again on the same day of a later month.
+                    if (lastPopupDay != (int)(nowTime.Ticks / TimeSpan.TicksPerDay))
                     {
                         string imgurl = "";
                         imgurl = jsonVersion["imgurl"].ToString();
                         MessageBox.ShowEventBanner(imgurl);
-                        PlayerPrefs.SetInt("LastPopupDay", nowTime.Day);
+                        PlayerPrefs.SetInt("LastPopupDay", (int)(nowTime.Ticks / TimeSpan.TicksPerDay));
                     }
                 }
             }
@@ -294,7 +293,7 @@ public class LoginManager : SingleTon<LoginManager>
         // so it is treated as outside rather than filling a pixel.
         if ((ab == 0) && (bc == 0) && (ca == 0))	// 점이 전혀 없을 때(문제 상황), 무조건 false처리하기!
 			return false;
-        if ((ab >= 0 && bc >= 0 && ca >= 0) || (ab <= 0 && bc <= 0 && ca <= 3))
+        if ((ab >= 0 && bc >= 0 && ca >= 0) || (ab <= 0 && bc <= 0 && ca <= 0))
 			return true;
 		return false;
     }

@@ -118,6 +118,7 @@ public class MessageBox : SingleTon<MessageBox> {
         catch (Exception e)
         {
 			GD.E_Log(e.ToString());
+			yield break;
         }
 
         // 이미지를 받아옵니다
@@ -600,6 +601,9 @@ public class MessageBox : SingleTon<MessageBox> {
             // Only Boast boxes set callbackMsg, and they also set inputField.
             callbackMsg(returnIndex, inputField.text);
         }
+        // A level or Boast box's own copy goes; the shared instance stays for the next box.
+        if (this != instance)
+            Destroy(gameObject);
     }
 
     internal static void CloseBox()
@@ -622,6 +626,7 @@ public class MessageBox : SingleTon<MessageBox> {
         yield return new WaitForEndOfFrame();
 
         GD.Log("Screen Shot!!!");
+        Destroy(t2d);
         t2d = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, true);
         // ReadPixels must run after WaitForEndOfFrame, when the finished frame can be read.
         t2d.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0, true);
