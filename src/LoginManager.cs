@@ -79,14 +79,15 @@ public class LoginManager : SingleTon<LoginManager>
                     DateTime nowTime = DateTime.Now;
 
                     int lastPopupDay = PlayerPrefs.GetInt("LastPopupDay", 0);
+                    int today = (int)(nowTime.Ticks / TimeSpan.TicksPerDay);
                     // The day counted from year 1 is stored, so the banner shows once per calendar
                     // day, and again on the same day of a later month.
-                    if (lastPopupDay != (int)(nowTime.Ticks / TimeSpan.TicksPerDay))
+                    if (lastPopupDay != today)
                     {
                         string imgurl = "";
                         imgurl = jsonVersion["imgurl"].ToString();
                         MessageBox.ShowEventBanner(imgurl);
-                        PlayerPrefs.SetInt("LastPopupDay", (int)(nowTime.Ticks / TimeSpan.TicksPerDay));
+                        PlayerPrefs.SetInt("LastPopupDay", today);
                     }
                 }
             }
