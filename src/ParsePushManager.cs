@@ -2,12 +2,12 @@ using UnityEngine;
 using Parse;
 public class ParsePushManager : MonoBehaviour {
 
-    private static System.EventHandler<ParsePushNotificationEventArgs> nf;
+    private static System.EventHandler<ParsePushNotificationEventArgs> pushHandler;
 
     void Awake()
     {
-        ParsePush.ParsePushNotificationReceived -= nf;
-        ParsePush.ParsePushNotificationReceived += nf = (sender, args) =>
+        ParsePush.ParsePushNotificationReceived -= pushHandler;
+        ParsePush.ParsePushNotificationReceived += pushHandler = (sender, args) =>
         {
             AndroidJavaClass parseUnityClass = new AndroidJavaClass("com.parse.ParseUnityHelper");
             AndroidJavaClass player = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
