@@ -91,8 +91,8 @@ public class NotificationMgr : MonoBehaviour {
 	public void SendMsgLocation(string title, string Msg, string stringTime){
 		// Matches any character other than a digit, '.' or '-'. "30" means 30 seconds from now, ""
 		// means now, and text such as "2024/1/1 10:00" is parsed as a date.
-		var digits = new Regex(@"[^0-9.-]");
-		if(!digits.IsMatch(stringTime)){ // Is Int
+		var nonNumeric = new Regex(@"[^0-9.-]");
+		if(!nonNumeric.IsMatch(stringTime)){ // Is Int
 			if(stringTime == string.Empty)	{
 				SendMsgLocation(title, Msg, System.DateTime.Now);
 			}
