@@ -176,13 +176,13 @@ public static class Define {
 				return 0f;
 			}
 
-			float _float = _list[Random.Range(0, _list.Count)];
+			float _picked = _list[Random.Range(0, _list.Count)];
 
 			// Removes the first element equal to the picked value, which gives the same result for
 			// duplicate values.
-			_list.Remove(_float);
+			_list.Remove(_picked);
 
-			return _float;
+			return _picked;
 		}
 	}
 	public static class G3_4Define {
