@@ -631,12 +631,12 @@ public class NetworkManager : SingleTon<NetworkManager> {
         GD.Log("PostRequestStarReward");
         WWWForm form = new WWWForm();
 
-        PostRequestStarBox( form);
+        SetFormRequestStarBox( form);
         WWW www = new WWW(GD.cPost, form);
         StartCoroutine(PostCorutine(www, callback));
     }
 
-    private void PostRequestStarBox( WWWForm form)
+    private void SetFormRequestStarBox( WWWForm form)
     {
         string ptx = "t054";
         AddField(form, "ptx", ptx);
@@ -650,12 +650,12 @@ public class NetworkManager : SingleTon<NetworkManager> {
         GD.Log("PostRequestStarReward");
         WWWForm form = new WWWForm();
 
-        PostRequestCouponCode(code, form);
+        SetFormRequestCouponCode(code, form);
         WWW www = new WWW(GD.cPost, form);
         StartCoroutine(PostCorutine(www, callback));
     }
 
-    private void PostRequestCouponCode(string code, WWWForm form)
+    private void SetFormRequestCouponCode(string code, WWWForm form)
     {
         string ptx = "t055";
         AddField(form, "ptx", ptx);
@@ -668,12 +668,12 @@ public class NetworkManager : SingleTon<NetworkManager> {
         GD.Log("PostRequestStarReward");
         WWWForm form = new WWWForm();
 
-        PostRequestCouponList(form);
+        SetFormRequestCouponList(form);
         WWW www = new WWW(GD.cPost, form);
         StartCoroutine(PostCorutine(www, callback));
     }
 
-    private void PostRequestCouponList(WWWForm form)
+    private void SetFormRequestCouponList(WWWForm form)
     {
         string ptx = "t603";
         AddField(form, "ptx", ptx);
