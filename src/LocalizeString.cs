@@ -84,7 +84,7 @@ public class LocalizeString : MonoBehaviour {
 
 	}
 	private static void LoadJson(){ //텍스트 문구를 준다
-		TextAsset infoData = Resources.Load<TextAsset>("Common/Json/Strings") as TextAsset;
+		TextAsset infoData = Resources.Load<TextAsset>("Common/Json/Strings");
 		GD.Log(infoData.text);
 		JsonData jsonData = JsonMapper.ToObject(infoData.text);
 
