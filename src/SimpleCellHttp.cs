@@ -14,8 +14,7 @@ public class SimpleCellHttp : MonoBehaviour{
 			parent = (GameObject)GameObject.FindObjectOfType(typeof(GameObject));
 		}
 
-	    SimpleCellHttp inst = parent.AddComponent<SimpleCellHttp>();
-		return inst;
+		return parent.AddComponent<SimpleCellHttp>();
 	}
 	
 	public void SendServer(string parm,string args){
