@@ -774,7 +774,7 @@ public static class GD
 
     internal static void LoadMainScene(E_MainType type = E_MainType.None)
     {
-        Define.exitTime = System.DateTime.Now.Ticks / 10000000;
+        Define.exitTime = System.DateTime.Now.Ticks / System.TimeSpan.TicksPerSecond;
         GD.mainType = type;
         if (GD.currentScene == GD.E_Scene.Game)
             DestroyGame();
