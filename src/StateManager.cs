@@ -398,8 +398,8 @@ public class StateManager : SingleTon<StateManager>
         Vector3 startPosition = SingleTon<MainUIManager>.instance.TransformCenter.position;
         startPosition.x -= offset;
         inObject.transform.position = startPosition;
-        iTween2.MoveAdd(outObject, iTween2.Hash(new object[] { "x", offset, "time", 0.5f }));
-        iTween2.MoveAdd(inObject, iTween2.Hash(new object[] { "x", offset, "time", 0.5f, "oncompletetarget", gameObject, "oncomplete", "OnCompleteSlider" }));
+        iTween2.MoveAdd(outObject, iTween2.Hash("x", offset, "time", 0.5f));
+        iTween2.MoveAdd(inObject, iTween2.Hash("x", offset, "time", 0.5f, "oncompletetarget", gameObject, "oncomplete", "OnCompleteSlider"));
     }
 
     /// <summary>
