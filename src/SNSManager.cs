@@ -211,7 +211,7 @@ public class SNSManager : SingleTon<SNSManager>
 		{
 			return;
 		}
-		Social.ReportScore((long)point, GD.GoogleAchieveDatas.GetLeaderBoardID(type), (bool success) => {
+		Social.ReportScore(point, GD.GoogleAchieveDatas.GetLeaderBoardID(type), (bool success) => {
 			GD.Log("ReportScore : " + success);
 		});
 	}
