@@ -34,8 +34,10 @@ namespace Player
 			Engine.Step(FrameTime);
 		}
 
-		/// <summary>The active object at a path: from a root, or the end of any active object's path.</summary>
-		/// <summary>A trailing [n] picks the n-th (from 0) of the objects the path names, for same-named siblings.</summary>
+		/// <summary>
+		/// The active object at a path: from a root, or the end of any active object's path. A trailing [n] picks
+		/// the n-th (from 0) of the objects the path names, for same-named siblings.
+		/// </summary>
 		public static GameObject Resolve(string path)
 		{
 			path = path.Trim('/');
