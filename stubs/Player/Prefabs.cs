@@ -8,8 +8,7 @@ namespace Player
 {
 	public static partial class Prefabs
 	{
-		// Each area's prefabs, in its own file (a missing one is simply not called).
-		static partial void Login();
+		// Each area's prefabs, in its own file.
 		static partial void Match();
 		static partial void RankFriend();
 		static partial void Store();
@@ -37,7 +36,6 @@ namespace Player
 			GamesG4G5();
 			MainItems();
 			Popups();
-			Login();
 			Match();
 			RankFriend();
 			Store();
