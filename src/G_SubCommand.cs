@@ -239,7 +239,7 @@ public class G_SubCommand : SingleTon<G_SubCommand>
 					int _result = int.Parse(_jsonData["Result"].ToString());
 					if(_result == 1){
 						otherProfileDatas.RunOXImage(true); // O
-						float newMidScore = SingleTon<G_DAO>.instance.scoreDatas.OnSuccess(SingleTon<G_SubCommand>.instance.timeDatas.GetCurrentQuestionTime(), false);
+						SingleTon<G_DAO>.instance.scoreDatas.OnSuccess(SingleTon<G_SubCommand>.instance.timeDatas.GetCurrentQuestionTime(), false);
 					}else if(_result == 0){
 						otherProfileDatas.RunOXImage(false); // x
 					}
@@ -269,9 +269,9 @@ public class G_SubCommand : SingleTon<G_SubCommand>
 			}
 
 			if(GD.DeliveryToGameSceneData.mode == GD.DeliveryToGameSceneData.MODE.PRACTICE){
-				myProfileDatas.SetIQ(Mathf.CeilToInt((float)SingleTon<G_DAO>.instance.gamePlayData.myIQ));
+				myProfileDatas.SetIQ(Mathf.CeilToInt(SingleTon<G_DAO>.instance.gamePlayData.myIQ));
 			}else{
-				myProfileDatas.SetIQ(Mathf.CeilToInt((float)SingleTon<G_DAO>.instance.gamePlayData.myDataOfEachGame[SingleTon<G_DAO>.instance.gamePlayData.currentPlayCount - 1].iq));
+				myProfileDatas.SetIQ(Mathf.CeilToInt(SingleTon<G_DAO>.instance.gamePlayData.myDataOfEachGame[SingleTon<G_DAO>.instance.gamePlayData.currentPlayCount - 1].iq));
 			}
 			break;
 		}
@@ -416,7 +416,6 @@ public class G_SubCommand : SingleTon<G_SubCommand>
 			}
 
 			if(_prefab != null){
-				RectTransform _currentRect = _prefab.GetComponent<RectTransform>();
 				_target = GameObject.Instantiate(_prefab);
 				_target.transform.SetParent(_parent.transform, false);
 				// Instantiate adds the "(Clone)" suffix; it is stripped so that name lookups find
