@@ -1101,8 +1101,8 @@ public class G_SubCommand : SingleTon<G_SubCommand>
 			if(stageTime.GetComponent<Text>().text.Equals(string.Empty)){ //첫페이지 시간텍스트가 지속시간 이상으로 보일때가 있었음. 해당 문제 해결
 				stageTime.GetComponent<Text>().text = "0";
 			}
-			int _myScore = int.Parse(stageTime.GetComponent<Text>().text);
-			if(_myScore != _value){
+			int _shownValue = int.Parse(stageTime.GetComponent<Text>().text);
+			if(_shownValue != _value){
 				iTween2.PunchScale(stageTime, iTween2.Hash("amount", new Vector3(0.7f, 0.7f, 0f), "time", 0.9f, "name", "punchScale"));
 			}
 			stageTime.GetComponent<Text>().text = _value.ToString();
