@@ -57,13 +57,13 @@ public class G_CommonView : SingleTon<G_CommonView> {
 		icon.SetActive(true);
 		numBg.SetActive(true);
 		num.SetActive(true);
-		Image ima = icon.GetComponent<Image>();
+		Image iconImage = icon.GetComponent<Image>();
 		// Adding to a colour adds per channel, so blue is pushed up, capped at 1.
-		ima.color += new Color(0f,0f,1f);	
-		Image ima2 = numBg.GetComponent<Image>();
-		ima2.color += new Color(0f,0f,1f);	
-		Text ima3 = num.GetComponent<Text>();
-		ima3.color += new Color(0f,0f,1f);	
+		iconImage.color += new Color(0f,0f,1f);	
+		Image numBgImage = numBg.GetComponent<Image>();
+		numBgImage.color += new Color(0f,0f,1f);	
+		Text numText = num.GetComponent<Text>();
+		numText.color += new Color(0f,0f,1f);	
 		num.GetComponent<Text>().text = SingleTon<G_DAO>.instance.gamePlayData.gameItemAbility.shield.ToString();
 		// Any sequence still running is stopped first so a second mistake restarts the blink from
 		// the beginning.
