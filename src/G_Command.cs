@@ -217,36 +217,36 @@ public class G_Command : SingleTon<G_Command>
 
         if (GD.DeliveryToGameSceneData.gameData.IsArray)
         {
-            int _count = 0;
+            int _group = 0;
             string _gameType = string.Empty;
             for (int i = 0; i < GD.DeliveryToGameSceneData.gameData.Count; ++i )
             {
-                JsonData _tempJsonData = JsonMapper.ToObject(GD.DeliveryToGameSceneData.gameData[i].ToJson());
+                JsonData _entry = JsonMapper.ToObject(GD.DeliveryToGameSceneData.gameData[i].ToJson());
                 // A new group starts each time GameType changes from the previous entry, so
                 // entries must arrive grouped by type; three entries of types A, A, B give groups
                 // 0, 0 and 1.
                 if (_gameType.Equals(string.Empty))
-                    _gameType = _tempJsonData["GameType"].ToString();
-                else if (!_gameType.Equals(_tempJsonData["GameType"].ToString()))
+                    _gameType = _entry["GameType"].ToString();
+                else if (!_gameType.Equals(_entry["GameType"].ToString()))
                 {
-                    ++_count;
-                    _gameType = _tempJsonData["GameType"].ToString();
+                    ++_group;
+                    _gameType = _entry["GameType"].ToString();
                 }
                 // Only flag "0" entries are stored, and groups beyond the array size are dropped
                 // instead of overflowing.
-                if (_tempJsonData["flag"].ToString().Equals("0") && _count < SingleTon<G_DAO>.instance.gamePlayData.gameJsonData.Length)
+                if (_entry["flag"].ToString().Equals("0") && _group < SingleTon<G_DAO>.instance.gamePlayData.gameJsonData.Length)
                 {
-                    SingleTon<G_DAO>.instance.gamePlayData.gameJsonData[_count].Add(_tempJsonData);
+                    SingleTon<G_DAO>.instance.gamePlayData.gameJsonData[_group].Add(_entry);
                 }
                 // The entry with Result "-1" is kept apart as OtherGameData, whether or not it was
                 // stored in a group above.
-                if (_tempJsonData["Result"].ToString().Equals("-1"))
+                if (_entry["Result"].ToString().Equals("-1"))
                 {
-                    SingleTon<G_DAO>.instance.gamePlayData.OtherGameData = _tempJsonData;
+                    SingleTon<G_DAO>.instance.gamePlayData.OtherGameData = _entry;
                 }
             }
             // Holds the last group index, not the group count: two types give 1.
-            SingleTon<G_DAO>.instance.gamePlayData.matchGameCount = _count;
+            SingleTon<G_DAO>.instance.gamePlayData.matchGameCount = _group;
 
         }
 
@@ -266,19 +266,19 @@ public class G_Command : SingleTon<G_Command>
             {
                 // Picks without repeats: each chosen index is removed, so the queue holds every
                 // rotation game once in random order.
-                int _tempValue = _gameList[Random.Range(0, _gameList.Count)];
+                int _game = _gameList[Random.Range(0, _gameList.Count)];
 
-                SingleTon<G_DAO>.instance.gamePlayData.testGameList.Enqueue(_tempValue);
-                _gameList.Remove(_tempValue);
+                SingleTon<G_DAO>.instance.gamePlayData.testGameList.Enqueue(_game);
+                _gameList.Remove(_game);
             }
         }
         else
         {
-            List<int>[] _gameList2 = new List<int>[5];
+            List<int>[] _gamesOfGroup = new List<int>[5];
 
-            for (int i = 0; i < _gameList2.Length; ++i)
+            for (int i = 0; i < _gamesOfGroup.Length; ++i)
             {
-                _gameList2[i] = new List<int>();
+                _gamesOfGroup[i] = new List<int>();
             }
 
             for (int i = 0; i < Define.GameData.gameList.Length; ++i)
@@ -289,7 +289,7 @@ public class G_Command : SingleTon<G_Command>
                     // single game gets an empty list and the pick below throws.
                     if (SingleTon<G_DAO>.instance.gameDBDatas.GetLatestGameName(i + 1) != j + 1)
                     {
-                        _gameList2[i].Add(j + 1);
+                        _gamesOfGroup[i].Add(j + 1);
                     }
                 }
             }
@@ -298,16 +298,16 @@ public class G_Command : SingleTon<G_Command>
             {
                 // Group i uses list i-1; gameCount must not exceed the five lists or the number of
                 // groups in gameList.
-                int _tempValue = _gameList2[i - 1][Random.Range(0, _gameList2[i - 1].Count)];
+                int _gameNumber = _gamesOfGroup[i - 1][Random.Range(0, _gamesOfGroup[i - 1].Count)];
 
-                string _gameName = "G" + i.ToString() + "_" + _tempValue.ToString(); 
+                string _gameName = "G" + i.ToString() + "_" + _gameNumber.ToString(); 
 
                 SingleTon<G_DAO>.instance.gamePlayData.trainingGameList.Enqueue(
                         Define.GameStringDatas.GetPrefabName( _gameName));
 
                 // Records the pick at once, so the next SetGameList avoids it, even if this round
                 // is never finished.
-                SingleTon<G_DAO>.instance.gameDBDatas.SetLatestGameName(i, _tempValue);
+                SingleTon<G_DAO>.instance.gameDBDatas.SetLatestGameName(i, _gameNumber);
             }
         }
     }
