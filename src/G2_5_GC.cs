@@ -20,7 +20,7 @@ public class G2_5_GC : InGame<G2_5_GC>, IPointerDownHandler, IPointerUpHandler {
 	public float shootDelayTime;
 
 	bool fever;
-	bool check;
+	bool pressed;
 	bool move;
 
 	GameObject currentTarget;
@@ -99,17 +99,17 @@ public class G2_5_GC : InGame<G2_5_GC>, IPointerDownHandler, IPointerUpHandler {
 		
 		public int Range(GameObject _target){
 			targetCenter = _target.transform.FindChild ("Target").position.x;
-			float temp = Mathf.Abs (targetCenter - arrowCenter);
+			float offset = Mathf.Abs (targetCenter - arrowCenter);
 			targetRadius = GetRadius (_target.transform.FindChild ("Target"));
 			// The rings sit at 30%, 70% and 100% of the radius. With a radius of 100, an offset of
 			// 25 scores 3, 50 scores 2, 90 scores 1 and 100 scores 0.
 			feverRange = new float[] {targetRadius * 0.3f, targetRadius * 0.7f, targetRadius};
 			
-			if(temp < feverRange[0])
+			if(offset < feverRange[0])
 				return 3;
-			else if(temp < feverRange[1])
+			else if(offset < feverRange[1])
 				return 2;
-			else if(temp < feverRange[2])
+			else if(offset < feverRange[2])
 				return 1;
 			else
 				return 0;
@@ -143,15 +143,15 @@ public class G2_5_GC : InGame<G2_5_GC>, IPointerDownHandler, IPointerUpHandler {
 	
 	public void OnPointerDown(PointerEventData eventData){
 		if (shootDelayTime <= 0) {
-			check = true;
+			pressed = true;
 			iTween2.MoveTo (questionsPanel.arrow, iTween2.Hash ("y", questionsPanel.arrowBack.transform.position.y, "time", 0.1f, "easetype", "linear"));
 		}
 	}
 	
 	public void OnPointerUp(PointerEventData eventData){
-		if(check){
+		if(pressed){
 			// One release throws once; a second release during the throw finds no press.
-			check = false;
+			pressed = false;
 			shootDelayTime = Define.G2_5Define.defaultShootDelayTime;
 
 			iTween2.MoveTo (questionsPanel.arrow, iTween2.Hash ("y", questionsPanel.arrowMid.transform.position.y, "time", 0.1f, "easetype", "linear"));
@@ -169,7 +169,7 @@ public class G2_5_GC : InGame<G2_5_GC>, IPointerDownHandler, IPointerUpHandler {
 			yield return new WaitForSeconds (Define.G2_5Define.animTime);
 		}
 
-		check = false;
+		pressed = false;
 		questionsPanel.arrow.SetActive (true);
 		questionsPanel.arrowAni.SetActive (false);
 		iTween2.MoveTo (questionsPanel.arrow, iTween2.Hash ("y", questionsPanel.arrowMid.transform.position.y, "time", 0f));
@@ -215,7 +215,7 @@ public class G2_5_GC : InGame<G2_5_GC>, IPointerDownHandler, IPointerUpHandler {
 			              new G_DAO.ScoreDatas.Scores(0.7f, 0.9f, 1));
 			SetIsNeedQuestionCount(false);
 			questionsPanel.Init(ReturnCanvas());
-			check = false;
+			pressed = false;
 			fever = false;
 			normal = true;
 			move = false;
@@ -344,32 +344,32 @@ public class G2_5_GC : InGame<G2_5_GC>, IPointerDownHandler, IPointerUpHandler {
 	}
 
 	public void MovingTarget(GameObject _target, Vector3 _start, Vector3 _end, int _i){
-		GameObject player = Instantiate (_target);
-		player.name = "MovingTarget";
-		player.transform.SetParent (gameObject.transform, false);
-		iTween2.FadeTo (player.transform.FindChild ("Target").gameObject, iTween2.Hash ("alpha", 1f, "time", 0.3f, "delay", 0.55f * _i));
-		player.transform.SetSiblingIndex (7);
+		GameObject movingTarget = Instantiate (_target);
+		movingTarget.name = "MovingTarget";
+		movingTarget.transform.SetParent (gameObject.transform, false);
+		iTween2.FadeTo (movingTarget.transform.FindChild ("Target").gameObject, iTween2.Hash ("alpha", 1f, "time", 0.3f, "delay", 0.55f * _i));
+		movingTarget.transform.SetSiblingIndex (7);
 
-		RectTransform rect = player.transform.FindChild ("Target").GetComponent<RectTransform>();
+		RectTransform rect = movingTarget.transform.FindChild ("Target").GetComponent<RectTransform>();
 		// Each later target in the fever line is smaller by movingTargetSize. With size 50, target
 		// 4 is 200 units smaller on each side of the size delta.
 		rect.sizeDelta = new Vector2 (rect.sizeDelta.x - questionsPanel.level.movingTargetSize * _i, rect.sizeDelta.y - questionsPanel.level.movingTargetSize * _i);
 
-		player.transform.position = _start;
-		FFaniMation fa = FFani.Tween (player.transform, "position.x", _end.x, null, Define.G2_5Define.movingTargetSpeed, Define.G2_5Define.movingTargetDelay * _i);
+		movingTarget.transform.position = _start;
+		FFaniMation fa = FFani.Tween (movingTarget.transform, "position.x", _end.x, null, Define.G2_5Define.movingTargetSpeed, Define.G2_5Define.movingTargetDelay * _i);
 		fa.Remind (delegate() {
 			// The completion callback removes the front entries, so it assumes targets finish in
 			// creation order. The per-index delay guarantees that order.
 			aniList.RemoveAt (0);
 			removeList.RemoveAt (0);
-			Destroy (player);
+			Destroy (movingTarget);
 		}, null, delegate(){
-			Destroy (player);
+			Destroy (movingTarget);
 		}).Start ();
 		aniList.Add (fa);
-		moveList.Add (player);
-		inLineList.Add (player);
-		removeList.Add (player);
+		moveList.Add (movingTarget);
+		inLineList.Add (movingTarget);
+		removeList.Add (movingTarget);
 	}
 
 	public void SwingTarget(GameObject _target, Vector3 _start, Vector3 _end){
