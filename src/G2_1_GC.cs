@@ -153,19 +153,19 @@ public class G2_1_GC : InGame<G2_1_GC>
             currentCount = (rnd == 0 ? 1 : maxButtonNumber);
         }
 
-        public bool CheckCurrentCount(int _type)
+        public bool CheckCurrentCount(int _number)
         {
 
-            bool _isBooleanCheck = false;
+            bool _isRight = false;
 
             // The count moves on only after a correct tap, so a wrong tap keeps the expected
             // number the same.
-            if (currentCount == _type)
+            if (currentCount == _number)
             {
-                _isBooleanCheck = true;
+                _isRight = true;
                 UpdateNumber();
             }
-            return _isBooleanCheck;
+            return _isRight;
         }
 
         public bool CheckLastButton()
@@ -293,23 +293,23 @@ public class G2_1_GC : InGame<G2_1_GC>
     {
         datas.SetType(_count);
 
-        List<int> _index = new List<int>();
+        List<int> _freeSlots = new List<int>();
 
         for (int i = 0; i < buttons.Length; i++)
         {
-            _index.Add(i);
+            _freeSlots.Add(i);
         }
 
         // Each number goes to a distinct random slot; _count must not be larger than
         // buttons.Length.
         for (int i = 0; i < _count; i++)
         {
-            int _rNum = UnityEngine.Random.Range(0, _index.Count);
-            buttons[_index[_rNum]].SetButtons(i + 1, datas.gameType == Datas.Type.isForward ? Buttons.Type.isForward : Buttons.Type.isReverse);
-            buttons[_index[_rNum]].RunStartAction();
+            int _pick = UnityEngine.Random.Range(0, _freeSlots.Count);
+            buttons[_freeSlots[_pick]].SetButtons(i + 1, datas.gameType == Datas.Type.isForward ? Buttons.Type.isForward : Buttons.Type.isReverse);
+            buttons[_freeSlots[_pick]].RunStartAction();
             // Removes the chosen slot so it cannot be picked twice; the value and the position
             // match here.
-            _index.Remove(_index[_rNum]);
+            _freeSlots.Remove(_freeSlots[_pick]);
         }
     }
 
