@@ -101,7 +101,7 @@ public class G1_1_GC : InGame<G1_1_GC>
         {
             if (imageDB.Count >= 1)
             {
-                bool check = false;
+                bool rollAgain = false;
 
                 /* answerDir */
                 do
@@ -116,18 +116,18 @@ public class G1_1_GC : InGame<G1_1_GC>
                     // get.
                     if (imageDB.Count >= 10 - difficult)
                     {
-                        int checkI = 0;
+                        int sameCount = 0;
                         for (int i = 1; i <= 10 - difficult; i++)
                         {
                             if (imageDatas.answerDir == imageDB[imageDB.Count - i].answerDir)
                             {
-                                checkI++;
+                                sameCount++;
                             }
                         }
 
-                        check = checkI >= 10 - difficult ? true : false;
+                        rollAgain = sameCount >= 10 - difficult ? true : false;
                     }
-                } while (check);
+                } while (rollAgain);
 
                 /* questionDir */
                 Sprite questionDir = questionImage[UnityEngine.Random.Range(0, 100) >= (difficult - 2) * 10 ? 0 : 1];
@@ -314,29 +314,29 @@ public class G1_1_GC : InGame<G1_1_GC>
 
         // Picks the slot that currently sits at lane position 5, which holds the cue just
         // answered, so that cue flashes together with the ship.
-        int pos4 = (8 - (questionsPanel.numCount % 8) + 5) % 8;
+        int answeredSlot = (8 - (questionsPanel.numCount % 8) + 5) % 8;
         iTween2.ShakeScale(questionsPanel.spaceship, iTween2.Hash("amount", new Vector3(0.3f, 0.3f, 0f), "time", 0.08f));
         iTween2.FadeTo(questionsPanel.spaceship, iTween2.Hash("alpha", 0f, "time", 0.01f, "looptype", "pingPong", "name", "twinkle"));
-        iTween2.FadeTo(questionsPanel.leftArray[pos4], iTween2.Hash("alpha", 0f, "time", 0.01f, "looptype", "pingPong", "name", "twinkle"));
-        iTween2.FadeTo(questionsPanel.rightArray[pos4], iTween2.Hash("alpha", 0f, "time", 0.01f, "looptype", "pingPong", "name", "twinkle"));
+        iTween2.FadeTo(questionsPanel.leftArray[answeredSlot], iTween2.Hash("alpha", 0f, "time", 0.01f, "looptype", "pingPong", "name", "twinkle"));
+        iTween2.FadeTo(questionsPanel.rightArray[answeredSlot], iTween2.Hash("alpha", 0f, "time", 0.01f, "looptype", "pingPong", "name", "twinkle"));
 
         // The flashing loops until StopTwinkle ends it.
-        StartCoroutine(StopTwinkle(pos4));
+        StartCoroutine(StopTwinkle(answeredSlot));
     }
 
-    private IEnumerator StopTwinkle(int _pos4)
+    private IEnumerator StopTwinkle(int _answeredSlot)
     {
         // After 0.15 s the looping fades are stopped and full alpha is restored at once, so
         // nothing is left half transparent.
         yield return new WaitForSeconds(0.15f);
 
         iTween2.StopByName(questionsPanel.spaceship, "twinkle");
-        iTween2.StopByName(questionsPanel.leftArray[_pos4], "twinkle");
-        iTween2.StopByName(questionsPanel.rightArray[_pos4], "twinkle");
+        iTween2.StopByName(questionsPanel.leftArray[_answeredSlot], "twinkle");
+        iTween2.StopByName(questionsPanel.rightArray[_answeredSlot], "twinkle");
 
         iTween2.FadeTo(questionsPanel.spaceship, iTween2.Hash("alpha", 1f, "time", 0f));
-        iTween2.FadeTo(questionsPanel.leftArray[_pos4], iTween2.Hash("alpha", 1f, "time", 0f));
-        iTween2.FadeTo(questionsPanel.rightArray[_pos4], iTween2.Hash("alpha", 1f, "time", 0f));
+        iTween2.FadeTo(questionsPanel.leftArray[_answeredSlot], iTween2.Hash("alpha", 1f, "time", 0f));
+        iTween2.FadeTo(questionsPanel.rightArray[_answeredSlot], iTween2.Hash("alpha", 1f, "time", 0f));
     }
 
     private void MakeQuestion()
