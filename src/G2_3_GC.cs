@@ -149,9 +149,9 @@ public class G2_3_GC : InGame<G2_3_GC>, IPointerDownHandler, IPointerUpHandler
 		{
             // A drag with no rightward movement counts as true, so a zero-length drag is compared
             // as a left swipe.
-            bool checkVel = ((_endPos.x - _startPos.x) > 0) ? false : true;
+            bool swipedLeft = ((_endPos.x - _startPos.x) > 0) ? false : true;
 
-            return this.imageDB[numCount - 1].direction == checkVel ? true : false;
+            return this.imageDB[numCount - 1].direction == swipedLeft ? true : false;
         }
 	}
 
