@@ -297,17 +297,17 @@ public class G_SubCommand : SingleTon<G_SubCommand>
 	{
 		if(GD.DeliveryToGameSceneData.mode == GD.DeliveryToGameSceneData.MODE.MATCH){ // 매칭
 			if(rightPanel != null){
-				GameObject _matchParent = rightPanel.transform.GetChild(0).gameObject;
+				GameObject _singlePanel = rightPanel.transform.GetChild(0).gameObject;
 				GameObject _matchPanel = rightPanel.transform.GetChild(1).gameObject;
 
-				_matchParent.SetActive(false);
+				_singlePanel.SetActive(false);
 				_matchPanel.SetActive(true);
 			}
 		}else if(rightPanel != null){ // 연습하기
-			GameObject _matchParent = rightPanel.transform.GetChild(0).gameObject;
+			GameObject _singlePanel = rightPanel.transform.GetChild(0).gameObject;
 			GameObject _matchPanel = rightPanel.transform.GetChild(1).gameObject;
 			
-			_matchParent.SetActive(true);
+			_singlePanel.SetActive(true);
 			_matchPanel.SetActive(false);
 		}
 	}
