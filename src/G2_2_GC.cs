@@ -121,9 +121,9 @@ public class G2_2_GC : InGame<G2_2_GC>
             handDatas.answerHand = null;
             handDatas.boxColorCheck = true;
 			
-            int ranCount = Random.Range(0, handList.Length);
-            this.handDatas.questionHand = handList[ranCount].name;
-            handList[ranCount].SetActive(true);
+            int handIndex = Random.Range(0, handList.Length);
+            this.handDatas.questionHand = handList[handIndex].name;
+            handList[handIndex].SetActive(true);
             // The alternate colour appears with probability difficult * 10 percent; once difficult
             // reaches 10 every question uses it.
             this.handDatas.boxColorCheck = Random.Range(0, 100) < (difficult * 10) ? false : true;
