@@ -37,15 +37,15 @@ public class FFaniSerialAnimation : FFaniMation
 			foreach (FFaniMation ani in list) {
 				if (ani.state != "running")
 					continue;
-				float l = ani.Advance (dt);
+				float aniLeft = ani.Advance (dt);
 				if (ani.state == "stopped") {
 					state = "stopped";
 					return 0f;
 				}
 				if (ani.state == "running")
 					running = true;
-				else if (l < left)
-					left = l;
+				else if (aniLeft < left)
+					left = aniLeft;
 			}
 			return running ? -1f : left;
 		}
