@@ -239,7 +239,7 @@ public class G_SubCommand : SingleTon<G_SubCommand>
 					int _result = int.Parse(_jsonData["Result"].ToString());
 					if(_result == 1){
 						otherProfileDatas.RunOXImage(true); // O
-						float newMidScore = SingleTon<G_DAO>.instance.scoreDatas.OnSuccess(SingleTon<G_SubCommand>.instance.timeDatas.GetCurrentQuestionTime(), false);
+						SingleTon<G_DAO>.instance.scoreDatas.OnSuccess(SingleTon<G_SubCommand>.instance.timeDatas.GetCurrentQuestionTime(), false);
 					}else if(_result == 0){
 						otherProfileDatas.RunOXImage(false); // x
 					}
@@ -269,9 +269,9 @@ public class G_SubCommand : SingleTon<G_SubCommand>
 			}
 
 			if(GD.DeliveryToGameSceneData.mode == GD.DeliveryToGameSceneData.MODE.PRACTICE){
-				myProfileDatas.SetIQ(Mathf.CeilToInt((float)SingleTon<G_DAO>.instance.gamePlayData.myIQ));
+				myProfileDatas.SetIQ(Mathf.CeilToInt(SingleTon<G_DAO>.instance.gamePlayData.myIQ));
 			}else{
-				myProfileDatas.SetIQ(Mathf.CeilToInt((float)SingleTon<G_DAO>.instance.gamePlayData.myDataOfEachGame[SingleTon<G_DAO>.instance.gamePlayData.currentPlayCount - 1].iq));
+				myProfileDatas.SetIQ(Mathf.CeilToInt(SingleTon<G_DAO>.instance.gamePlayData.myDataOfEachGame[SingleTon<G_DAO>.instance.gamePlayData.currentPlayCount - 1].iq));
 			}
 			break;
 		}
@@ -297,17 +297,17 @@ public class G_SubCommand : SingleTon<G_SubCommand>
 	{
 		if(GD.DeliveryToGameSceneData.mode == GD.DeliveryToGameSceneData.MODE.MATCH){ // 매칭
 			if(rightPanel != null){
-				GameObject _matchParent = rightPanel.transform.GetChild(0).gameObject;
+				GameObject _singlePanel = rightPanel.transform.GetChild(0).gameObject;
 				GameObject _matchPanel = rightPanel.transform.GetChild(1).gameObject;
 
-				_matchParent.SetActive(false);
+				_singlePanel.SetActive(false);
 				_matchPanel.SetActive(true);
 			}
 		}else if(rightPanel != null){ // 연습하기
-			GameObject _matchParent = rightPanel.transform.GetChild(0).gameObject;
+			GameObject _singlePanel = rightPanel.transform.GetChild(0).gameObject;
 			GameObject _matchPanel = rightPanel.transform.GetChild(1).gameObject;
 			
-			_matchParent.SetActive(true);
+			_singlePanel.SetActive(true);
 			_matchPanel.SetActive(false);
 		}
 	}
@@ -416,7 +416,6 @@ public class G_SubCommand : SingleTon<G_SubCommand>
 			}
 
 			if(_prefab != null){
-				RectTransform _currentRect = _prefab.GetComponent<RectTransform>();
 				_target = GameObject.Instantiate(_prefab);
 				_target.transform.SetParent(_parent.transform, false);
 				// Instantiate adds the "(Clone)" suffix; it is stripped so that name lookups find
@@ -1102,8 +1101,8 @@ public class G_SubCommand : SingleTon<G_SubCommand>
 			if(stageTime.GetComponent<Text>().text.Equals(string.Empty)){ //첫페이지 시간텍스트가 지속시간 이상으로 보일때가 있었음. 해당 문제 해결
 				stageTime.GetComponent<Text>().text = "0";
 			}
-			int _myScore = int.Parse(stageTime.GetComponent<Text>().text);
-			if(_myScore != _value){
+			int _shownValue = int.Parse(stageTime.GetComponent<Text>().text);
+			if(_shownValue != _value){
 				iTween2.PunchScale(stageTime, iTween2.Hash("amount", new Vector3(0.7f, 0.7f, 0f), "time", 0.9f, "name", "punchScale"));
 			}
 			stageTime.GetComponent<Text>().text = _value.ToString();
