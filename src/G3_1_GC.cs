@@ -114,18 +114,18 @@ public class G3_1_GC : InGame<G3_1_GC> {
 		}
 		
 		public void RandomPattern(){
-			int temp = 0;
+			int category = 0;
 
 			// Levels 0 and 1 pick one category from the first N entries. Level 2 always mixes all
 			// symbols.
 			if (levelScale == 0)
-				temp = Random.Range(0, Define.G3_1Define.levelPattens[levelScale]);
+				category = Random.Range(0, Define.G3_1Define.levelPattens[levelScale]);
 			else if (levelScale == 1)
-				temp = Random.Range(0, Define.G3_1Define.levelPattens[levelScale]);
+				category = Random.Range(0, Define.G3_1Define.levelPattens[levelScale]);
 			else
-				temp = 3;
+				category = 3;
 			
-			switch(temp){
+			switch(category){
 			case 0:
 				patterns = sAlphabets;
 				break;
