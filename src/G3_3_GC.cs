@@ -102,23 +102,23 @@ public class G3_3_GC : InGame<G3_3_GC>
 			// travel times. Levels other than 1 and 2 create no lines.
 			if (_levelNumber == 1)
 			{
-				List<float> temp = new List<float>();
-				temp.Add(1.3f);
-				temp.Add(1f);
+				List<float> speeds = new List<float>();
+				speeds.Add(1.3f);
+				speeds.Add(1f);
 
-				line.Add(new Line(_parent, _levelNumber, 1, Define.G3_3Define.GetRandomPickAndRemoveFloat(temp)));
-				line.Add(new Line(_parent, _levelNumber, 2, Define.G3_3Define.GetRandomPickAndRemoveFloat(temp)));
+				line.Add(new Line(_parent, _levelNumber, 1, Define.G3_3Define.GetRandomPickAndRemoveFloat(speeds)));
+				line.Add(new Line(_parent, _levelNumber, 2, Define.G3_3Define.GetRandomPickAndRemoveFloat(speeds)));
 			}
 			else if (_levelNumber == 2)
 			{
-				List<float> temp = new List<float>();
-				temp.Add(1.3f);
-				temp.Add(1f);
-				temp.Add(1.3f);
+				List<float> speeds = new List<float>();
+				speeds.Add(1.3f);
+				speeds.Add(1f);
+				speeds.Add(1.3f);
 
-				line.Add(new Line(_parent, _levelNumber, 1, Define.G3_3Define.GetRandomPickAndRemoveFloat(temp)));
-				line.Add(new Line(_parent, _levelNumber, 2, Define.G3_3Define.GetRandomPickAndRemoveFloat(temp)));
-				line.Add(new Line(_parent, _levelNumber, 3, Define.G3_3Define.GetRandomPickAndRemoveFloat(temp)));
+				line.Add(new Line(_parent, _levelNumber, 1, Define.G3_3Define.GetRandomPickAndRemoveFloat(speeds)));
+				line.Add(new Line(_parent, _levelNumber, 2, Define.G3_3Define.GetRandomPickAndRemoveFloat(speeds)));
+				line.Add(new Line(_parent, _levelNumber, 3, Define.G3_3Define.GetRandomPickAndRemoveFloat(speeds)));
 			}
 		}
 
@@ -145,9 +145,9 @@ public class G3_3_GC : InGame<G3_3_GC>
 			}
 			else if (_colorType == Line.ColorType.isRed)
 			{
-				Sprite blue = Resources.Load<Sprite>("G3_3/circle_red1");
+				Sprite red = Resources.Load<Sprite>("G3_3/circle_red1");
 				obj.name = Red;
-				obj.GetComponent<UnityEngine.UI.Image>().sprite = blue;
+				obj.GetComponent<UnityEngine.UI.Image>().sprite = red;
 			}
 
 			RunObject(obj, _parent, _lineNumber, line[_lineNumber].speed);
@@ -157,12 +157,12 @@ public class G3_3_GC : InGame<G3_3_GC>
 		{
 			// The line number travels as a string and is parsed back in CallBackMoveAction. Both
 			// sides must use the same key names.
-			Hashtable temp = new Hashtable();
-			temp.Add("lineNumber", _lineNumber.ToString());
-			temp.Add("target", _target);
+			Hashtable completeParams = new Hashtable();
+			completeParams.Add("lineNumber", _lineNumber.ToString());
+			completeParams.Add("target", _target);
 
 			iTween2.MoveTo(_target, iTween2.Hash("position", line[_lineNumber].endPlace.transform.position, "time", _speed, "easetype", "linear",
-				"oncomplete", "CallBackMoveAction", "oncompletetarget", _parent, "oncompleteparams", temp));
+				"oncomplete", "CallBackMoveAction", "oncompletetarget", _parent, "oncompleteparams", completeParams));
 		}
 		/// <summary>
 		/// _lv is 1-based and comes from the button event.
@@ -233,11 +233,11 @@ public class G3_3_GC : InGame<G3_3_GC>
 	/// Judged when the ball arrives: the colour the end circle holds at that moment is compared
 	/// with the ball's name. The ball is destroyed afterwards in either case.
 	/// </summary>
-	public void CallBackMoveAction(object _target)
+	public void CallBackMoveAction(object _params)
 	{
-		Hashtable temp = (Hashtable)_target;
-		GameObject obj =	(GameObject)temp["target"];
-		string lineNumber = (string)temp["lineNumber"];
+		Hashtable completeParams = (Hashtable)_params;
+		GameObject obj =	(GameObject)completeParams["target"];
+		string lineNumber = (string)completeParams["lineNumber"];
 
 		if(gamePanel.CheckSuccessOrFail(obj.name, int.Parse(lineNumber)))
 		{
