@@ -95,14 +95,14 @@ public class G3_4_GC : InGame<G3_4_GC>
 			}
 			workingBus.transform.FindChild("OImage").GetComponent<UnityEngine.UI.Image>().fillAmount = 0;
 
-			GameObject temp = Bus1.transform.FindChild("Text").gameObject;
-			GameObject temp2 = Bus2.transform.FindChild("Text").gameObject;
+			GameObject bus1Text = Bus1.transform.FindChild("Text").gameObject;
+			GameObject bus2Text = Bus2.transform.FindChild("Text").gameObject;
 
-			temp.transform.localScale = new Vector3(size, size);
-			temp2.transform.localScale = new Vector3(size, size);
+			bus1Text.transform.localScale = new Vector3(size, size);
+			bus2Text.transform.localScale = new Vector3(size, size);
 
-			temp.GetComponent<UnityEngine.UI.Text>().text = busNum.ToString();
-			temp2.GetComponent<UnityEngine.UI.Text>().text = busNum.ToString();
+			bus1Text.GetComponent<UnityEngine.UI.Text>().text = busNum.ToString();
+			bus2Text.GetComponent<UnityEngine.UI.Text>().text = busNum.ToString();
 
 			// The move loops until the player answers.
 			iTween2.MoveTo(workingBus,
@@ -173,7 +173,7 @@ public class G3_4_GC : InGame<G3_4_GC>
 
 		public void SetButtonText(int _answer)
 		{
-			List<int> temp = new List<int>();
+			List<int> numbers = new List<int>();
 			List<GameObject> buttons = new List<GameObject>();
 			buttons.Add(button1);
 			buttons.Add(button2);
@@ -183,7 +183,7 @@ public class G3_4_GC : InGame<G3_4_GC>
 			// that slot.
 			answerPlace = Random.Range(0, 3);
 
-			while (temp.Count < 3)
+			while (numbers.Count < 3)
 			{
 				// Wrong options fall within 5 of the answer. Below 5 the range is [answer, 10),
 				// so, for example, an answer of 3 gets options from 4 to 9. Values that equal the
@@ -201,31 +201,31 @@ public class G3_4_GC : InGame<G3_4_GC>
 
 				if (_answer != num)
 				{
-					if (answerPlace == temp.Count)
+					if (answerPlace == numbers.Count)
 					{
-						temp.Add(_answer);
+						numbers.Add(_answer);
 					}
 					else
 					{
 						bool same = false;
 
-						for (int i = 0; i < temp.Count; i++)
+						for (int i = 0; i < numbers.Count; i++)
 						{
-							if (temp[i] == num)
+							if (numbers[i] == num)
 							{
 								same = true;
 							}
 						}
 						if (!same)
 						{
-							temp.Add(num);
+							numbers.Add(num);
 						}
 					}
 				}
 			}
 			for (int i = 0; i < buttons.Count; i++)
 			{
-				buttons[i].transform.GetChild(0).GetComponent<UnityEngine.UI.Text>().text = temp[i].ToString();
+				buttons[i].transform.GetChild(0).GetComponent<UnityEngine.UI.Text>().text = numbers[i].ToString();
 			}
 		}
 		/// <summary>
