@@ -109,33 +109,33 @@ public class G3_5_GC : InGame<G3_5_GC>
 			float _moveSpeed = Define.G3_5Define.cupSpeed [Define.GameData.GetSafeNumber (difficultStage, Define.G3_5Define.cupSpeed.Length)];
 			float _waitTime = Define.G3_5Define.cupWaitTime [Define.GameData.GetSafeNumber (difficultStage, Define.G3_5Define.cupWaitTime.Length)];
 
-			// Two distinct slots are picked: num at random, then num2 from the other two, so a
+			// Two distinct slots are picked: slot at random, then otherSlot from the other two, so a
 			// shake never swaps a cup with itself.
-			int num = UnityEngine.Random.Range (0, cupOrderList.Length);
+			int slot = UnityEngine.Random.Range (0, cupOrderList.Length);
 			List<int> _remain = new List<int> ();
 			for (int i = 0; i < cupOrderList.Length; i++) {
 				_remain.Add (i);
 			}
-			_remain.Remove (num);
-			int num2 = _remain [UnityEngine.Random.Range (0, _remain.Count)];
+			_remain.Remove (slot);
+			int otherSlot = _remain [UnityEngine.Random.Range (0, _remain.Count)];
 
 			FFani.Parallel (new [] {
-				FFani.Tween (cupOrderList [num].transform, "localPosition.x", positionOrderList [num2].x, null, _moveSpeed),
-				FFani.Tween (cupOrderList [num2].transform, "localPosition.x", positionOrderList [num].x, null, _moveSpeed)
+				FFani.Tween (cupOrderList [slot].transform, "localPosition.x", positionOrderList [otherSlot].x, null, _moveSpeed),
+				FFani.Tween (cupOrderList [otherSlot].transform, "localPosition.x", positionOrderList [slot].x, null, _moveSpeed)
 			}).Remind (delegate {
 				// cupOrderList and coinPositionNum are only updated after the tween and wait
 				// finish, so cupOrderList[i] always names the cup animating towards slot i.
 				FFani.Sleep (_waitTime).Remind (delegate {
-					GameObject _tmp = cupOrderList [num].gameObject;
-					cupOrderList [num] = cupOrderList [num2];
-					cupOrderList [num2] = _tmp;
+					GameObject _tmp = cupOrderList [slot].gameObject;
+					cupOrderList [slot] = cupOrderList [otherSlot];
+					cupOrderList [otherSlot] = _tmp;
 
 					// The coin follows its slot: if either swapped slot held it, it moves to the
 					// other one; otherwise it stays put.
-					if (num == coinPositionNum) {
-						coinPositionNum = num2;
-					} else if (num2 == coinPositionNum) {
-						coinPositionNum = num;
+					if (slot == coinPositionNum) {
+						coinPositionNum = otherSlot;
+					} else if (otherSlot == coinPositionNum) {
+						coinPositionNum = slot;
 					}
 					// ShakeCount is decremented before the check, so a configured count of N gives
 					// exactly N swaps; a count of zero or less would never reach zero here and
