@@ -83,14 +83,14 @@ public class G4_2_GC : InGame<G4_2_GC> {
 				// With difficulty 1 this is true about 70% of the time, and a preset triple is
 				// used. Otherwise a pair summing to 10 is chosen, plus a third card that is
 				// neither pair value.
-				bool rand = (UnityEngine.Random.Range(0,100) >= (difficult + 2) * 10);
+				bool usePreset = (UnityEngine.Random.Range(0,100) >= (difficult + 2) * 10);
 
-				if (rand)
+				if (usePreset)
                 {
-                    int center = UnityEngine.Random.Range(0, 8);
-                    n [0] = Define.G4_2Define.answer3 [center, 0];
-                    n [1] = Define.G4_2Define.answer3 [center, 1];
-                    n [2] = Define.G4_2Define.answer3 [center, 2];
+                    int preset = UnityEngine.Random.Range(0, 8);
+                    n [0] = Define.G4_2Define.answer3 [preset, 0];
+                    n [1] = Define.G4_2Define.answer3 [preset, 1];
+                    n [2] = Define.G4_2Define.answer3 [preset, 2];
                 }
                 else
                 {
@@ -326,28 +326,28 @@ public class G4_2_GC : InGame<G4_2_GC> {
 	}
 
 	#region 버튼 이벤트.
-	public void OnButtonEvent(GameObject _type) {
+	public void OnButtonEvent(GameObject _card) {
         // Clicks are ignored while any iTween2 is attached to the row, that is, while it is still
         // moving.
-        if (_type.transform.parent.GetComponentInParent<iTween2>() != null) return;
+        if (_card.transform.parent.GetComponentInParent<iTween2>() != null) return;
 
-        if (_type.GetComponent<Image>().sprite.name.Equals(questionsPanel.clickedCard.name)) {
-			questionsPanel.CheckCard (_type);
+        if (_card.GetComponent<Image>().sprite.name.Equals(questionsPanel.clickedCard.name)) {
+			questionsPanel.CheckCard (_card);
 
 			// The card is toggled first. The sum is then adjusted by the card's shown value:
 			// subtracted if it was selected, added if not.
-			questionsPanel.sumNum -= int.Parse (_type.GetComponentInChildren <Text> ().text);
+			questionsPanel.sumNum -= int.Parse (_card.GetComponentInChildren <Text> ().text);
 		} else {
-			questionsPanel.CheckCard (_type);
-			questionsPanel.sumNum += int.Parse(_type.GetComponentInChildren <Text> ().text);
+			questionsPanel.CheckCard (_card);
+			questionsPanel.sumNum += int.Parse(_card.GetComponentInChildren <Text> ().text);
 		}
 
 		//여기서 답 체크.
 		if (questionsPanel.sumNum >= 10) {
 			if (questionsPanel.CheckResult ()) {
-				OnSuccess(_type.transform.parent.gameObject);
+				OnSuccess(_card.transform.parent.gameObject);
 			} else {
-				OnFail (_type.transform.parent.gameObject);
+				OnFail (_card.transform.parent.gameObject);
 			}
 		}
 	}
