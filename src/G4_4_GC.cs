@@ -205,20 +205,20 @@ public class G4_4_GC : InGame<G4_4_GC>
         }
         public int returnWrong(int _range, int _answer)
         {
-            int tmp = 0;
+            int wrong = 0;
             bool err = false;
             do
             {
                 err = false;
                 // Wrong answers lie within ±range of the answer, exclude the answer itself, and
                 // stay at 1 or above. Duplicates among the wrong answers are possible.
-                tmp = Random.Range(_answer - _range, _answer + _range+1);
-                if (tmp == _answer || tmp < 1)
+                wrong = Random.Range(_answer - _range, _answer + _range+1);
+                if (wrong == _answer || wrong < 1)
                 {
                     err = true;
                 }
             } while (err);
-            return tmp;
+            return wrong;
         }
         public void SetNumbers(List<Number> _number)
         {
@@ -227,7 +227,7 @@ public class G4_4_GC : InGame<G4_4_GC>
             {
                 var obj = this.CreateNumber(this.randomPanel, this.randomNumber, item);
                 
-                Vector3 tmp;
+                Vector3 pos;
                 bool err = false;
                 // This retries random positions until the new number is at least 90% of a number's
                 // size away from every placed number on one axis. With too many numbers it could
@@ -235,13 +235,13 @@ public class G4_4_GC : InGame<G4_4_GC>
                 do
                 {
                     err = false;
-                    tmp = this.canvasSize.RandomPosInCavas(obj.transform.position);
+                    pos = this.canvasSize.RandomPosInCavas(obj.transform.position);
                     if (outputList.Count == 0)
                         break;
-                    foreach (Number i in outputList)
+                    foreach (Number placed in outputList)
                     {
-                        float wRange = Mathf.Abs(i.numberPanel.transform.position.x - tmp.x);
-                        float hRange = Mathf.Abs(i.numberPanel.transform.position.y - tmp.y);
+                        float wRange = Mathf.Abs(placed.numberPanel.transform.position.x - pos.x);
+                        float hRange = Mathf.Abs(placed.numberPanel.transform.position.y - pos.y);
                         if (wRange < canvasSize.randomNumberWidth * 0.9f &&
                             hRange < canvasSize.randomNumberHeight * 0.9f)
                         {
@@ -250,7 +250,7 @@ public class G4_4_GC : InGame<G4_4_GC>
                         }
                     }
                 } while (err);
-                obj.transform.position = tmp;
+                obj.transform.position = pos;
                 outputList.Add(new Number(obj));
             }
         }
@@ -289,8 +289,7 @@ public class G4_4_GC : InGame<G4_4_GC>
     public QuestionPanel questionsPanel = new QuestionPanel();
     public float ReturnCanvas()
     {
-        Canvas myaaaa = this.gameObject.GetComponentInParent<Canvas>();
-        return myaaaa.scaleFactor;
+        return this.gameObject.GetComponentInParent<Canvas>().scaleFactor;
     }
     void Start() 
     {
