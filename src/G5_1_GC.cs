@@ -60,24 +60,24 @@ public class G5_1_GC :  InGame< G5_1_GC >
         private readonly string clickActionTag = "clickButtonAction";
         public GameObject memorizeButton;
         // 난이도 단계에 맞는 패널을 세팅하는 함수.
-        public void initButtons( int _type )
+        public void initButtons( int _level )
         {
             // 만약 panels의 카운트보다 파라미터값이 더 크다면 가장 높은 스테이지로 게임보드를 표시할수있게한다.
-            if ( panels.Length <= _type )
+            if ( panels.Length <= _level )
             {
                 // Clamps an out-of-range level to the hardest board, so a level past the panel
                 // count reuses the last panel.
-                _type = panels.Length - 1;
+                _level = panels.Length - 1;
             }
 
-            if ( panels[ _type ] == null )
+            if ( panels[ _level ] == null )
             {
                 // A missing panel leaves the previous tiles and lists in place.
                 return;
             }
 
             // 난이도 단계에 맞는 패널을 활성화한다.
-            GameObject tPanel = panels[ _type ];
+            GameObject tPanel = panels[ _level ];
 
             // 프리뷰버튼 초기화
             if ( noticeButtons.Count != 0 )
@@ -352,23 +352,18 @@ public class G5_1_GC :  InGame< G5_1_GC >
             {
                 // Sprite indexes follow the colour index, so each sprite array must have at least
                 // as many entries as there are tiles.
-                Sprite tImage = noticeImages[ _imageNum ];
-
-                noticeButtons[ _targetObjectNum ].GetComponent< Image >().sprite = tImage;
+                noticeButtons[ _targetObjectNum ].GetComponent< Image >().sprite = noticeImages[ _imageNum ];
             }
             else if ( _type == Type.isClick )
             {
-                Sprite tImage = clickImages[ _imageNum ];
-
-                clickButtons[ _targetObjectNum ].GetComponent< Image >().sprite = tImage;
+                clickButtons[ _targetObjectNum ].GetComponent< Image >().sprite = clickImages[ _imageNum ];
             }
         }
 
         // 버튼을 숨김.
         public void SetHideButton( int _targetObjectNum )
         {
-            Sprite tImage = blackImage;
-            clickButtons[ _targetObjectNum ].GetComponent< Image >().sprite = tImage;
+            clickButtons[ _targetObjectNum ].GetComponent< Image >().sprite = blackImage;
         }
 
         // 버튼을 전부 숨김.
