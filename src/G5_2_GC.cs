@@ -67,16 +67,16 @@ public class G5_2_GC :  InGame< G5_2_GC >
         public void RandSpinCard()
         {
             var tp = 0;
-            var counter = 0;
+            var swap = 0;
 
             // Swaps each slot with a random one; spinOrder must already hold one entry per card,
             // filled by SetQuestionCard.
             for (int i = 0; i < qPanels[targetQPanel].transform.childCount; i++)
             {
-                counter = Random.Range(0, qPanels[targetQPanel].transform.childCount);
+                swap = Random.Range(0, qPanels[targetQPanel].transform.childCount);
                 tp = spinOrder[i];
-                spinOrder[i] = spinOrder[counter];
-                spinOrder[counter] = tp;
+                spinOrder[i] = spinOrder[swap];
+                spinOrder[swap] = tp;
             }
         }
         
@@ -172,7 +172,7 @@ public class G5_2_GC :  InGame< G5_2_GC >
             var rand = 0;
             // swap을 해줄 랜덤 인덱싱 int
             var swap = 0;
-            var counter = 0;
+            var tp = 0;
 
             // Fills every button but one with a wrong value; the last one gets the real answer.
             for (int i = 0; i < aPanels[targetAPanel].transform.childCount - 1; i++)
@@ -206,9 +206,9 @@ public class G5_2_GC :  InGame< G5_2_GC >
             for (int i = 0; i < aPanels[targetAPanel].transform.childCount; i++)
             {
                 swap = Random.Range(0, aPanels[targetAPanel].transform.childCount);
-                counter = answerList[i];
+                tp = answerList[i];
                 answerList[i] = answerList[swap];
-                answerList[swap] = counter;
+                answerList[swap] = tp;
             }
         }
 
