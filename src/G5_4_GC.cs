@@ -110,7 +110,7 @@ public class G5_4_GC : InGame<G5_4_GC>
 		public void CreateMan(Line _parent, int _pattern, float _waitTime, int _startPoint)
 		{
 			Vector3 startPoint = _parent.startPoints[_startPoint].transform.position;
-			GameObject newClone = GameObject.Instantiate(_parent.endPoint) as GameObject;
+			GameObject newClone = GameObject.Instantiate(_parent.endPoint);
 			newClone.name = "QuestionMan";
 			newClone.transform.SetParent(_parent.parent.transform, false);
 			newClone.transform.position = startPoint;
@@ -380,11 +380,11 @@ public class G5_4_GC : InGame<G5_4_GC>
 
 		// The exclusive upper bound gives difficult-3 up to difficult-1 runners per house. Zero or
 		// a negative number produces a single runner, since MakeList always adds one.
-		int level1 = UnityEngine.Random.Range(questionsPanel.difficult - 3, questionsPanel.difficult);
-		int level2 = UnityEngine.Random.Range(questionsPanel.difficult - 3, questionsPanel.difficult);
+		int redCount = UnityEngine.Random.Range(questionsPanel.difficult - 3, questionsPanel.difficult);
+		int blueCount = UnityEngine.Random.Range(questionsPanel.difficult - 3, questionsPanel.difficult);
 
-		questionsPanel.MakeList(questionsPanel.redList, level1);
-		questionsPanel.MakeList(questionsPanel.blueList, level2);
+		questionsPanel.MakeList(questionsPanel.redList, redCount);
+		questionsPanel.MakeList(questionsPanel.blueList, blueCount);
 
 		foreach (QuestionPanel.MakingList mList in questionsPanel.redList)
 		{
