@@ -179,7 +179,7 @@ public class G5_5_GC : InGame<G5_5_GC>
 
 		public GameObject CreateCard(Card _card)
 		{
-			GameObject newCard = GameObject.Instantiate(questionPanel.transform.FindChild("MovePanel").gameObject) as GameObject;
+			GameObject newCard = GameObject.Instantiate(questionPanel.transform.FindChild("MovePanel").gameObject);
 			newCard.name = "MoveShape";
 			newCard.transform.SetParent(questionPanel.transform.FindChild("Panel"), false);
 			newCard.transform.FindChild("Shape").GetComponent<Image>().sprite = _card.shape;
