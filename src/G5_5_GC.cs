@@ -74,24 +74,24 @@ public class G5_5_GC : InGame<G5_5_GC>
 				shapeRange = 3 + row;
 				pattern.Clear();
 
-				int[][] arrs = null;
+				int[][] tables = null;
 
 				if (row == 0)
 				{
-					arrs = questionRange == 5 ? Define.G5_5Define.list35 : questionRange == 6 ? Define.G5_5Define.list36 : questionRange == 7 ? Define.G5_5Define.list37 : (questionRange == 8 ? Define.G5_5Define.list38 : Define.G5_5Define.list39);
+					tables = questionRange == 5 ? Define.G5_5Define.list35 : questionRange == 6 ? Define.G5_5Define.list36 : questionRange == 7 ? Define.G5_5Define.list37 : (questionRange == 8 ? Define.G5_5Define.list38 : Define.G5_5Define.list39);
 				}
 				else
 				{
-					arrs = questionRange == 5 ? Define.G5_5Define.list45 : questionRange == 6 ? Define.G5_5Define.list46 : questionRange == 7 ? Define.G5_5Define.list47 : (questionRange == 8 ? Define.G5_5Define.list48 : Define.G5_5Define.list49);
+					tables = questionRange == 5 ? Define.G5_5Define.list45 : questionRange == 6 ? Define.G5_5Define.list46 : questionRange == 7 ? Define.G5_5Define.list47 : (questionRange == 8 ? Define.G5_5Define.list48 : Define.G5_5Define.list49);
 				}
 
-				int rand = UnityEngine.Random.Range(0, arrs.Length);
+				int rand = UnityEngine.Random.Range(0, tables.Length);
 				// Each table entry is an array of counts per shape index, expanded into a pool of
 				// indices. For example, {3,1,1} gives 0,0,0,1,2. Index 0 is assumed to be the most
 				// frequent shape.
-				for (int i = 0; i < arrs[rand].Length; i++)
+				for (int i = 0; i < tables[rand].Length; i++)
 				{
-					for (int j = 0; j < arrs[rand][i]; j++)
+					for (int j = 0; j < tables[rand][i]; j++)
 					{
 						pattern.Add(i);
 					}
