@@ -127,13 +127,13 @@ public class G4_1_GC : InGame<G4_1_GC>
 					return;
 				}
 			}
-			int tmpType = _type - 1;
+			int idx = _type - 1;
 			// SpriteState is a struct, so it is edited as a copy and then written back to the
 			// Button.
-			UnityEngine.UI.SpriteState tmp = buttondatas [tmpType].button.GetComponent <UnityEngine.UI.Button> ().spriteState;
-			tmp.highlightedSprite = _state ? buttondatas [tmpType].sucSpr : buttondatas [tmpType].failSpr;
-			buttondatas [tmpType].button.GetComponent <UnityEngine.UI.Image> ().sprite = tmp.highlightedSprite;
-			buttondatas [tmpType].button.GetComponent <UnityEngine.UI.Button> ().spriteState = tmp;
+			UnityEngine.UI.SpriteState tmp = buttondatas [idx].button.GetComponent <UnityEngine.UI.Button> ().spriteState;
+			tmp.highlightedSprite = _state ? buttondatas [idx].sucSpr : buttondatas [idx].failSpr;
+			buttondatas [idx].button.GetComponent <UnityEngine.UI.Image> ().sprite = tmp.highlightedSprite;
+			buttondatas [idx].button.GetComponent <UnityEngine.UI.Button> ().spriteState = tmp;
 		}
 
 		public void ResetButton ()
