@@ -37,13 +37,13 @@ public class StarAnimation : MonoBehaviour {
         
         int randomResultX = randomInitX > width / 2 ? UnityEngine.Random.Range(0, width / 2) : UnityEngine.Random.Range(width / 2, width);
 
-        iTween2.MoveTo(starX, iTween2.Hash("x", randomResultX, "time", (float)1, 
+        iTween2.MoveTo(starX, iTween2.Hash("x", randomResultX, "time", 1f, 
                 "easetype",iTween2.EaseType.linear, 
 				"oncompletetarget", gameObject,
                 "oncomplete", "OnAnimationDone"
         )); //Y값 같이 움직이면 같이떨어져보이지 않ㄱ사서 따로 애니메이션한다.
 
-        iTween2.MoveAdd(starY, iTween2.Hash("y", -height, "time", (float)1,
+        iTween2.MoveAdd(starY, iTween2.Hash("y", -height, "time", 1f,
                 "easetype", iTween2.EaseType.easeOutBounce
                 )); //Y값 같이 움직이면 같이떨어져보이지 않사서 따로 애니메이션한다.
     }
@@ -52,7 +52,7 @@ public class StarAnimation : MonoBehaviour {
     /// Fades the child out after the horizontal move, then reports and destroys the star.
     /// </summary>
     public void OnAnimationDone() {
-        iTween2.FadeTo(starY, iTween2.Hash("a", 0f, "delay", (float)0.3, "time", (float)0.5,
+        iTween2.FadeTo(starY, iTween2.Hash("a", 0f, "delay", 0.3f, "time", 0.5f,
                 "oncompletetarget", gameObject,
                 "oncomplete", "OnRotateDone"
             )
@@ -89,20 +89,20 @@ public class StarAnimation : MonoBehaviour {
 
         int randomResultX = UnityEngine.Random.Range(0 - width / 3, width + width /3);
 
-        iTween2.MoveTo(starX, iTween2.Hash("x", randomResultX, "time", (float)1,
+        iTween2.MoveTo(starX, iTween2.Hash("x", randomResultX, "time", 1f,
                 "easetype", iTween2.EaseType.linear,
                 "oncompletetarget", gameObject,
                 "oncomplete", "OnAnimationDone2"
         )); //Y값 같이 움직이면 같이떨어져보이지 않ㄱ사서 따로 애니메이션한다.
 
-        iTween2.MoveAdd(starY, iTween2.Hash("y", -height, "time", (float)1,
+        iTween2.MoveAdd(starY, iTween2.Hash("y", -height, "time", 1f,
                 "easetype", iTween2.EaseType.easeInBack
                 )); //Y값 같이 움직이면 같이떨어져보이지 않게하서 따로 애니메이션한다.
     }
 
     public void OnAnimationDone2()
     {
-        iTween2.FadeTo(starY, iTween2.Hash("a", 0f, "delay", (float)0.3, "time", (float)0.5,
+        iTween2.FadeTo(starY, iTween2.Hash("a", 0f, "delay", 0.3f, "time", 0.5f,
                 "oncompletetarget", gameObject,
                 "oncomplete", "OnRotateDone2"
             )

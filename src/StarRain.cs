@@ -213,7 +213,7 @@ public class StarRain : SingleTon<StarRain> {
 	internal static void StopStarPopup() {
         SingleTon<StarRain>.instance.StopAllCoroutines();
 		SingleTon<StarRain>.instance.SetNumberCount (cnt);
-        SingleTon<StarRain>.instance.Invoke("CloseItemInventory", (float)2.0);       
+        SingleTon<StarRain>.instance.Invoke("CloseItemInventory", 2f);       
     }
     void CloseItemInventory()
     {
