@@ -43,7 +43,7 @@ public class FriendInviteManager : SingleTon<FriendInviteManager>
         }
         else
         {
-            GameObject obj = Instantiate(Resources.Load<GameObject>("Prefabs/Common/Canvas_InviteFriand")) as GameObject;
+            Instantiate(Resources.Load<GameObject>("Prefabs/Common/Canvas_InviteFriand"));
             SingleTon<SNSManager>.instance.MakeInviteFriendList(true);
         }
     }
@@ -117,11 +117,11 @@ public class FriendInviteManager : SingleTon<FriendInviteManager>
         GameObject obj;
         if (pool.childCount > 0)
         {
-            obj = Instantiate(pool.GetChild(0).gameObject) as GameObject;
+            obj = Instantiate(pool.GetChild(0).gameObject);
         }
         else
         {
-            obj = Instantiate(Resources.Load<GameObject>("Prefabs/Main/FriendInviteItem")) as GameObject;
+            obj = Instantiate(Resources.Load<GameObject>("Prefabs/Main/FriendInviteItem"));
         }
         obj.transform.SetParent(content);
         // SetParent keeps world scale by default, so local scale is reset to 1.

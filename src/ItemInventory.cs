@@ -284,7 +284,7 @@ public class ItemInventory : SingleTon<ItemInventory>
             }
             else
             {
-                go = (GameObject)GameObject.Instantiate(pool.GetChild(0).gameObject);
+                go = GameObject.Instantiate(pool.GetChild(0).gameObject);
 
             }
         }
@@ -310,7 +310,7 @@ public class ItemInventory : SingleTon<ItemInventory>
             }
             else
             {
-                go = (GameObject)GameObject.Instantiate(poolCoupon.GetChild(0).gameObject);
+                go = GameObject.Instantiate(poolCoupon.GetChild(0).gameObject);
 
             }
         }

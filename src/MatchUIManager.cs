@@ -209,7 +209,7 @@ public class MatchUIManager : SingleTon<MatchUIManager>, ISlideHandler
             this.imageMojaic.sprite= Sprite.Create(t2d, new Rect(0, 0, t2d.width, t2d.height), new Vector2(0, 0),100.0f);
         }
         yield return new WaitForSeconds(0.1f);
-        Texture2D newTexture = Instantiate(texture) as Texture2D;
+        Texture2D newTexture = Instantiate(texture);
         // After the last step the sprite is swapped back to full resolution.
         this.imageMojaic.sprite = Sprite.Create(texture, new Rect(0, 0, sprite.texture.width, sprite.texture.height), new Vector2(0, 0), 100.0f);
         yield return new WaitForSeconds(0.2f);

@@ -258,7 +258,7 @@ public class MessageBox : SingleTon<MessageBox> {
         {
             // The prefab is only loaded when no instance exists; Awake then marks it
             // DontDestroyOnLoad so later calls reuse it.
-            GameObject obj = (GameObject)GameObject.Instantiate(Resources.Load<GameObject>("Prefabs/Common/MessageBox"));
+            GameObject obj = GameObject.Instantiate(Resources.Load<GameObject>("Prefabs/Common/MessageBox"));
             messageBox = obj.GetComponent<MessageBox>();
         }
         messageBox.Init(BoxType.ExitMessage);
@@ -285,7 +285,7 @@ public class MessageBox : SingleTon<MessageBox> {
         }
         else
         {
-            GameObject obj = (GameObject)GameObject.Instantiate(Resources.Load<GameObject>("Prefabs/Common/MessageBox"));
+            GameObject obj = GameObject.Instantiate(Resources.Load<GameObject>("Prefabs/Common/MessageBox"));
             messageBox = obj.GetComponent<MessageBox>();
         }
         messageBox.Init(BoxType.Message);
@@ -307,7 +307,7 @@ public class MessageBox : SingleTon<MessageBox> {
         isEnable = true;
         // Unlike the other Show methods, this always makes a new prefab copy instead of reusing
         // the instance.
-        GameObject obj = (GameObject)Instantiate(Resources.Load<GameObject>("Prefabs/Common/MessageBox"));
+        GameObject obj = Instantiate(Resources.Load<GameObject>("Prefabs/Common/MessageBox"));
         MessageBox messageBox = obj.GetComponent<MessageBox>();
         if (levelUp)
         {
@@ -337,7 +337,7 @@ public class MessageBox : SingleTon<MessageBox> {
 
         // Always a new copy; the Boast panel fields are set through that copy's own transform
         // before Show.
-        GameObject obj = (GameObject)GameObject.Instantiate(Resources.Load<GameObject>("Prefabs/Common/MessageBox"));
+        GameObject obj = GameObject.Instantiate(Resources.Load<GameObject>("Prefabs/Common/MessageBox"));
         MessageBox messageBox = obj.GetComponent<MessageBox>();
         GameObject boastObj = obj.transform.FindChild("Panel_BG").FindChild("Panel_BoastFacebook").FindChild("Panel_BoastFacebook").gameObject;
         messageBox.Init(BoxType.BoastMessage);
@@ -457,7 +457,7 @@ public class MessageBox : SingleTon<MessageBox> {
         }
         else
         {
-            GameObject obj = (GameObject)GameObject.Instantiate(Resources.Load<GameObject>("Prefabs/Common/MessageBox"));
+            GameObject obj = GameObject.Instantiate(Resources.Load<GameObject>("Prefabs/Common/MessageBox"));
             messageBox = obj.GetComponent<MessageBox>();
         }
         messageBox.Init(BoxType.Event);
@@ -488,7 +488,7 @@ public class MessageBox : SingleTon<MessageBox> {
         }
         else
         {
-            GameObject obj = (GameObject)GameObject.Instantiate(Resources.Load<GameObject>("Prefabs/Common/MessageBox"));
+            GameObject obj = GameObject.Instantiate(Resources.Load<GameObject>("Prefabs/Common/MessageBox"));
             messageBox = obj.GetComponent<MessageBox>();
         }
         messageBox.Init(BoxType.Noodle);
@@ -516,7 +516,7 @@ public class MessageBox : SingleTon<MessageBox> {
         }
         else
         {
-            GameObject obj = (GameObject)GameObject.Instantiate(Resources.Load<GameObject>("Prefabs/Common/MessageBox"));
+            GameObject obj = GameObject.Instantiate(Resources.Load<GameObject>("Prefabs/Common/MessageBox"));
             messageBox = obj.GetComponent<MessageBox>();
         }
         messageBox.Init(BoxType.Noodle);

@@ -167,7 +167,7 @@ public class RecordUIManager : SingleTon<RecordUIManager>, ISlideHandler {
     void AddRecordItem(int ListType, int seq, string country, string picUrl, string nick, int iq, int mathcIq, string group_NO, string regdate) {
         GameObject item;
         if(pool.GetChildCount() == 0) {
-            item = Instantiate(Resources.Load<GameObject>("Prefabs/Main/RecordItem")) as GameObject;
+            item = Instantiate(Resources.Load<GameObject>("Prefabs/Main/RecordItem"));
         } else {
             item = pool.GetChild(0).gameObject;
         }

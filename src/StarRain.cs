@@ -36,7 +36,7 @@ public class StarRain : SingleTon<StarRain> {
     {
         if (!SingleTon<StarRain>.haveInstance())
         {
-            GameObject obj = Instantiate(Resources.Load<GameObject>("Prefabs/Common/StarRain")) as GameObject;
+            Instantiate(Resources.Load<GameObject>("Prefabs/Common/StarRain"));
         }
         SingleTon<StarRain>.instance.ShowRain(count);
     }
@@ -83,7 +83,7 @@ public class StarRain : SingleTon<StarRain> {
     void MakeStar(int count, int scale) {
         // Copies the template star, which is itself a child of this object, so the spawned star
         // keeps the template's placement.
-        GameObject star = Instantiate(objStar) as GameObject;
+        GameObject star = Instantiate(objStar);
         star.transform.position = star.transform.position;
         star.transform.SetParent(transform);
         star.GetComponent<StarAnimation>().StartAnimation(count, scale);
@@ -98,7 +98,7 @@ public class StarRain : SingleTon<StarRain> {
     {
         if (!SingleTon<StarRain>.haveInstance())
         {
-            GameObject obj = Instantiate(Resources.Load<GameObject>("Prefabs/Common/StarRain")) as GameObject;
+            Instantiate(Resources.Load<GameObject>("Prefabs/Common/StarRain"));
         }
        
         SingleTon<StarRain>.instance.ShowPopup(count);
@@ -136,7 +136,7 @@ public class StarRain : SingleTon<StarRain> {
 
     void MakePopupStar(int count, int scale)
     {
-        GameObject star = Instantiate(objStar) as GameObject;
+        GameObject star = Instantiate(objStar);
         star.transform.position = objStar2.transform.position;
         star.transform.SetParent(transform);
         // Moves the star one step back in sibling order so it draws behind the sibling it lands

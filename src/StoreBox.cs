@@ -196,7 +196,7 @@ public class StoreBox : SingleTon<StoreBox> {
         // know which item is being bought.
         itemIndex = ItemKey;
 
-        GameObject obj = Instantiate(Resources.Load<GameObject> ("Prefabs/Common/StoreBox")) as GameObject;
+        GameObject obj = Instantiate(Resources.Load<GameObject> ("Prefabs/Common/StoreBox"));
         StoreBox storeBox = obj.GetComponent<StoreBox>();
         storeBox.Show(ItemKey);
 
