@@ -36,13 +36,13 @@ public class LobbyUIManager : SingleTon<LobbyUIManager>  , ISlideHandler{
 		buttonGoogle = transform.FindChild("Panel_Like").FindChild("Button_Google").gameObject;
 		buttonAddition = transform.FindChild("Panel_Like").FindChild("Button_Addition").gameObject;
 		
-		positionFacebookClose = transform.FindChild("Panel_Like").FindChild("Button_FaceBook_Locate1") as Transform; 
-		positionFacebookOpen = transform.FindChild("Panel_Like").FindChild("Button_FaceBook_Locate2") as Transform; 
-		positionGoogleClose = transform.FindChild("Panel_Like").FindChild("Button_Google_Locate1") as Transform;
-		positionGoogleOpen = transform.FindChild("Panel_Like").FindChild("Button_Google_Locate2") as Transform;
-		positionAdditionClose = transform.FindChild("Panel_Like").FindChild("Button_Additon_Locate1") as Transform;
-		positionAdditionOpen = transform.FindChild("Panel_Like").FindChild("Button_Additon_Locate2") as Transform;
-		positionAdditionOpen_coupon = transform.FindChild("Panel_Like").FindChild("Button_Additon_Locate2_coupon") as Transform;
+		positionFacebookClose = transform.FindChild("Panel_Like").FindChild("Button_FaceBook_Locate1"); 
+		positionFacebookOpen = transform.FindChild("Panel_Like").FindChild("Button_FaceBook_Locate2"); 
+		positionGoogleClose = transform.FindChild("Panel_Like").FindChild("Button_Google_Locate1");
+		positionGoogleOpen = transform.FindChild("Panel_Like").FindChild("Button_Google_Locate2");
+		positionAdditionClose = transform.FindChild("Panel_Like").FindChild("Button_Additon_Locate1");
+		positionAdditionOpen = transform.FindChild("Panel_Like").FindChild("Button_Additon_Locate2");
+		positionAdditionOpen_coupon = transform.FindChild("Panel_Like").FindChild("Button_Additon_Locate2_coupon");
 		buttonCoupon = transform.FindChild("Panel_Like").FindChild("Button_Addition").FindChild("Button_Coupon").gameObject;
 	}
 	
