@@ -181,14 +181,14 @@ public class LobbyUIManager : SingleTon<LobbyUIManager>  , ISlideHandler{
 	
 	public void OnClickAdditon(){
 		if(StateManager.instance.GetMinorState() != StateManager.MINOR_STATE.LOBBY )return;
-		Transform tempTransform = null;
+		Transform openPosition = null;
 		// Korean country code, either case, opens to the wider position that shows the coupon
 		// button.
 		if(GD.GetCountryCode().Equals ("KR") || GD.GetCountryCode().Equals ("kr")) {
-			tempTransform = positionAdditionOpen_coupon;
+			openPosition = positionAdditionOpen_coupon;
 			buttonCoupon.SetActive (true);
 		} else {
-			tempTransform = positionAdditionOpen;
+			openPosition = positionAdditionOpen;
 			buttonCoupon.SetActive (false);
 		}
 		// The open position is recomputed each tap, so the coupon button can toggle even when
@@ -205,7 +205,7 @@ public class LobbyUIManager : SingleTon<LobbyUIManager>  , ISlideHandler{
 		}else{
 			Rect rtManager = ((RectTransform)this.transform).rect;
 			
-			iTween2.MoveTo(buttonAddition, tempTransform.position, 0.5f);
+			iTween2.MoveTo(buttonAddition, openPosition.position, 0.5f);
 			
 			isOpenedAddition = true;
 			closeAddition = CloseAdditionButton(3);
