@@ -157,11 +157,11 @@ public class StoreBox : SingleTon<StoreBox> {
     /// Reads an optional field. A missing key gives an empty string instead of an exception, and
     /// that empty string is later loaded as a sprite name.
     /// </summary>
-    private static string GetExtra(JsonData item, string str)
+    private static string GetExtra(JsonData item, string key)
     {
         try
         {
-            return item[str].ToString();
+            return item[key].ToString();
         }
         catch(System.Exception)
         {
@@ -273,8 +273,8 @@ public class StoreBox : SingleTon<StoreBox> {
         }
     }
 
-    private void SetSprite(Image img, string str) {
-        Sprite sprite = Resources.Load<Sprite>("Common/Image/Store/" + str);
+    private void SetSprite(Image img, string iconName) {
+        Sprite sprite = Resources.Load<Sprite>("Common/Image/Store/" + iconName);
         img.sprite = sprite;
     }
 
