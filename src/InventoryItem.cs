@@ -4,17 +4,17 @@ using UnityEngine.UI;
 public class InventoryItem : MonoBehaviour {
 
 	private Image imageIcon;
-	private Text text1;
-	private Text text2;
-	private Text text3;
+	private Text textName;
+	private Text textDesc;
+	private Text textInfo;
 	private GameObject objButton;
 	
 	// Use this for initialization
 	internal void Init () {
 		imageIcon = transform.FindChild("Image_Icon").GetComponent<Image>();
-		text1 = transform.FindChild("Panel_Text").FindChild("Text1").GetComponent<Text>();
-		text2 = transform.FindChild("Panel_Text").FindChild("Text2").GetComponent<Text>();
-		text3 = transform.FindChild("Panel_Info").FindChild("Text").GetComponent<Text>();	
+		textName = transform.FindChild("Panel_Text").FindChild("Text1").GetComponent<Text>();
+		textDesc = transform.FindChild("Panel_Text").FindChild("Text2").GetComponent<Text>();
+		textInfo = transform.FindChild("Panel_Info").FindChild("Text").GetComponent<Text>();	
 		objButton = transform.FindChild("Panel_Info").FindChild("Button").gameObject;
 	}
 
@@ -26,17 +26,17 @@ public class InventoryItem : MonoBehaviour {
 		if(StoreBox.listStoreItem.TryGetValue(item.ItemCode,out si) ){
 			// Language index selects the localized name and description.
 			int lang = (int)StoreItem.GetLang();
-			text1.text = si.itemname[lang];
-			text2.text = si.desc[lang];
-			text3.text = string.Empty;
+			textName.text = si.itemname[lang];
+			textDesc.text = si.desc[lang];
+			textInfo.text = string.Empty;
 			// Code 200 shows a remaining-count text with the button; every other item shows its
 			// date on two lines.
 			if( item.ItemCode == 200 ){
 					objButton.SetActive(true);
-				text3.text = string.Format(LocalizeString.Get("회 남음", true), item.Count);
+				textInfo.text = string.Format(LocalizeString.Get("회 남음", true), item.Count);
 			}else{
 					objButton.SetActive(false);
-				text3.text = item.DateTime.ToString("yyyy-MM-dd\nHH:mm");
+				textInfo.text = item.DateTime.ToString("yyyy-MM-dd\nHH:mm");
 			}
 		}else{
 			return false;
