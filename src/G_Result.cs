@@ -1134,9 +1134,9 @@ public class G_Result : SingleTon<G_Result>
                 if (panelRef != null)
                 {
                     // The Android share buttons are always shown, and the iOS ones always hidden.
-                    GameObject adapter_go = panelRef.transform.FindChild("SharePanel").gameObject;
-                    adapter_go.transform.FindChild("Android").gameObject.SetActive(true);
-                    adapter_go.transform.FindChild("IOS").gameObject.SetActive(false);
+                    GameObject sharePanel = panelRef.transform.FindChild("SharePanel").gameObject;
+                    sharePanel.transform.FindChild("Android").gameObject.SetActive(true);
+                    sharePanel.transform.FindChild("IOS").gameObject.SetActive(false);
                 }
 
                 // Leaving isResultReady stops this block from rebuilding the screen on the next
