@@ -306,7 +306,7 @@ public class G_Result : SingleTon<G_Result>
             int bonusScore = _bonusScore;
 
             // 평균 점수 대비 플레이어 점수를 base로하여, 그래프 바 널이
-            float avgScore = _score / _avgScore;
+            float scoreRatio = _score / _avgScore;
 
             // 플레이어 점수대비 보너스 점수를 base로하여, 그래프 바 편차
             float bonusRatio = bonusScore == 0 ? 0f : (float)bonusScore / (float)score;
@@ -333,13 +333,13 @@ public class G_Result : SingleTon<G_Result>
                 // A reference of zero or less is treated as 1. The ratio then equals the raw score
                 // and is clamped to a full bar just below.
                 _avgScore = 1.0f;
-                avgScore = _score / _avgScore;
+                scoreRatio = _score / _avgScore;
             }
 
             // Scores above the reference never draw wider than maxSize.x.
-            if (avgScore >= 1.0f)
+            if (scoreRatio >= 1.0f)
             {
-                avgScore = 1.0f;
+                scoreRatio = 1.0f;
             }
 
             // 이기고 진 유무
@@ -361,12 +361,12 @@ public class G_Result : SingleTon<G_Result>
             if (bar.GetComponent<LayoutElement>())
             {
                 // The IQ bar always uses full width, so only the per-game bars show the ratio.
-                bar.GetComponent<LayoutElement>().preferredWidth = _isIQBar == true ? maxSize.x : avgScore * maxSize.x;
+                bar.GetComponent<LayoutElement>().preferredWidth = _isIQBar == true ? maxSize.x : scoreRatio * maxSize.x;
                 bar.GetComponent<LayoutElement>().preferredHeight = maxSize.y;
             }
             else
             {
-                bar.GetComponent<RectTransform>().sizeDelta = new Vector2(_isIQBar == true ? maxSize.x : avgScore * maxSize.x, maxSize.y);
+                bar.GetComponent<RectTransform>().sizeDelta = new Vector2(_isIQBar == true ? maxSize.x : scoreRatio * maxSize.x, maxSize.y);
             }
             bar.GetComponent<Scrollbar>().size = bonusRatio;
             bar.transform.GetChild(0).GetChild(0).GetChild(0).GetComponent<Text>().text = "+" + bonusScore.ToString();
