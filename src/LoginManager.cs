@@ -58,7 +58,7 @@ public class LoginManager : SingleTon<LoginManager>
             GD.serverVersion = int.Parse(jsonVersion["ver"].ToString());
             // A server version above 130 means this client is too old, so the buttons are never
             // enabled and the only way forward is the store.
-            if (GD.serverVersion > 130)
+            if (GD.serverVersion > GD.clientVersion)
             {
                 MessageBox.ShowMessage(LocalizeString.Get("ERR_VERSION", true), new string[] { LocalizeString.Get("확인", true) }, MessageBox.ShowAnimationType.SCAILING, CallbackNewVer);
             }
