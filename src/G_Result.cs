@@ -864,18 +864,18 @@ public class G_Result : SingleTon<G_Result>
                     iTween2.ValueTo(this.gameObject, iTween2.Hash("from", 0, "to", (int)Mathf.Ceil(SingleTon<G_DAO>.instance.gamePlayData.myIQ), "onupdatetarget", this.gameObject, "onupdate", "SingleMyIQCallBack", "time", 2.0f, "easetype", "easeOutQuad", "delay", 0.0f));
 
                     // Set Graph
-                    int avgScore = 0;
+                    int maxScore = 0;
                     for (int i = 0; i < SingleTon<G_DAO>.instance.gameDBDatas.SingleScores.Length; i++)
                     {
-                        if (SingleTon<G_DAO>.instance.gameDBDatas.GetSingleScore(i) > avgScore)
+                        if (SingleTon<G_DAO>.instance.gameDBDatas.GetSingleScore(i) > maxScore)
                         {
-                            avgScore = SingleTon<G_DAO>.instance.gameDBDatas.GetSingleScore(i);
+                            maxScore = SingleTon<G_DAO>.instance.gameDBDatas.GetSingleScore(i);
                         }
                     }
 
                     for (int i = 0; i < singleDatas.graph.bar.Length; i++)
                     {
-                        singleDatas.graph.SetGraph(SingleTon<G_DAO>.instance.gameDBDatas.GetSingleScore(i), avgScore, i);
+                        singleDatas.graph.SetGraph(SingleTon<G_DAO>.instance.gameDBDatas.GetSingleScore(i), maxScore, i);
                     }
                 }
                 else if (GD.DeliveryToGameSceneData.mode == GD.DeliveryToGameSceneData.MODE.MATCH)
