@@ -306,7 +306,7 @@ public class G_Result : SingleTon<G_Result>
             int bonusScore = _bonusScore;
 
             // 평균 점수 대비 플레이어 점수를 base로하여, 그래프 바 널이
-            float avgScore = _score / _avgScore;
+            float scoreRatio = _score / _avgScore;
 
             // 플레이어 점수대비 보너스 점수를 base로하여, 그래프 바 편차
             float bonusRatio = bonusScore == 0 ? 0f : (float)bonusScore / (float)score;
@@ -333,13 +333,13 @@ public class G_Result : SingleTon<G_Result>
                 // A reference of zero or less is treated as 1. The ratio then equals the raw score
                 // and is clamped to a full bar just below.
                 _avgScore = 1.0f;
-                avgScore = _score / _avgScore;
+                scoreRatio = _score / _avgScore;
             }
 
             // Scores above the reference never draw wider than maxSize.x.
-            if (avgScore >= 1.0f)
+            if (scoreRatio >= 1.0f)
             {
-                avgScore = 1.0f;
+                scoreRatio = 1.0f;
             }
 
             // 이기고 진 유무
@@ -361,12 +361,12 @@ public class G_Result : SingleTon<G_Result>
             if (bar.GetComponent<LayoutElement>())
             {
                 // The IQ bar always uses full width, so only the per-game bars show the ratio.
-                bar.GetComponent<LayoutElement>().preferredWidth = _isIQBar == true ? maxSize.x : avgScore * maxSize.x;
+                bar.GetComponent<LayoutElement>().preferredWidth = _isIQBar == true ? maxSize.x : scoreRatio * maxSize.x;
                 bar.GetComponent<LayoutElement>().preferredHeight = maxSize.y;
             }
             else
             {
-                bar.GetComponent<RectTransform>().sizeDelta = new Vector2(_isIQBar == true ? maxSize.x : avgScore * maxSize.x, maxSize.y);
+                bar.GetComponent<RectTransform>().sizeDelta = new Vector2(_isIQBar == true ? maxSize.x : scoreRatio * maxSize.x, maxSize.y);
             }
             bar.GetComponent<Scrollbar>().size = bonusRatio;
             bar.transform.GetChild(0).GetChild(0).GetChild(0).GetComponent<Text>().text = "+" + bonusScore.ToString();
@@ -864,18 +864,18 @@ public class G_Result : SingleTon<G_Result>
                     iTween2.ValueTo(this.gameObject, iTween2.Hash("from", 0, "to", (int)Mathf.Ceil(SingleTon<G_DAO>.instance.gamePlayData.myIQ), "onupdatetarget", this.gameObject, "onupdate", "SingleMyIQCallBack", "time", 2.0f, "easetype", "easeOutQuad", "delay", 0.0f));
 
                     // Set Graph
-                    int avgScore = 0;
+                    int maxScore = 0;
                     for (int i = 0; i < SingleTon<G_DAO>.instance.gameDBDatas.SingleScores.Length; i++)
                     {
-                        if (SingleTon<G_DAO>.instance.gameDBDatas.GetSingleScore(i) > avgScore)
+                        if (SingleTon<G_DAO>.instance.gameDBDatas.GetSingleScore(i) > maxScore)
                         {
-                            avgScore = SingleTon<G_DAO>.instance.gameDBDatas.GetSingleScore(i);
+                            maxScore = SingleTon<G_DAO>.instance.gameDBDatas.GetSingleScore(i);
                         }
                     }
 
                     for (int i = 0; i < singleDatas.graph.bar.Length; i++)
                     {
-                        singleDatas.graph.SetGraph(SingleTon<G_DAO>.instance.gameDBDatas.GetSingleScore(i), avgScore, i);
+                        singleDatas.graph.SetGraph(SingleTon<G_DAO>.instance.gameDBDatas.GetSingleScore(i), maxScore, i);
                     }
                 }
                 else if (GD.DeliveryToGameSceneData.mode == GD.DeliveryToGameSceneData.MODE.MATCH)
@@ -1134,9 +1134,9 @@ public class G_Result : SingleTon<G_Result>
                 if (panelRef != null)
                 {
                     // The Android share buttons are always shown, and the iOS ones always hidden.
-                    GameObject adapter_go = panelRef.transform.FindChild("SharePanel").gameObject;
-                    adapter_go.transform.FindChild("Android").gameObject.SetActive(true);
-                    adapter_go.transform.FindChild("IOS").gameObject.SetActive(false);
+                    GameObject sharePanel = panelRef.transform.FindChild("SharePanel").gameObject;
+                    sharePanel.transform.FindChild("Android").gameObject.SetActive(true);
+                    sharePanel.transform.FindChild("IOS").gameObject.SetActive(false);
                 }
 
                 // Leaving isResultReady stops this block from rebuilding the screen on the next

@@ -36,13 +36,13 @@ public class LobbyUIManager : SingleTon<LobbyUIManager>  , ISlideHandler{
 		buttonGoogle = transform.FindChild("Panel_Like").FindChild("Button_Google").gameObject;
 		buttonAddition = transform.FindChild("Panel_Like").FindChild("Button_Addition").gameObject;
 		
-		positionFacebookClose = transform.FindChild("Panel_Like").FindChild("Button_FaceBook_Locate1") as Transform; 
-		positionFacebookOpen = transform.FindChild("Panel_Like").FindChild("Button_FaceBook_Locate2") as Transform; 
-		positionGoogleClose = transform.FindChild("Panel_Like").FindChild("Button_Google_Locate1") as Transform;
-		positionGoogleOpen = transform.FindChild("Panel_Like").FindChild("Button_Google_Locate2") as Transform;
-		positionAdditionClose = transform.FindChild("Panel_Like").FindChild("Button_Additon_Locate1") as Transform;
-		positionAdditionOpen = transform.FindChild("Panel_Like").FindChild("Button_Additon_Locate2") as Transform;
-		positionAdditionOpen_coupon = transform.FindChild("Panel_Like").FindChild("Button_Additon_Locate2_coupon") as Transform;
+		positionFacebookClose = transform.FindChild("Panel_Like").FindChild("Button_FaceBook_Locate1"); 
+		positionFacebookOpen = transform.FindChild("Panel_Like").FindChild("Button_FaceBook_Locate2"); 
+		positionGoogleClose = transform.FindChild("Panel_Like").FindChild("Button_Google_Locate1");
+		positionGoogleOpen = transform.FindChild("Panel_Like").FindChild("Button_Google_Locate2");
+		positionAdditionClose = transform.FindChild("Panel_Like").FindChild("Button_Additon_Locate1");
+		positionAdditionOpen = transform.FindChild("Panel_Like").FindChild("Button_Additon_Locate2");
+		positionAdditionOpen_coupon = transform.FindChild("Panel_Like").FindChild("Button_Additon_Locate2_coupon");
 		buttonCoupon = transform.FindChild("Panel_Like").FindChild("Button_Addition").FindChild("Button_Coupon").gameObject;
 	}
 	
@@ -181,14 +181,14 @@ public class LobbyUIManager : SingleTon<LobbyUIManager>  , ISlideHandler{
 	
 	public void OnClickAdditon(){
 		if(StateManager.instance.GetMinorState() != StateManager.MINOR_STATE.LOBBY )return;
-		Transform tempTransform = null;
+		Transform openPosition = null;
 		// Korean country code, either case, opens to the wider position that shows the coupon
 		// button.
 		if(GD.GetCountryCode().Equals ("KR") || GD.GetCountryCode().Equals ("kr")) {
-			tempTransform = positionAdditionOpen_coupon;
+			openPosition = positionAdditionOpen_coupon;
 			buttonCoupon.SetActive (true);
 		} else {
-			tempTransform = positionAdditionOpen;
+			openPosition = positionAdditionOpen;
 			buttonCoupon.SetActive (false);
 		}
 		// The open position is recomputed each tap, so the coupon button can toggle even when
@@ -205,7 +205,7 @@ public class LobbyUIManager : SingleTon<LobbyUIManager>  , ISlideHandler{
 		}else{
 			Rect rtManager = ((RectTransform)this.transform).rect;
 			
-			iTween2.MoveTo(buttonAddition, tempTransform.position, 0.5f);
+			iTween2.MoveTo(buttonAddition, openPosition.position, 0.5f);
 			
 			isOpenedAddition = true;
 			closeAddition = CloseAdditionButton(3);
