@@ -191,7 +191,7 @@ public class G_Command : SingleTon<G_Command>
             GameObject _prefabSource = Resources.Load(_prefabName) as GameObject;
 
             gamePlace = Instantiate(_prefabSource,
-                new Vector3(0f, 0f, 0f), Quaternion.identity) as GameObject;
+                new Vector3(0f, 0f, 0f), Quaternion.identity);
 
             gamePlace.name = "Game";
         }
